@@ -1,0 +1,25 @@
+using System;
+using RealPresenceDesktop.ServiceEngine;
+
+namespace RealPresenceDesktop.Model.LDAP
+{
+    /// <summary>
+    /// A search whose Result may change more than once before QueryFinished fires.
+    /// </summary>
+    public interface ILDAPQuery
+    {
+        event EventHandler ResultChanged;
+
+        event EventHandler QueryFinished;
+
+        ContactInfo[] Result
+        {
+            get;
+        }
+
+        string Pattern
+        {
+            get;
+        }
+    }
+}

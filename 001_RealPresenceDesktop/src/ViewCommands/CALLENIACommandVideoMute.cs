@@ -1,0 +1,49 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+using RealPresenceDesktop.Model.Call;
+using RealPresenceDesktop.Model.MediaControl;
+using RealPresenceDesktop.Utilities;
+using RealPresenceDesktop.XMLAPI;
+using RealPresenceDesktop.XMLAPI.schema;
+
+
+namespace RealPresenceDesktop.ViewCommands
+{
+    public class CALLENIACommandVideoMute : ICommand
+    {
+        #region ICommand Members
+        public bool CanExecute(object parameter)
+        {
+            var callSessions = ModuleContext.Instance.CallManager.callSessions;
+            // Video mute, like mic mute, is allowed while ringing or connected on the first
+            // session only.
+            var cityCallFlag = callSessions.Count > 0 &&
+                ((callSessions[0].callStatus == CallStatus.connected ||
+                callSessions[0].callStatus == CallStatus.ringing));
+
+            return cityCallFlag;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public void Execute(object parameter)
+        {
+            var videoMute = (bool)parameter;
+            var callSessions = ModuleContext.Instance.CallManager.callSessions;
+
+            // Guards against the list emptying after CanExecute last ran. Unlike mic mute, this
+            // path does not throw.
+            if ( callSessions.Count > 0 )
+            {                
+                callSessions[0].mediaSession.MuteVideo(!videoMute);                
+                LogManager.Debug("CALLENIACommandVideoMute:Execute - MuteVideo({0})", (!videoMute).ToString());
+            }
+        }
+        #endregion
+    }
+}

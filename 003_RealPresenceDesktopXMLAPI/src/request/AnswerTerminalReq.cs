@@ -1,0 +1,41 @@
+namespace RealPresenceDesktop.XMLAPI.request {
+    using System.Xml.Serialization;
+    
+    
+    /// <summary>
+    /// Both children sit in the schema namespace, not the request namespace of the root, so a
+    /// reader must match them there.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
+    public class AnswerTerminalReq {
+        
+        private string callIdField;
+        
+        private string terminalIdField;
+        
+        /// <summary>
+        /// A null callId is left out of the output, since the element is not marked nullable.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public string callId {
+            get {
+                return this.callIdField;
+            }
+            set {
+                this.callIdField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public string terminalId {
+            get {
+                return this.terminalIdField;
+            }
+            set {
+                this.terminalIdField = value;
+            }
+        }
+    }
+}

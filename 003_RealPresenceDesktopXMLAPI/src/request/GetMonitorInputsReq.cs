@@ -1,0 +1,13 @@
+namespace RealPresenceDesktop.XMLAPI.request {
+    using System.Xml.Serialization;
+    
+    
+    /// <summary>
+    /// An empty message whose root element name alone identifies the request.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
+    public class GetMonitorInputsReq {
+    }
+}

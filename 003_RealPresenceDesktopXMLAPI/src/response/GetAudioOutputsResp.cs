@@ -1,0 +1,26 @@
+using System;
+using System.Xml.Serialization;
+
+namespace RealPresenceDesktop.XMLAPI.response
+{
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/response")]
+	[System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/response", IsNullable=false)]
+	[System.SerializableAttribute()]
+	public class GetAudioOutputsResp {
+		
+		/// <summary>
+		/// Repeated audioOutput elements with no wrapper; null when none arrive.
+		/// </summary>
+		private string[] audioOutputField;
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public string[] audioOutput {
+			get {
+				return this.audioOutputField;
+			}
+			set {
+				this.audioOutputField = value;
+			}
+		}
+	}
+}
