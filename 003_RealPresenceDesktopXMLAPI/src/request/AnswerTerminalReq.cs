@@ -3,8 +3,8 @@ namespace RealPresenceDesktop.XMLAPI.request {
     
     
     /// <summary>
-    /// Both children sit in the schema namespace, not the request namespace of the root, so a
-    /// reader must match them there.
+    /// callId and terminalId sit in the schema namespace, not the request namespace of the
+    /// root, so a reader must match them there.
     /// </summary>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
@@ -14,6 +14,10 @@ namespace RealPresenceDesktop.XMLAPI.request {
         private string callIdField;
         
         private string terminalIdField;
+        
+        private schema.CallMode callModeField;
+        
+        private schema.AnswerParam answerParamField;
         
         /// <summary>
         /// A null callId is left out of the output, since the element is not marked nullable.
@@ -35,6 +39,29 @@ namespace RealPresenceDesktop.XMLAPI.request {
             }
             set {
                 this.terminalIdField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute("CallMode", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public schema.CallMode callMode {
+            get {
+                return this.callModeField;
+            }
+            set {
+                this.callModeField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public schema.AnswerParam AnswerParam {
+            get {
+                if ((this.answerParamField == null)) {
+                    this.answerParamField = new schema.AnswerParam();
+                }
+                return this.answerParamField;
+            }
+            set {
+                this.answerParamField = value;
             }
         }
     }

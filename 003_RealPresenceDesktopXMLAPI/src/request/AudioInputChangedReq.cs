@@ -3,18 +3,18 @@ namespace RealPresenceDesktop.XMLAPI.request {
     
     
     /// <summary>
-    /// Each string in the array becomes its own repeated audioInput element with no wrapper; a null
-    /// or empty array writes no elements.
+    /// Each device in the array becomes its own repeated AudioInputDevice element with no wrapper;
+    /// a null or empty array writes no elements.
     /// </summary>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
     public class AudioInputChangedReq {
         
-        private string[] audioInputField;
+        private RealPresenceDesktop.XMLAPI.schema.AudioInputDevice[] audioInputField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string[] audioInput {
+        [System.Xml.Serialization.XmlElementAttribute("AudioInputDevice", Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public RealPresenceDesktop.XMLAPI.schema.AudioInputDevice[] AudioInputDevice {
             get {
                 return this.audioInputField;
             }

@@ -27,6 +27,8 @@ namespace RealPresenceDesktop.XMLAPI.request {
         
         private schema.CallType callTypeField;
         
+        private schema.CallMode callModeField;
+        
         [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
         public string callId {
             get {
@@ -81,6 +83,16 @@ namespace RealPresenceDesktop.XMLAPI.request {
             }
             set {
                 this.callTypeField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute("CallMode", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public schema.CallMode callMode {
+            get {
+                return this.callModeField;
+            }
+            set {
+                this.callModeField = value;
             }
         }
     }

@@ -208,11 +208,14 @@ namespace RealPresenceDesktop.XMLAPI.request {
         /// Same shape as SetAudioOutputReq but a different root element. The receiver tells the two
         /// apart only by root name.
         /// </summary>
-        private string audioOutputField;
+        private RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice audioOutputField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string audioOutput {
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice AudioOutputDevice {
             get {
+                if ((this.audioOutputField == null)) {
+                    this.audioOutputField = new RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice();
+                }
                 return this.audioOutputField;
             }
             set {
@@ -226,11 +229,14 @@ namespace RealPresenceDesktop.XMLAPI.request {
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
     public class SetAudioInputReq {
         
-        private string audioInputField;
+        private RealPresenceDesktop.XMLAPI.schema.AudioInputDevice audioInputField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string audioInput {
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public RealPresenceDesktop.XMLAPI.schema.AudioInputDevice AudioInputDevice {
             get {
+                if ((this.audioInputField == null)) {
+                    this.audioInputField = new RealPresenceDesktop.XMLAPI.schema.AudioInputDevice();
+                }
                 return this.audioInputField;
             }
             set {
@@ -278,11 +284,14 @@ namespace RealPresenceDesktop.XMLAPI.request {
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
     public class SetAudioOutputReq {
         
-        private string audioOutputField;
+        private RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice audioOutputField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string audioOutput {
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice AudioOutputDevice {
             get {
+                if ((this.audioOutputField == null)) {
+                    this.audioOutputField = new RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice();
+                }
                 return this.audioOutputField;
             }
             set {
@@ -659,11 +668,10 @@ namespace RealPresenceDesktop.XMLAPI.request {
         }
         
         /// <summary>
-        /// peopleVideo and contentVideo share the element name "MonitorVideoAdjustment". The two
-        /// are told apart on the wire only by their position, so their declaration order must stay
-        /// as it is.
+        /// peopleVideo and contentVideo are both MonitorVideoAdjustment values, written under their
+        /// own element names.
         /// </summary>
-        [System.Xml.Serialization.XmlElementAttribute("MonitorVideoAdjustment", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public RealPresenceDesktop.XMLAPI.schema.MonitorVideoAdjustment peopleVideo {
             get {
                 return this.peopleVideoField;
@@ -673,7 +681,7 @@ namespace RealPresenceDesktop.XMLAPI.request {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute("MonitorVideoAdjustment", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public RealPresenceDesktop.XMLAPI.schema.MonitorVideoAdjustment contentVideo {
             get {
                 return this.contentVideoField;
@@ -893,11 +901,14 @@ namespace RealPresenceDesktop.XMLAPI.request {
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
     public class SetVideoInputReq {
         
-        private string videoInputField;
+        private RealPresenceDesktop.XMLAPI.schema.VideoInputDevice videoInputField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string videoInput {
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public RealPresenceDesktop.XMLAPI.schema.VideoInputDevice VideoInputDevice {
             get {
+                if ((this.videoInputField == null)) {
+                    this.videoInputField = new RealPresenceDesktop.XMLAPI.schema.VideoInputDevice();
+                }
                 return this.videoInputField;
             }
             set {

@@ -9,12 +9,12 @@ namespace RealPresenceDesktop.XMLAPI.response
 	public class GetAudioInputsResp {
 		
 		/// <summary>
-		/// Repeated audioInput elements with no wrapper; null when none arrive.
+		/// Repeated AudioInputDevice elements with no wrapper; null when none arrive.
 		/// </summary>
-		private string[] audioInputField;
+		private RealPresenceDesktop.XMLAPI.schema.AudioInputDevice[] audioInputField;
 
-		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-		public string[] audioInput {
+		[System.Xml.Serialization.XmlElementAttribute("AudioInputDevice", Namespace="http://www.dratavia.com/cmad/xml/schema")]
+		public RealPresenceDesktop.XMLAPI.schema.AudioInputDevice[] AudioInputDevice {
 			get {
 				return this.audioInputField;
 			}

@@ -9,12 +9,12 @@ namespace RealPresenceDesktop.XMLAPI.response
 	public class GetAudioOutputsResp {
 		
 		/// <summary>
-		/// Repeated audioOutput elements with no wrapper; null when none arrive.
+		/// Repeated AudioOutputDevice elements with no wrapper; null when none arrive.
 		/// </summary>
-		private string[] audioOutputField;
+		private RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice[] audioOutputField;
 
-		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
-		public string[] audioOutput {
+		[System.Xml.Serialization.XmlElementAttribute("AudioOutputDevice", Namespace="http://www.dratavia.com/cmad/xml/schema")]
+		public RealPresenceDesktop.XMLAPI.schema.AudioOutputDevice[] AudioOutputDevice {
 			get {
 				return this.audioOutputField;
 			}

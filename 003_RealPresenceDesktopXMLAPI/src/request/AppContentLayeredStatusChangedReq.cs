@@ -1,0 +1,22 @@
+namespace RealPresenceDesktop.XMLAPI.request {
+    using System.Xml.Serialization;
+    
+    
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
+    public class AppContentLayeredStatusChangedReq {
+        
+        private bool newLayeredValueField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public bool newLayeredValue {
+            get {
+                return this.newLayeredValueField;
+            }
+            set {
+                this.newLayeredValueField = value;
+            }
+        }
+    }
+}

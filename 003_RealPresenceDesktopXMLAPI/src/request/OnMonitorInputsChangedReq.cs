@@ -1,0 +1,22 @@
+namespace RealPresenceDesktop.XMLAPI.request {
+    using System.Xml.Serialization;
+    
+    
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
+    public class OnMonitorInputsChangedReq {
+        
+        private schema.Monitor[] monitorField;
+        
+        [System.Xml.Serialization.XmlElementAttribute("Monitor", Namespace="http://www.dratavia.com/cmad/xml/schema")]
+        public schema.Monitor[] Monitor {
+            get {
+                return this.monitorField;
+            }
+            set {
+                this.monitorField = value;
+            }
+        }
+    }
+}

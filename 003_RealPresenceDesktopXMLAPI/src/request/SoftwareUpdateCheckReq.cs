@@ -1,0 +1,10 @@
+namespace RealPresenceDesktop.XMLAPI.request {
+    using System.Xml.Serialization;
+    
+    
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/request")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/request", IsNullable=false)]
+    public class SoftwareUpdateCheckReq {
+    }
+}

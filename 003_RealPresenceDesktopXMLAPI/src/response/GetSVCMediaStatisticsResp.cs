@@ -1,0 +1,27 @@
+using System;
+using System.Xml.Serialization;
+using RealPresenceDesktop.XMLAPI.schema;
+
+namespace RealPresenceDesktop.XMLAPI.response
+{
+	/// <summary>
+	/// Repeated MediaStatistics elements in the schema namespace; null when none arrive.
+	/// </summary>
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.dratavia.com/cmad/xml/response")]
+	[System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.dratavia.com/cmad/xml/response", IsNullable=false)]
+	[System.SerializableAttribute()]
+	public class GetSVCMediaStatisticsResp {
+		
+		private MediaStatistics[] mediaStatisticsField;
+		
+		[System.Xml.Serialization.XmlElementAttribute("MediaStatistics", Namespace="http://www.dratavia.com/cmad/xml/schema")]
+		public MediaStatistics[] MediaStatistics {
+			get {
+				return this.mediaStatisticsField;
+			}
+			set {
+				this.mediaStatisticsField = value;
+			}
+		}
+	}
+}
