@@ -13,7 +13,6 @@ using RealPresenceDesktop.Model.CallStatistics;
 using RealPresenceDesktop.Model.ErrorManager;
 using RealPresenceDesktop.Model.LDAP;
 using System.Windows.Threading;
-using System.ComponentModel;
 using RealPresenceDesktop.Model.Startup;
 using RealPresenceDesktop.Model.Network;
 using RealPresenceDesktop.Model.LicenseManage;

@@ -41,6 +41,42 @@ namespace RealPresenceDesktop
         [DllImport("User32.dll")]
         public static extern IntPtr FindWindow(String lpClassName, String lpWindowName);
 
+        /// <summary>
+        /// Top-level window enumeration and activation, used to list and raise shareable
+        /// applications.
+        /// </summary>
+        public delegate bool EnumWindowsProc(IntPtr hwnd, IntPtr lParam);
+
+        public const int GW_OWNER = 4;
+        public const int SW_RESTORE = 9;
+
+        [DllImport("user32")]
+        public static extern bool EnumWindows(EnumWindowsProc lpEnumFunc, IntPtr lParam);
+
+        [DllImport("user32")]
+        public static extern bool IsWindowVisible(IntPtr hwnd);
+
+        [DllImport("user32")]
+        public static extern bool IsIconic(IntPtr hwnd);
+
+        [DllImport("user32")]
+        public static extern IntPtr GetWindow(IntPtr hwnd, int uCmd);
+
+        [DllImport("user32", CharSet = CharSet.Auto)]
+        public static extern int GetWindowTextLength(IntPtr hwnd);
+
+        [DllImport("user32", CharSet = CharSet.Auto)]
+        public static extern int GetWindowText(IntPtr hwnd, System.Text.StringBuilder lpString, int nMaxCount);
+
+        [DllImport("user32")]
+        public static extern int GetWindowThreadProcessId(IntPtr hwnd, out int lpdwProcessId);
+
+        [DllImport("user32")]
+        public static extern bool ShowWindow(IntPtr hwnd, int nCmdShow);
+
+        [DllImport("user32")]
+        public static extern bool SetForegroundWindow(IntPtr hwnd);
+
     }
 
 }

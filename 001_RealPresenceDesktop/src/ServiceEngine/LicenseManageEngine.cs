@@ -2,7 +2,6 @@ using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.XMLAPI.schema;
 using RealPresenceDesktop.XMLAPI.request;
 using RealPresenceDesktop.XMLAPI.response;
-using RealPresenceDesktop.Resources;
 
 namespace RealPresenceDesktop.ServiceEngine
 {

@@ -112,7 +112,7 @@ namespace RealPresenceDesktop.ServiceEngine
             SetVideoInputResp resp = (SetVideoInputResp)_engine.SendMessageToMP(req);
         }
 
-        public Monitor[] GetMonitorInputs()
+        public RealPresenceDesktop.XMLAPI.schema.Monitor[] GetMonitorInputs()
         {
             GetMonitorInputsReq req = new GetMonitorInputsReq();
             // Uses "as", so a reply of another type gives null here instead of throwing as the

@@ -116,16 +116,16 @@ namespace RealPresenceDesktop.ServiceEngine
                 {
                     CallHistoryGroupInfo info = new CallHistoryGroupInfo();
                     info.DisplayName = (string)reader.GetString(reader.GetOrdinal("GroupName"));
-                    // The stored codes are 0 for audioVideo and 1 for audioOnly. They must match
+                    // The stored codes are 0 for H323 and 1 for SIP. They must match
                     // the mapping used on insert. Any other code leaves CallType at the value the
                     // new object was built with.
                     switch (reader.GetInt32(reader.GetOrdinal("CallType")))
                     {
                         case 0:
-                            info.CallType = CallType.audioVideo;
+                            info.CallType = CallType.H323;
                             break;
                         case 1:
-                            info.CallType = CallType.audioOnly;
+                            info.CallType = CallType.SIP;
                             break;
                     }
                     // The stored codes are 0 for outgoing, 1 for incoming, 2 for missed incoming
@@ -187,10 +187,10 @@ namespace RealPresenceDesktop.ServiceEngine
                     switch (reader.GetInt32(reader.GetOrdinal("CallType")))
                     {
                         case 0:
-                            info.CallType = CallType.audioVideo;
+                            info.CallType = CallType.H323;
                             break;
                         case 1:
-                            info.CallType = CallType.audioOnly;
+                            info.CallType = CallType.SIP;
                             break;
                     }
                     info.CallRate = reader.GetInt32(reader.GetOrdinal("CallRate"));
@@ -258,10 +258,10 @@ namespace RealPresenceDesktop.ServiceEngine
                     switch (reader.GetInt32(reader.GetOrdinal("CallType")))
                     {
                         case 0:
-                            info.CallType = CallType.audioVideo;
+                            info.CallType = CallType.H323;
                             break;
                         case 1:
-                            info.CallType = CallType.audioOnly;
+                            info.CallType = CallType.SIP;
                             break;
                     }
                     info.CallRate = reader.GetInt32(reader.GetOrdinal("CallRate"));
@@ -354,10 +354,10 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter = new SQLiteParameter("@CallType", System.Data.DbType.UInt32);
                 switch (info.CallType)
                 {
-                    case CallType.audioVideo:
+                    case CallType.H323:
                         parameter.Value =  0;
                         break;
-                    case CallType.audioOnly:
+                    case CallType.SIP:
                         parameter.Value =  1;
                         break;
                 }
@@ -566,10 +566,10 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter = new SQLiteParameter("@CallType", System.Data.DbType.UInt32);
                 switch (groupInfo.CallType)
                 {
-                    case CallType.audioVideo:
+                    case CallType.H323:
                         parameter.Value =  0;
                         break;
-                    case CallType.audioOnly:
+                    case CallType.SIP:
                         parameter.Value =  1;
                         break;
                 }
@@ -609,8 +609,8 @@ namespace RealPresenceDesktop.ServiceEngine
         /// <summary>
         /// Picks the group a call belongs to and creates it when it does not exist yet, so calling
         /// this can write a group row. The group name falls back through the addresses in a fixed
-        /// order. For audio-video calls the order is display name, H.323 alias, E.164 number, then
-        /// IP address. For audio-only calls it is display name, SIP URI, then IP address. The order
+        /// order. For H.323 calls the order is display name, H.323 alias, E.164 number, then
+        /// IP address. For SIP calls it is display name, SIP URI, then IP address. The order
         /// must stay the same between inserts and lookups, or the same contact splits into separate
         /// groups.
         /// </summary>
@@ -621,7 +621,7 @@ namespace RealPresenceDesktop.ServiceEngine
             groupInfo.Direction = detailInfo.CallDirection;
             switch (detailInfo.CallType)
             {
-                case CallType.audioVideo:
+                case CallType.H323:
                     // Only an exact empty string moves on to the next field. Any other value,
                     // including whitespace, becomes the group name.
                     if (detailInfo.DisplayName != string.Empty)
@@ -641,7 +641,7 @@ namespace RealPresenceDesktop.ServiceEngine
                         groupInfo.DisplayName = detailInfo.IPAddress;
                     }
                     break;
-                case CallType.audioOnly:
+                case CallType.SIP:
                     if (detailInfo.DisplayName != string.Empty)
                     {
                         groupInfo.DisplayName = detailInfo.DisplayName;
@@ -712,10 +712,10 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter = new SQLiteParameter("@CallType", System.Data.DbType.UInt32);
                 switch (info.CallType)
                 {
-                    case CallType.audioVideo:
+                    case CallType.H323:
                         parameter.Value =  0;
                         break;
-                    case CallType.audioOnly:
+                    case CallType.SIP:
                         parameter.Value =  1;
                         break;
                 }

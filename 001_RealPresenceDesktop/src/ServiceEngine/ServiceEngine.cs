@@ -81,8 +81,8 @@ namespace RealPresenceDesktop.ServiceEngine
             _socket = sock;
             _workerThread = new Thread(new ParameterizedThreadStart(SkeletonThreadMain));
             _workerThread.Name = _name;
-            _workerThread.Start(_socket);
             _stopThread = false;
+            _workerThread.Start(_socket);
         }
         
         public void Stop()
@@ -142,7 +142,13 @@ namespace RealPresenceDesktop.ServiceEngine
                     {
                         if (sock.Poll(200, SelectMode.SelectRead))
                         {
-                            rcvLen -= sock.Receive(bytes, (bytes2Rcv - rcvLen), rcvLen, SocketFlags.None);
+                            int received = sock.Receive(bytes, (bytes2Rcv - rcvLen), rcvLen, SocketFlags.None);
+                            if (received == 0)
+                            {
+                                // The peer closed the connection.
+                                throw new SocketException((int)SocketError.ConnectionReset);
+                            }
+                            rcvLen -= received;
                         }
                         else if (_stopThread)
                         {
@@ -186,6 +192,9 @@ namespace RealPresenceDesktop.ServiceEngine
                             if (notifyObj == null)
                             {
                                 LogManager.Error("Unmarshal notification failed, xml: {0}", xmlMsg);
+                                rcvLen = bytes2Rcv = 4;
+                                rcvStage = ReceiveStage.ReceiveMsgId;
+                                break;
                             }
                             LogManager.Debug("<--++++++-- Receive Notification: {0} : xmlMsg = {1}", notifyObj.GetType().Name, xmlMsg );
                             PropertyInfo[] properties = notifyObj.GetType().GetProperties();
@@ -277,6 +286,21 @@ namespace RealPresenceDesktop.ServiceEngine
                 NetworkErrorEventHandler(this, e);
         }
 
+        private int ReceiveAll(byte[] buffer)
+        {
+            int received = 0;
+            while (received < buffer.Length)
+            {
+                int bytes = _socket.Receive(buffer, received, buffer.Length - received, SocketFlags.None);
+                if (bytes == 0)
+                {
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                }
+                received += bytes;
+            }
+            return received;
+        }
+
         public int sendReqSync(Object request, ref Object response)
         {
             if (_socket == null)
@@ -312,13 +336,13 @@ namespace RealPresenceDesktop.ServiceEngine
                     // receive response synchronously
                     //receive msg id
                     byte[] rcvBuf = new byte[4];
-                    int rcvBytes = _socket.Receive(rcvBuf);
+                    int rcvBytes = ReceiveAll(rcvBuf);
                     msgId = BitConverter.ToInt32(rcvBuf, 0);
                     msgId = System.Net.IPAddress.NetworkToHostOrder(msgId);
 
                     //receive msg len
                     rcvBuf = new byte[4];
-                    rcvBytes = _socket.Receive(rcvBuf);
+                    rcvBytes = ReceiveAll(rcvBuf);
                     msgLen = BitConverter.ToInt32(rcvBuf, 0);
                     msgLen = System.Net.IPAddress.NetworkToHostOrder(msgLen);
 
@@ -332,6 +356,10 @@ namespace RealPresenceDesktop.ServiceEngine
                     while (leftBytes > 0)
                     {
                         rcvBytes = _socket.Receive(rcvBuf, (msgLen - leftBytes), leftBytes, SocketFlags.None);
+                        if (rcvBytes == 0)
+                        {
+                            throw new SocketException((int)SocketError.ConnectionReset);
+                        }
                         leftBytes -= rcvBytes;
                     }
 
@@ -339,9 +367,10 @@ namespace RealPresenceDesktop.ServiceEngine
                     LogManager.Debug("Send {0} returned in {1}ms", request.GetType().ToString(), tickUsed);
 
                     string RCVXML = Encoding.UTF8.GetString(rcvBuf);
-                    response = XMLUtils.XmlToObj(RCVXML, response.GetType());
+                    Type responseType = response.GetType();
+                    response = XMLUtils.XmlToObj(RCVXML, responseType);
 
-                    LogManager.Debug("<--++++++-- Received response: {0} : resqXml = {1}", response.GetType().Name, RCVXML);
+                    LogManager.Debug("<--++++++-- Received response: {0} : resqXml = {1}", responseType.Name, RCVXML);
 
                 }
                 catch (SocketException se)

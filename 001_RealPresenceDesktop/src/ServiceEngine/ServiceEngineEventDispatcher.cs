@@ -236,7 +236,7 @@ namespace RealPresenceDesktop.ServiceEngine
                                         // BeginInvoke returns at once, so handlers run later on
                                         // the UI thread, in the order the messages were queued.
                                         // Events raised on different dispatchers could interleave.
-                                        this.UIDispatcher.BeginInvoke(
+                                        this.UIDispatcher.BeginInvoke(DispatcherPriority.Normal,
                                NotificatonProcess, message.Sender, message.Event);
                                     }
                                     else
@@ -253,7 +253,7 @@ namespace RealPresenceDesktop.ServiceEngine
                             {
                                 if (this.UIDispatcher != null)
                                 {
-                                    this.UIDispatcher.BeginInvoke(
+                                    this.UIDispatcher.BeginInvoke(DispatcherPriority.Normal,
                                ServiceEngineStatusProcess, message.Sender, message.Event);
                                 }
                                 else

@@ -80,6 +80,11 @@ namespace RealPresenceDesktop.ServiceEngine
             }
             lock (readLocker)
             {
+                // Another thread's read on this connection: wait (releasing the lock) until it ends.
+                while (_dbReadThreadIdDict.ContainsKey(_connString) && _dbReadThreadIdDict[_connString] != currentThreadId)
+                {
+                    Monitor.Wait(readLocker, WAIT_TIME);
+                }
                 if (!_dbReadThreadIdDict.ContainsKey(_connString))
                 {
                     _readEnterCountDict.Add(currentThreadId, 1);

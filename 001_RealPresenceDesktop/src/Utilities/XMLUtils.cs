@@ -15,9 +15,9 @@ namespace RealPresenceDesktop.Utilities
 
         private static Dictionary<string, string> nsDic = new Dictionary<string,string>
         {
-            {N2, "http://www.vendor.example/cmad/xml/schema"},
-            {N3, "http://www.vendor.example/cmad/xml/request"},
-            {N4, "http://www.vendor.example/cmad/xml/rsponse"}
+            {N2, "http://www.dratavia.com/cmad/xml/schema"},
+            {N3, "http://www.dratavia.com/cmad/xml/request"},
+            {N4, "http://www.dratavia.com/cmad/xml/response"}
         };
 
         public static byte[] ObjToXml(object obj, string strNameSpace)
@@ -115,10 +115,14 @@ namespace RealPresenceDesktop.Utilities
             }
 
             // The root element's local name must equal a class name in the XMLAPI request
-            // namespace. Otherwise GetType returns null and the XmlSerializer constructor in
-            // XmlToObj throws.
+            // namespace; an unknown name gives null.
             string strType = "RealPresenceDesktop.XMLAPI.request." + msgType + ", XMLAPI";
             Type type = Type.GetType(strType);
+            if (null == type)
+            {
+                LogManager.Debug("=====> error: unknown request type {0}", msgType);
+                return null;
+            }
             object obj = XmlToObj(msgBody, type);
             return obj;
         }

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using RealPresenceDesktop.ViewModel;
 using RealPresenceDesktop.Model.LDAP;
-using RealPresenceDesktop.Model.Configuration;
 using RealPresenceDesktop.Utilities;
 
 namespace RealPresenceDesktop.View

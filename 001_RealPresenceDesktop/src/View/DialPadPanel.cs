@@ -220,7 +220,7 @@ namespace RealPresenceDesktop.View
             }
             else
             {
-                this.ViewModel.CallType = XMLAPI.schema.CallType.Sip;
+                this.ViewModel.CallType = XMLAPI.schema.CallType.SIP;
             }
         }
 

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using RealPresenceDesktop.ViewModel;
 using System.ComponentModel;
-using RealPresenceWPF.uielement.CustomMessageBox;
 
 namespace RealPresenceDesktop.View
 {
@@ -250,13 +249,13 @@ namespace RealPresenceDesktop.View
                     tabBody.Children.Add(ppcipView);
 
                     ppcipBackground = new View.PPCIP.PPCIPBackground();
-                    Window.WPFWindow window = Utilities.ViewUtils.WPFWindow();
+                    WPFWindow window = Utilities.ViewUtils.WPFWindow();
                     // The background is inserted at index 0 of the video grid cell so it is drawn
                     // beneath that cell's existing children.
                     window.videoGridCell.Children.Insert(0, ppcipBackground);
                 }
                 // InitPPCIP runs on every visit to this tab, not only on first creation.
-                ViewModel.PPCIPViewModel.Instance.InitPPCIP();
+                PPCIPViewModel.Instance.InitPPCIP();
                 panel = ppcipView;
                 this.ViewModel.Dialpad_Focus = false;
                 this.ViewModel.Contact_Focus = false;
@@ -291,7 +290,7 @@ namespace RealPresenceDesktop.View
             setVisiblePanel(panel);
 
             // PPCIP mode stays on only while the PPCIP panel is the one shown.
-            ViewModel.PPCIPViewModel.Instance.IsInPPCIPMode = panel == ppcipView;
+            PPCIPViewModel.Instance.IsInPPCIPMode = panel == ppcipView;
         }
 
         /// <summary>

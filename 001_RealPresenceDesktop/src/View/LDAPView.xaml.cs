@@ -108,7 +108,7 @@ namespace RealPresenceDesktop.View {
             // server connection is up. The error message replaces the typed text and is selected,
             // so the next keystroke overwrites it.
             if(e.TriggerByRegister && !string.IsNullOrEmpty(searchTextBox.Text.Trim()) && ModuleContext.Instance.CMAConnectionManager.CMAServerConnectionStatus.Status == Model.ServerConnectionManage.ServerConnectionStatus.Connected) {
-                if(e.ErrorCode == DirectoryServiceErrorCode.SUCCESS) {
+                if(e.ErrorCode == DirectoryServiceErrorCode.DIRECTORY_SERVICE_SUCCESS) {
 
                 }
                 else {

@@ -3,7 +3,6 @@ namespace RealPresenceDesktop.View
     using RealPresenceDesktop.View.Setting;
     using System;
 
-    using RealPresenceDesktop.Model.MeetingManagement;
     using RealPresenceDesktop.ViewModel;
     using System.Windows;
     using System.Windows.Controls;
@@ -21,8 +20,6 @@ namespace RealPresenceDesktop.View
 
 
     using System.IO;
-    using RealPresenceDesktop.Utilities.WindowsApi;
-    using RealPresenceDesktop.Model.Account;
 
 
     using System.Net;
@@ -204,7 +201,7 @@ namespace RealPresenceDesktop.View
                 return;
             }
 
-            ModuleContext.Instance.PlaceCallAssistant.PlaceCall(XMLAPI.schema.CallType.CALLTYPEAUDIOVIDEO, ip.Trim()+"##"+meetingId.Trim()+"##"+passcode);
+            ModuleContext.Instance.PlaceCallAssistant.PlaceCall(XMLAPI.schema.CallType.H323, ip.Trim()+"##"+meetingId.Trim()+"##"+passcode);
         }
 
         public void GotoSetAccount()

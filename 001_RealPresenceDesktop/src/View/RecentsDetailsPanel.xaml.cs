@@ -25,7 +25,7 @@ namespace RealPresenceDesktop.View
 
         private void recentsDetailsList_Loaded(object sender, RoutedEventArgs e)
         {
-            Window.WPFWindow window = Utilities.ViewUtils.WPFWindow();
+            WPFWindow window = Utilities.ViewUtils.WPFWindow();
         }
 
         private void registerEvents()
@@ -134,7 +134,7 @@ namespace RealPresenceDesktop.View
 
         private void NavBackBtn_Click(object sender, RoutedEventArgs e)
         {
-            Window.WPFWindow window = Utilities.ViewUtils.WPFWindow();
+            WPFWindow window = Utilities.ViewUtils.WPFWindow();
             View.DialPadView panel = window.siderBar.MainPanel;
             panel.setVisiblePanel(panel.recents);
         }
@@ -160,7 +160,7 @@ namespace RealPresenceDesktop.View
                 }
             };
 
-            Window.WPFWindow window = Utilities.ViewUtils.WPFWindow();
+            WPFWindow window = Utilities.ViewUtils.WPFWindow();
             View.DialPadView panel = window.siderBar.MainPanel;
 
             // Switches to the contacts tab first so addContactView exists, then hides this view

@@ -57,7 +57,7 @@ namespace RealPresenceDesktop.View
             // ViewUtils.ConvertCoordinates.
             Size designSize = new Size(800, 540);
             Size currentSize = new Size();
-            ViewUtils.ConvertCoordinates(designSize, out currentSize);
+            ViewUtils.ConvertCoordinates(designSize, ref currentSize);
             this.Width = currentSize.Width;
             this.Height = currentSize.Height;
             serviceConnection.Width = currentSize.Width;
@@ -101,7 +101,8 @@ namespace RealPresenceDesktop.View
             }
 
             // Remembered so TipButtonVisibleChanged can hide the tip if this button disappears
-            // while its tip is shown.
+            // while its tip is shown; the button clicked before is kept for the comparison below.
+            Button lastTipButton = prevTipButton;
             prevTipButton = tipButton;//just for TipButtonVisibleChanged to handle the situation when button disappear when tip panel is shown
             // Positioning is deferred to Background priority so the tip's ActualWidth and
             // ActualHeight reflect the new text after layout.
@@ -118,7 +119,7 @@ namespace RealPresenceDesktop.View
                 }
                 else{
                     //click the same button, close tip, otherwise show the new tip
-                    if (prevTipButton == tipButton){
+                    if (lastTipButton == tipButton){
                         tipPanel.Visibility = Visibility.Hidden;
                     }
                 }

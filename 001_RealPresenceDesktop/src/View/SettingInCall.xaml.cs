@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RealPresenceDesktop.ViewModel;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.Resources;
 
 namespace RealPresenceDesktop.View
 {

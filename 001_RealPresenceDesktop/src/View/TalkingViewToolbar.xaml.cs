@@ -13,7 +13,6 @@ using RealPresenceDesktop.ViewModel;
 using System.Threading;
 using RealPresenceDesktop.ViewCommands;
 using RealPresenceDesktop.Model.Preference;
-using RealPresenceDesktop.Utilities.Encoding;
 
 namespace RealPresenceDesktop.View
 {

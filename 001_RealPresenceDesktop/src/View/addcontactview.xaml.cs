@@ -11,10 +11,8 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
 using RealPresenceDesktop.View;
-using RealPresenceDesktop.Model.Contacts.Directory;
 using RealPresenceDesktop.Utilities.Animation.Double;
 using RealPresenceDesktop.Model.CallHistory;
-using RealPresenceDesktop.Utilities.Animation.Color;
 
 namespace RealPresenceDesktop.View
 {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using RealPresenceDesktop.Utilities.Animation.Double;
 using System.Windows.Controls;
 using RealPresenceDesktop.ViewModel;
-using RealPresenceDesktop.Model.Contacts;
 using RealPresenceDesktop.Model.Call;
 namespace RealPresenceDesktop.View
 {
@@ -150,7 +149,7 @@ namespace RealPresenceDesktop.View
 
             // The dismiss countdown starts only after the fade-in completes, so the 3 seconds
             // count from full opacity.
-            AnimationUtils.ChangeOpacity(this, To: 1, OnCompleted: delegate(object o, EventArgs e3)
+            AnimationUtils.ChangeOpacity(this, to: 1, completedHandler: delegate(object o, EventArgs e3)
             {
                 if (dismissTimer != null)
                 {
@@ -173,7 +172,7 @@ namespace RealPresenceDesktop.View
 
         private void fadeOut()
         {
-            AnimationUtils.ChangeOpacity(this, To: 0, OnCompleted: delegate(object o, EventArgs e3)
+            AnimationUtils.ChangeOpacity(this, to: 0, completedHandler: delegate(object o, EventArgs e3)
             {
                 Visibility = Visibility.Collapsed;
                 // ConnectingInfo is cleared only after the fade-out has finished, so the text

@@ -12,8 +12,8 @@ namespace RealPresenceDesktop.ViewCommands
         #region ICommand Members
         public bool CanExecute(object parameter)
         {
-            // Enabled when any session is ringing, not only the first one.
-            var okay = ModuleContext.Instance.CallManager.callSessions.FirstOrDefault(i => i.callStatus == CallStatus.ringing) != null;
+            // Enabled when any session has an incoming call, not only the first one.
+            var okay = ModuleContext.Instance.CallManager.callSessions.FirstOrDefault(i => i.callStatus == CallStatus.incomingCall) != null;
 
             return okay;
         }
@@ -26,7 +26,7 @@ namespace RealPresenceDesktop.ViewCommands
 
         public void Execute(object parameter)
         {
-            // No session is passed in, so which ringing call is answered is left to
+            // No session is passed in, so which incoming call is answered is left to
             // CallManager.AcceptCall.
             ModuleContext.Instance.CallManager.AcceptCall();
         }

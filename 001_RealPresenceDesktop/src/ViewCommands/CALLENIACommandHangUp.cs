@@ -1,7 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows.Input;
 using RealPresenceDesktop.Model.Call;
-using RealPresenceDesktop.DrataviaService;
 using RealPresenceDesktop.Utilities;
 
 
@@ -27,9 +27,14 @@ namespace RealPresenceDesktop.ViewCommands
 
         public void Execute(object parameter)
         {
-            // A non-string parameter becomes null and is passed to EndCall as-is.
+            // The parameter names the call id; without one (or with a non-string parameter) the
+            // first session is hung up.
             string sessionID = parameter as string;
-            ModuleContext.Instance.HostApp.CallManager.EndCall(sessionID);
+            var session = ModuleContext.Instance.CallManager.callSessions.FirstOrDefault(i => sessionID == null || i.callId == sessionID);
+            if (session != null)
+            {
+                session.hangUp();
+            }
         }
         #endregion
     }

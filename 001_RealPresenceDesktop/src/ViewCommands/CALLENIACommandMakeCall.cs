@@ -1,15 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
-using RealPresenceDesktop.Model;
-using RealPresenceDesktop.Model.Call;
-using RealPresenceDesktop.Model.MediaControl;
-using RealPresenceDesktop.DrataviaService;
-using RealPresenceDesktop.ViewModel;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.ViewModel.ContactList;
-using RealPresenceDesktop.Model.ModuleBase;
-using RealPresenceDesktop.ViewModel.CallHistory;
-using RealPresenceDesktop.XMLAPI;
+using RealPresenceDesktop.XMLAPI.schema;
 namespace RealPresenceDesktop.ViewCommands
 {
     public class CALLENIACommandMakeCall : ICommand
@@ -17,11 +10,10 @@ namespace RealPresenceDesktop.ViewCommands
         #region IComamnd Members
         public bool CanExecute(object parameter)
         {
-            // This is the number of sessions. New calls are blocked once it reaches MaxCallCount.
+            // This is the number of sessions. New calls are blocked while a call exists, as the
+            // call manager holds one session at most.
             var session = ModuleContext.Instance.CallManager.callSessions.Count;
-            var providerId = ModuleContext.Instance.APIImpl.providerInfo.providerId;
-            // A null providerId also disables dialing.
-            var okay = providerId != null && (session < (int)CALLENIAConstant.CALLENIASetting.MaxCallCount);
+            var okay = session == 0;
             
             return okay;
         }
@@ -33,34 +25,20 @@ namespace RealPresenceDesktop.ViewCommands
         }
 
         /// <summary>
-        /// Routes by callType. Contact and call-history calls go through HostApp's CallManager, and
-        /// call links go through the module's own CallManager. Any other type does nothing.
+        /// Places the dial pad's call: the parameter carries the call type under "calltype" and
+        /// the address under "calladdress".
         /// </summary>
         public void Execute(object parameter)
         {
-            // The parameter must implement ICall, and for CONTACT and CALLLINK it must also be
-            // ContactDetails, or the cast throws.
-            var details = (ICall)parameter;
+            // The parameter must be the dial pad's call info dictionary, or the cast throws.
+            var details = (Dictionary<string, object>)parameter;
 
-            if (details.callType == CallType.CONTACT)
-            {
-                var contactDetail = (ContactDetails)details;
+            var callType = (CallType)details["calltype"];
+            var callAddress = (string)details["calladdress"];
 
-                ModuleContext.Instance.HostApp.CallManager.AddCall(null, details as ContactDetails);
-            }
-            else if (details.callType == CallType.CALLHISTORY)
-            {
-                var callHistoryDetails = (CallInfo)details;
+            var result = ModuleContext.Instance.PlaceCallAssistant.PlaceCall(callType, callAddress);
 
-                ModuleContext.Instance.HostApp.CallManager.AddCall(callHistoryDetails.Call, null);
-            }
-            else if (details.callType == CallType.CALLLINK)
-            {
-                var contactDetail = (ContactDetails)details;
-
-                ModuleContext.Instance.CallManager.MakeCallByCallLinkInContactList((ContactDetails) details);
-            }
-            
+            LogManager.Debug("CALLENIACommandMakeCall::Execute - PlaceCall({0}, {1}) returns {2}", callType.ToString(), callAddress, result);
         }
         #endregion
     }

@@ -3,15 +3,28 @@ using System.Windows;
 using System.Windows.Input;
 using RealPresenceDesktop.Model.Call;
 using RealPresenceDesktop.Model.MediaControl;
+using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.XMLAPI;
-using RealPresenceDesktop.XMLAPI.schema;
 
 
 namespace RealPresenceDesktop.ViewCommands
 {
     public class CALLENIACommandVideoMute : ICommand
     {
+        /// <summary>
+        /// Raised when the VIDEO_MUTE preference changes through this command or through a view
+        /// that forwards it, so toolbars can refresh their video mute state.
+        /// </summary>
+        public event EventHandler<PreferenceValueChangedEventArgs> PreferenceItemChanged;
+
+        public void TriggerPreferenceItemChangedEvent(object sender, PreferenceValueChangedEventArgs e)
+        {
+            if (PreferenceItemChanged != null)
+            {
+                PreferenceItemChanged(sender, e);
+            }
+        }
+
         #region ICommand Members
         public bool CanExecute(object parameter)
         {
@@ -40,7 +53,11 @@ namespace RealPresenceDesktop.ViewCommands
             // path does not throw.
             if ( callSessions.Count > 0 )
             {                
-                callSessions[0].mediaSession.MuteVideo(!videoMute);                
+                // Video is muted through the VIDEO_MUTE preference, which the AV manager applies to
+                // the video input.
+                PreferenceItem videoMutePref = ModuleContext.Instance.UserPreferenceRetriever.GetPreferenceItem(PreferenceKey.VIDEO_MUTE);
+                videoMutePref.ChangeValueAndNotify((!videoMute) ? "true" : "false", this);
+                TriggerPreferenceItemChangedEvent(videoMutePref, new PreferenceValueChangedEventArgs(this));
                 LogManager.Debug("CALLENIACommandVideoMute:Execute - MuteVideo({0})", (!videoMute).ToString());
             }
         }

@@ -641,14 +641,13 @@ namespace RealPresenceDesktop.ViewModel
             ContactInfo ret = contact;
 
 
-            // Save local contact.
+            // Save local contact, flagged as a custom entry.
             ILDAPManager ldap = ModuleContext.Instance.LDAPManager;
+            contact.IsCustom = true;
             ldap.SetLocalContact(contact);
 
             // Prepare for next local contact adding.
             Contact = new ContactInfo();
-            // This flags the new empty contact, not the saved one, as a custom entry.
-            contact.IsCustom = true;
 
             LogManager.Debug("AddContactViewModel::addLocalContact exit.");
 

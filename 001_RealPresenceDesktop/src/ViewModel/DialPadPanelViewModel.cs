@@ -5,7 +5,6 @@ using System.Windows.Input;
 using RealPresenceDesktop.ViewCommands;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.XMLAPI.schema;
-using RealPresenceDesktop.XMLAPI.CmaServer;
 using RealPresenceDesktop.Utilities;
 
 namespace RealPresenceDesktop.ViewModel

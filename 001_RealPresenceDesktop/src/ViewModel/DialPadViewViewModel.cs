@@ -1,5 +1,4 @@
 using RealPresenceDesktop.ViewCommands;
-using RealPresenceDesktop.Model.Call.SIPSetup;
 using RealPresenceDesktop.Model.Call;
 using RealPresenceDesktop.XMLAPI.schema;
 

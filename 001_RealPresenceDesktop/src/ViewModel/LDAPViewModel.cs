@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.ObjectModel;
 using RealPresenceDesktop.Model.LDAP;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.Model.PhoneBook;
 using System.Windows;
 using RealPresenceDesktop.Model.Call;
 using RealPresenceDesktop.XMLAPI.schema;

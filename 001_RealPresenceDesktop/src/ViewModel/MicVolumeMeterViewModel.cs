@@ -218,6 +218,8 @@ namespace RealPresenceDesktop.ViewModel
                 waveIn.DeviceNumber = currentDeviceNumber;
                 LogManager.Debug("@@@###$$$%%%WaveIn.DeviceCount: " + WaveIn.DeviceCount);
                 waveIn.DataAvailable += waveIn_DataAvailable;
+                // The input level can only be adjusted before recording starts.
+                TryGetVolumeControl();
                 //param size: The FFT Length/Gain value.
                 aggregator = new SampleAggregator(1024);
                 //param samplerate:NotificationCount tells us the number of samples we should save before calculating the FFT, 1000 = 8

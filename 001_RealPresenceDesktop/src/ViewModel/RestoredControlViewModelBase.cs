@@ -143,10 +143,6 @@ namespace RealPresenceDesktop.ViewModel
         private CallType currentCallType = CallType.none;
         #endregion
 
-        #region PPCIP
-        public static bool isInUpdating = false;
-        #endregion
-
         #region Events
 
         internal delegate void LayoutPropertyChangedHandler(object sender, LayoutPropertyChangedEventArgs e);
@@ -444,8 +440,7 @@ namespace RealPresenceDesktop.ViewModel
         private void StartUpdateProcedure(string path)
         {
             LogManager.Debug("update is accepted");
-            // This sets CallSessionViewModelBase.isInUpdating, while the incoming-call check reads
-            // WPFWindowViewModel.isInUpdating, which is a separate static field.
+            // One static flag for every view model: while it is set, incoming calls are declined.
             CallSessionViewModelBase.isInUpdating = true;
             
             //hide the app
@@ -721,7 +716,7 @@ namespace RealPresenceDesktop.ViewModel
                 case ToneType.Outgoing:
                     {
                         mediaControl = MediaController.Instance();
-                        if (this.currentCallType == CallType.h323)
+                        if (this.currentCallType == CallType.H323)
                         {
                             mediaControl.EnableSpeaker(SpeakerType.speakerRingout, true, 600);
                         }
@@ -755,7 +750,7 @@ namespace RealPresenceDesktop.ViewModel
                         }
                         else if (this.incomingOrRingbackCallStatus == CallStatus.ringing)
                         {
-                            if (this.currentCallType == CallType.h323)
+                            if (this.currentCallType == CallType.H323)
                             {
                                 mediaControl.EnableSpeaker(SpeakerType.speakerRingout, false, 600);
                             }
@@ -809,7 +804,7 @@ namespace RealPresenceDesktop.ViewModel
                     {
                         // The call is declined, but the ring still starts below; the later closed
                         // status stops it through ToneType.None.
-                        if (WPFWindowViewModel.isInUpdating)
+                        if (CallSessionViewModelBase.isInUpdating)
                         {
                             LogManager.Debug("ConnectingViewModel::onCallStatusChanged updating is in progress, decline the incomming call");
                             session.declineCall();

@@ -292,9 +292,9 @@ namespace RealPresenceDesktop.ViewModel
 
             CallType callType = ViewUtils.WPFWindow().siderBar.MainPanel.dialpadPanel.ViewModel.CallType;
 
-            // Any call type other than h323 falls through to the SIP branch. Without a connected
+            // Any call type other than H323 falls through to the SIP branch. Without a connected
             // server of the selected type, the number stays as the computer's IP address.
-            if (callType == CallType.h323)
+            if (callType == CallType.H323)
             {
                 IServerConnectionStatusIndicator h323ServerIndicator = ModuleContext.Instance.CallServerConnectionMonitor.GkServerConnectionStatus;
                 if (this.IsH323Enabled
@@ -337,15 +337,19 @@ namespace RealPresenceDesktop.ViewModel
                 }
             }
 
-            item.IndicatorImageIndex = 0;
-            item.Body = myNumber;
-            item.Description = null;
+            // With both protocols disabled the row keeps the disabled state set above.
+            if (IsH323Enabled || IsSipEnabled)
+            {
+                item.IndicatorImageIndex = 0;
+                item.Body = myNumber;
+                item.Description = null;
+            }
 
             string activeInfo = " (" + StringUtils.GetString("CALLENIA_CONN_ACTIVE") + ")";
             ServerConnectionInformationListItem tmpItem;
             if (IsH323Enabled || IsSipEnabled)
             {
-                if (callType == CallType.h323)
+                if (callType == CallType.H323)
                 {
                     tmpItem = infoList[3];
                     // The marker is removed before it is appended, so repeated refreshes never

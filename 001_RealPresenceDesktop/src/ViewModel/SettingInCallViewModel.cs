@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows;
 
 using RealPresenceDesktop.Model;
-using RealPresenceDesktop.Model.Login;
 using RealPresenceDesktop.Model.MediaControl;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Utilities;
@@ -14,7 +13,6 @@ using RealPresenceDesktop.XMLAPI;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using RealPresenceDesktop.XMLAPI.schema;
-using RealPresenceDesktop.View.Themes;
 #endregion
 
 namespace RealPresenceDesktop.ViewModel

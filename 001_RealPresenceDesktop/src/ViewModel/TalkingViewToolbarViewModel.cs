@@ -7,18 +7,13 @@ using System.Windows;
 
 using RealPresenceDesktop.Model;
 using RealPresenceDesktop.Model.Call;
-using RealPresenceDesktop.Model.AddressBook;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.MediaControl;
 using RealPresenceDesktop.Model.CallStatistics;
-using RealPresenceDesktop.Model.Logging;
-using RealPresenceDesktop.Model.Communication;
-using RealPresenceDesktop.Model.UISequence;
 using RealPresenceDesktop.ViewCommands;
 using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.ViewModel.Setting;
 
-using CommonLib;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
@@ -1118,7 +1113,7 @@ namespace RealPresenceDesktop.ViewModel
         }
 
         /// <summary>
-        /// AECBad raises no change notification of its own; it only updates AECBtnVisibility.
+        /// AECBad raises its own change notification and updates AECBtnVisibility.
         /// </summary>
         public bool AECBad
         {
@@ -1128,6 +1123,7 @@ namespace RealPresenceDesktop.ViewModel
                 if (value != _aecBad)
                 {
                     _aecBad = value;
+                    OnPropertyChanged("AECBad");
                     LogManager.Debug("_aecBad : {0} --- isMicMute : {1} --- _audioInputMuted : {2}", _aecBad, isMicMute, _audioInputMuted);
                     // The button is shown only when echo cancellation is bad and neither the call
                     // mic nor the input device is muted.

@@ -5,6 +5,7 @@ using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.XMLAPI.schema;
 using System;
 using System.Threading;
+using Monitor = System.Threading.Monitor;
 
 namespace RealPresenceDesktop.Model.CMAIntegration
 {

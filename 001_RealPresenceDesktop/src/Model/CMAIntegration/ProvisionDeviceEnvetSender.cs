@@ -38,7 +38,7 @@ namespace RealPresenceDesktop.Model.CMAIntegration
             string result = null;
             string serverAddress = null;
 
-            if (_ldapManager.BindedResultCode == DirectoryServiceErrorCode.LDAP_SUCCESS)
+            if (_ldapManager.BindedResultCode == DirectoryServiceErrorCode.DIRECTORY_SERVICE_SUCCESS)
             {
                 result = "LDAP_STATUS_OK";
             }

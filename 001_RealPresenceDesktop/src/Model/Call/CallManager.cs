@@ -83,18 +83,15 @@ namespace RealPresenceDesktop.Model.Call
 			{
 				callSession.callStatusChanged += new System.EventHandler(this.onCallStatusChanged);
 				callSession.HandleIncomingCallReq(incomingCall);
-				// While PPCIP mode is busy the incoming call is hung up at once and never added to
-				// the list.
+				// While PPCIP mode is busy the incoming call is hung up at once; it is still added,
+				// so its disconnect reaches it and closes it.
 				if (ViewModel.PPCIPViewModel.Instance.IsInPPCIPMode && ViewModel.PPCIPViewModel.Instance.CurrentPPCIPStatus != ViewModel.PPCIPStatus.PPCIP_STAT_IDLE)
 				{
 					callSession.hangUp();
 				}
-				else
+				lock (this._callSessionCollectionChangeLock)
 				{
-					lock (this._callSessionCollectionChangeLock)
-					{
-						this._callSessions.Add(callSession);
-					}
+					this._callSessions.Add(callSession);
 				}
 			}
 		}
@@ -119,6 +116,21 @@ namespace RealPresenceDesktop.Model.Call
 				return text;
 			}
 			return text;
+		}
+
+		/// <summary>
+		/// Accepts the first session that is in incomingCall state; does nothing when none is.
+		/// </summary>
+		public void AcceptCall()
+		{
+			foreach (ICallSession item in this._callSessions)
+			{
+				if (item.callStatus == CallStatus.incomingCall)
+				{
+					item.acceptCall();
+					break;
+				}
+			}
 		}
 
 		public ObservableCollection<ICallSession> callSessions

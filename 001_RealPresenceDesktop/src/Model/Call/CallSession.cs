@@ -320,9 +320,9 @@ namespace RealPresenceDesktop.Model.Call
 			// Add throws if a key repeats, but this is a fresh map, so each of the four keys is
 			// added once.
 			remoteAddressInfo.addressMap.Add(AddressType.E164, terminalInfo.e164Number);
-			remoteAddressInfo.addressMap.Add(AddressType.H323ID, terminalInfo.h323Alias);
-			remoteAddressInfo.addressMap.Add(AddressType.IP, terminalInfo.ipAddress);
-			remoteAddressInfo.addressMap.Add(AddressType.URI, terminalInfo.sipAddress);
+			remoteAddressInfo.addressMap.Add(AddressType.H323_ID, terminalInfo.h323Alias);
+			remoteAddressInfo.addressMap.Add(AddressType.IPV4, terminalInfo.ipAddress);
+			remoteAddressInfo.addressMap.Add(AddressType.SIP, terminalInfo.sipAddress);
 			this._remoteAddressInfo = remoteAddressInfo;
 		}
 

@@ -8,6 +8,7 @@ using RealPresenceDesktop.XMLAPI.request;
 using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.ServiceEngine;
 using System.Diagnostics;
+using RealPresenceDesktop.Model.Preference;
 
 namespace RealPresenceDesktop.Model.Call
 {
@@ -179,6 +180,19 @@ namespace RealPresenceDesktop.Model.Call
         }
 
         /// <summary>
+        /// The camera is muted through the VIDEO_MUTE preference: AVInputOutputManager observes it
+        /// and sets the video input to "none" while it is true.
+        /// </summary>
+        public void MuteVideo(bool mute)
+        {
+            PreferenceItem videoMutePref = ModuleContext.Instance.UserPreferenceRetriever.GetPreferenceItem(PreferenceKey.VIDEO_MUTE);
+            if (videoMutePref != null)
+            {
+                videoMutePref.ChangeValueAndNotify(mute.ToString(), null);
+            }
+        }
+
+        /// <summary>
         /// The terminal id is only checked here, never passed on; the engine call applies to the
         /// local view regardless of which terminal is active.
         /// </summary>
@@ -337,7 +351,7 @@ namespace RealPresenceDesktop.Model.Call
             {
                 //unhold success
                 case TerminalStatus.unholdSucceed:
-                case TerminalStatus.CallConnnected:
+                case TerminalStatus.TS_CONNECTED:
                     // Cleared before the id is replaced, so SendContentChanged listeners that read
                     // TerminalID still see the previous terminal.
                     IsSendingContent = false;
@@ -366,16 +380,16 @@ namespace RealPresenceDesktop.Model.Call
             {
                 switch (args.Resolution.windowId)
                 {
-                    case WindowId.WINDOW_CONTENT:
+                    case WindowId.RemoteContent:
                         addStreamOrChangeResolution("remote_content", VideoType.content, new Size(args.Resolution.width, args.Resolution.height));
                         break;
                     // WINDOW_NULL and any id not listed here are ignored.
                     case WindowId.WINDOW_NULL:
                         break;
-                    case WindowId.WINDOW_PEOPLE:
+                    case WindowId.RemotePeople:
                         addStreamOrChangeResolution("remote_people", VideoType.people, new Size(args.Resolution.width, args.Resolution.height));
                         break;
-                    case WindowId.WINDOW_PIP:
+                    case WindowId.Pip:
                         addStreamOrChangeResolution("pip_video", VideoType.people, new Size(args.Resolution.width, args.Resolution.height));
                         break;
                 }

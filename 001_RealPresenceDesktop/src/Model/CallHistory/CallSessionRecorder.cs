@@ -97,7 +97,7 @@ namespace RealPresenceDesktop.Model.CallHistory
 
                     var addressMap = CallSession.remoteAddressInfo.addressMap;
                     string address = null;
-                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.h323Alias, out address))
+                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.H323_ID, out address))
                     {
                         if (address != null)
                         {
@@ -105,8 +105,8 @@ namespace RealPresenceDesktop.Model.CallHistory
                         }
                     }
 
-                    // The h323ID address is stored in the H323E164 field.
-                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.h323ID, out address))
+                    // The E164 address is stored in the H323E164 field.
+                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.E164, out address))
                     {
                         if (address != null)
                         {
@@ -114,7 +114,7 @@ namespace RealPresenceDesktop.Model.CallHistory
                         }
                     }
 
-                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.h323Url, out address))
+                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.DIALSTRING, out address))
                     {
                         if (address != null)
                         {
@@ -122,7 +122,7 @@ namespace RealPresenceDesktop.Model.CallHistory
                         }
                     }
 
-                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.sip, out address))
+                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.SIP, out address))
                     {
                         if (address != null)
                         {
@@ -130,7 +130,7 @@ namespace RealPresenceDesktop.Model.CallHistory
                         }
                     }
 
-                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.ip, out address))
+                    if (addressMap.TryGetValue(XMLAPI.schema.AddressType.IPV4, out address))
                     {
                         if (address != null)
                         {

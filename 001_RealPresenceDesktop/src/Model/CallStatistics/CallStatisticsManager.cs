@@ -25,7 +25,7 @@ namespace RealPresenceDesktop.Model.CallStatistics
             if (!object.ReferenceEquals(callSession, _callSession))
             {
                 _callSession = callSession;
-                mediaEngine.SendCallStartMessageToProvisionServer(callSession.terminalId);
+                mediaEngine.SendCallStartMessageToProvisionServer(callSession.callId);
             }
 
             // The same report object is reused and returned each time, so callers holding an
@@ -43,7 +43,7 @@ namespace RealPresenceDesktop.Model.CallStatistics
             }
             report.CallRate = callSession.callRate.ToString();            
 
-            var stats=mediaEngine.GetSVCMediaStatistics(callSession.terminalId);
+            var stats=mediaEngine.GetSVCMediaStatistics(callSession.callId);
             if (stats != null)
             {
                 foreach (var stat in stats)

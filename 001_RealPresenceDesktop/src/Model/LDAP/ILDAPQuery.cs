@@ -21,5 +21,10 @@ namespace RealPresenceDesktop.Model.LDAP
         {
             get;
         }
+
+        /// <summary>
+        /// Searches the local cache first, then the directory server.
+        /// </summary>
+        void Invoke();
     }
 }

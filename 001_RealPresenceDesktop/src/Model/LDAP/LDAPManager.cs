@@ -165,7 +165,7 @@ namespace RealPresenceDesktop.Model.LDAP
 
 		private bool CanInvokeQuery()
 		{
-			if (BindedResultCode == DirectoryServiceErrorCode.SUCCESS)
+			if (BindedResultCode == DirectoryServiceErrorCode.DIRECTORY_SERVICE_SUCCESS)
 			{
 				return true;
 			}
@@ -207,7 +207,7 @@ namespace RealPresenceDesktop.Model.LDAP
 
 			switch (code)
 			{
-				case DirectoryServiceErrorCode.SUCCESS:
+				case DirectoryServiceErrorCode.DIRECTORY_SERVICE_SUCCESS:
 					TriggerInvokeQuery();
 					break;
 
@@ -245,6 +245,22 @@ namespace RealPresenceDesktop.Model.LDAP
 				LDAPBindStatusChanged(this, new LDAPBindStatusChangeEventArgs(false, bindedResultCode));
 		}
 
+		/// <summary>
+		/// LdapConfig has no value equality of its own, so the settings are compared one by one.
+		/// </summary>
+		private static bool IsSameConfig(LdapConfig a, LdapConfig b)
+		{
+			return a.serverType == b.serverType
+				&& a.serverAddressDirectory == b.serverAddressDirectory
+				&& a.userName == b.userName
+				&& a.password == b.password
+				&& a.baseDN == b.baseDN
+				&& a.deviceDN == b.deviceDN
+				&& a.bUsingSSL == b.bUsingSSL
+				&& a.ldapAuthenticationType == b.ldapAuthenticationType
+				&& a.expireTime == b.expireTime;
+		}
+
 		private void OnQueryFinished(object sender, EventArgs e)
 		{			
 			TriggerInvokeQuery();
@@ -256,7 +272,7 @@ namespace RealPresenceDesktop.Model.LDAP
 			{
 				LogManager.Warn("LDAPManager::OnProvisionResultReceived get null result");
 			}
-			else if (e.Result.statusCode == ProvisionStatus.ONLINE)
+			else if (e.Result.statusCode == ProvisionStatus.STATUS_OK_PROVISIONED)
 			{
 				LdapConfig LDAPConfig = new LdapConfig();
 
@@ -283,7 +299,7 @@ namespace RealPresenceDesktop.Model.LDAP
 
 				// Rebinds only when the config is new or differs from the current one, so repeated
 				// ONLINE results with identical settings do not rebind.
-				if (_LDAPConfig == null || !_LDAPConfig.Equals(LDAPConfig))
+				if (_LDAPConfig == null || !IsSameConfig(_LDAPConfig, LDAPConfig))
 				{
 					_LDAPConfig = LDAPConfig;
 					BindLDAPServer();

@@ -11,8 +11,20 @@ namespace RealPresenceDesktop.Model.LicenseManage
     public enum ActiveStatus
     {
         LICENSE_NONE = (int)LicenseStatus_status.LICENSE_NONE,
+        LICENSE_INTRIAL = (int)LicenseStatus_status.LICENSE_INTRIAL,
         LICENSE_ACTIVATED = (int)LicenseStatus_status.LICENSE_ACTIVATED
     };
+
+    /// <summary>
+    /// Result of an activation. Failure and Success are the engine's DoActivate "valid" values
+    /// (0 also when no reply came); ErrorFormat is a licence file this program can not read.
+    /// </summary>
+    public enum ActiveSoftwareResult
+    {
+        Failure = 0,
+        Success = 1,
+        ErrorFormat = 2
+    }
 
     /// <summary>
     /// Activates the software from a key pair or licence file and reports its status.

@@ -66,11 +66,15 @@ namespace RealPresenceDesktop.Model.LicenseManage
             LogManager.Debug("Performance detect------StartLicenseModule enter: " + DT.ToString("HH:mm:ss.fff"));
             LicenseStatus ret = _engine.StartLicenseModule();
          
-            // The status is set later on the WPF UI thread, so handlers run there and Status may
-            // still hold the old value when this method returns.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(
-                () => Status = (ActiveStatus)ret.status
-                ));
+            // The status is set later on the UI thread, so handlers run there and Status may
+            // still hold the old value when this method returns. With no reply (null) the status
+            // is left as it is.
+            if (ret != null)
+            {
+                ModuleContext.Instance.UIDispatcher.BeginInvoke(new Action(
+                    () => Status = (ActiveStatus)ret.status
+                    ));
+            }
           
             DT = DateTime.Now;
             LogManager.Debug("Performance detect------StartLicenseModule exit: " + DT.ToString("HH:mm:ss.fff"));
@@ -81,7 +85,7 @@ namespace RealPresenceDesktop.Model.LicenseManage
         public ActiveSoftwareResult DoActive(string license, string keycode)
         {
             // The version sent with each activation is the fixed _softwareVersion constant.
-            ActiveSoftwareResult result = _engine.DoActive(license, keycode, _softwareVersion);
+            ActiveSoftwareResult result = (ActiveSoftwareResult)_engine.DoActive(license, keycode, _softwareVersion);
             if (result == ActiveSoftwareResult.Success)
             {
                 // Only Success changes the status; a failed activation leaves the previous status

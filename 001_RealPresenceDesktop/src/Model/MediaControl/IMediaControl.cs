@@ -31,13 +31,9 @@ namespace RealPresenceDesktop.Model.MediaControl
         void StopStream(String terminalID, String streamName);
 
         /// <summary>
+        /// Takes a raw native window handle typed as int (MediaController also takes a WPF Window).
         /// With no position or size given, the stream plays at the top-left corner of the window in
         /// a 320 by 240 area.
-        /// </summary>
-        void PlayStreamOn(String terminalID, String streamName, Window target, int x = 0, int y = 0, int width = 320, int height = 240);
-
-        /// <summary>
-        /// Same as the Window overload, but takes a raw native window handle typed as int.
         /// </summary>
         void PlayStreamOn(String terminalID, String streamName, int winHandle, int x = 0, int y = 0, int width = 320, int height = 240);
 

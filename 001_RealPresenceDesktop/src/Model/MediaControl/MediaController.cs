@@ -6,8 +6,6 @@ using RealPresenceDesktop.ServiceEngine;
 
 using System.Windows.Interop;
 using System.Runtime.InteropServices;
-using RealPresenceDesktop.Common.Utilities;
-using RealPresenceDesktop.KernelEngine;
 using RealPresenceDesktop.Utilities;
 using System.Windows;
 using System.Windows.Threading;
@@ -172,11 +170,11 @@ namespace RealPresenceDesktop.Model.MediaControl
                 // requested state, not the engine's.
                 if (_enableCamera)
                 {
-                    _mediaEngine.SetWindowState(WindowId.LocalPeople, WindowState.Open);
+                    _mediaEngine.SetWindowState(WindowId.LocalPeople, XMLAPI.schema.WindowState.Open);
                 }
                 else
                 {
-                    _mediaEngine.SetWindowState(WindowId.LocalPeople, WindowState.Closed);
+                    _mediaEngine.SetWindowState(WindowId.LocalPeople, XMLAPI.schema.WindowState.Closed);
                 }
             }
         }
@@ -486,7 +484,7 @@ namespace RealPresenceDesktop.Model.MediaControl
             updateVideoRect(left, top, width, height);
         }
 
-        public void SetVideoState(WindowId videoType, WindowState videoState)
+        public void SetVideoState(WindowId videoType, XMLAPI.schema.WindowState videoState)
         {
             _mediaEngine.SetWindowState(videoType, videoState);
         }

@@ -3,7 +3,6 @@ using System;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ServerConnectionManage;
 using RealPresenceDesktop.Model;
-using XMLAPI;
 using RealPresenceDesktop.XMLAPI.schema;
 using RealPresenceDesktop.Model.Call;
 using RealPresenceDesktop.Utilities;

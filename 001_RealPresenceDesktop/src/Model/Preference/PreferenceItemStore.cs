@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.Xps;
 
 namespace RealPresenceDesktop.Model.Preference
 {
@@ -46,8 +45,8 @@ namespace RealPresenceDesktop.Model.Preference
 
         /// <summary>
         /// A duplicate key is ignored silently, with no event and no save, so the first value added
-        /// for a key wins. The event carries NeedSave false, so observers subscribe to the item
-        /// without writing it back.
+        /// for a key wins. The event carries NeedSave true, so observers subscribe to the item and
+        /// write it.
         /// </summary>
         public void AddPreferenceItem(PreferenceItem item)
         {
@@ -60,7 +59,7 @@ namespace RealPresenceDesktop.Model.Preference
             {
                 List<PreferenceItem> newItems = new List<PreferenceItem>();
                 newItems.Add(item);
-                PreferenceStoreChanged(this, new PreferenceStoreChangeEventArgs(newItems, null, false));
+                PreferenceStoreChanged(this, new PreferenceStoreChangeEventArgs(newItems, null, true));
             }
         }
 

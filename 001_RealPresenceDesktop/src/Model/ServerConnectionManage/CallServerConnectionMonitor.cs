@@ -195,7 +195,7 @@ namespace RealPresenceDesktop.Model.ServerConnectionManage
                 if (ret == null)
                 {
                     element = doc.CreateNode("element", pathArray[0], "");
-                    ret = doc.AppendChild(ret);
+                    ret = doc.AppendChild(element);
                 }
             }
             else

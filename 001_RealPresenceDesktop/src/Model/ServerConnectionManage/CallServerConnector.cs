@@ -8,7 +8,6 @@ using RealPresenceDesktop.XMLAPI.schema;
 using RealPresenceDesktop.XMLAPI.request;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ErrorManager;
-using RealPresenceDesktop.Controls;
 using System.Windows.Media.Effects;
 
 namespace RealPresenceDesktop.Model.ServerConnectionManage

@@ -34,14 +34,24 @@ namespace RealPresenceDesktop.Model.ServerConnectionManage
                 if (_status != value)
                 {
                     _status = value;
-                    // The event is posted to the WPF dispatcher asynchronously, so handlers may
-                    // read a Status newer than the change that queued them; with no Application
-                    // nothing is raised.
-                    if ((ConnectionStatusChanged != null) && (System.Windows.Application.Current != null))
+                    if (ConnectionStatusChanged != null)
                     {
-                        System.Windows.Application.Current.Dispatcher.BeginInvoke(ConnectionStatusChanged, this, null);
+                        PostConnectionStatusChanged();
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The event is posted to the WPF dispatcher asynchronously, so handlers may read a Status
+        /// newer than the change that queued them; with no Application nothing is raised. Kept
+        /// apart from the setter so the setter holds no WPF type.
+        /// </summary>
+        private void PostConnectionStatusChanged()
+        {
+            if (System.Windows.Application.Current != null)
+            {
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(ConnectionStatusChanged, this, null);
             }
         }
 

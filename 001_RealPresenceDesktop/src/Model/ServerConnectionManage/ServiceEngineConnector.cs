@@ -37,13 +37,13 @@ namespace RealPresenceDesktop.Model.ServerConnectionManage
         
         public bool Start()
         {
+            // Connecting until the engine's status change arrives, so a wait begun now is pending.
+            _serviceEngineConncectionMonitor.Status = ServerConnectionStatus.Connecting;
             return ServiceEngine.ServiceEngine.Instance.Start();
         }
         
         /// <summary>
-        /// Starts the engine and waits up to 10 seconds for Ready. It returns false at once if the
-        /// status is still Disconnected when the wait begins, because the status is only updated by
-        /// an event that arrives later.
+        /// Starts the engine and waits up to 10 seconds for Ready.
         /// </summary>
         public bool SyncStart()
         {

@@ -105,23 +105,21 @@ namespace RealPresenceDesktop.Model.Startup
         public void Startup()
 		{
 			// Do() runs on the calling thread and Startup() returns only after every stage has
-			// finished or failed, so this value is only seen by code that reads the field
-			// meanwhile.
-			_status = StartupStatus.Startuping;
+			// finished or failed.
+			Status = StartupStatus.Startuping;
 
             // create start up pipeline
             _startupPipeline = CreateStartupPipeline();
 
-            // Status is written through the field here, not the property, so StartupStatusChanged
-            // is not raised by Startup(); subscribers only hear of changes made through the Status
-            // setter.
+            // Status is written through the property, so StartupStatusChanged is raised on the
+            // calling thread.
             if (_startupPipeline.Do())
 			{
-                _status = StartupStatus.Success;
+                Status = StartupStatus.Success;
 			}
 			else
 			{
-                _status = StartupStatus.Fail;
+                Status = StartupStatus.Fail;
 			}
 		}
 
@@ -350,10 +348,11 @@ namespace RealPresenceDesktop.Model.Startup
 
             string appXml = Path.Combine(fullFolderName, "ProvisionData.xml");
 
-            string appXmlCurrentdir = Directory.GetCurrentDirectory();
+            string appXmlCurrentdir = AppDomain.CurrentDomain.BaseDirectory;
             string appXmlPath = Path.Combine(appXmlCurrentdir, "ProvisionData.xml");
-            // Overwrites any existing ProvisionData.xml on every start with the copy from the
-            // current directory; a missing source file throws here.
+            // Overwrites any existing ProvisionData.xml on every start with the copy shipped in
+            // the program's folder (an auto start runs in another working directory); a missing
+            // source file throws here.
             File.Copy(appXmlPath, appXml, true);
 
 

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 using RealPresenceDesktop.ServiceEngine;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.XMLAPI.command;
 using RealPresenceDesktop.XMLAPI.request;
 using RealPresenceDesktop.XMLAPI.response;
 using RealPresenceDesktop.XMLAPI.schema;

@@ -1,13 +1,8 @@
 namespace RealPresenceDesktop.View.Licence
 {
-    using RealPresenceDesktop.Model.License;
-    using RealPresenceDesktop.Model.NSPlus;
     using RealPresenceDesktop.ViewModel.Licence;
-    using RealPresenceDesktop.XMLAPI;
     using RealPresenceDesktop.Utilities;
     using RealPresenceDesktop.XMLAPI.schema;
-    using RealPresenceDesktop.Model.License.Request;
-    using RealPresenceDesktop.Model.License.AddMorePortSN;
     using System;
     using System.Collections.Generic;
     using System.Windows;
@@ -15,8 +10,6 @@ namespace RealPresenceDesktop.View.Licence
     using System.Windows.Media;
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
-    using RealPresenceDesktop.Model.License.Field;
-    using RealPresenceDesktop.View.Setting.LicenceCommon;
     using RealPresenceDesktop.ViewModel;
     using RealPresenceDesktop.View.Setting;
     using RealPresenceDesktop.View;

@@ -1,19 +1,12 @@
 namespace RealPresenceDesktop.View.Licence
 {
-    using RealPresenceDesktop.Model.License;
-    using RealPresenceDesktop.Model.NSPlus;
     using RealPresenceDesktop.ViewModel.Licence;
-    using RealPresenceDesktop.XMLAPI;
     using RealPresenceDesktop.Utilities;
     using RealPresenceDesktop.XMLAPI.schema;
-    using RealPresenceDesktop.Model.License.Request;
-    using RealPresenceDesktop.Model.License.AddMorePortSN;
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
-    using RealPresenceDesktop.Model.License.Field;
-    using RealPresenceDesktop.View.Setting.LicenceCommon;
     using RealPresenceDesktop.ViewModel;
     using RealPresenceDesktop.View.Setting;
     using RealPresenceDesktop.View;

@@ -5,7 +5,6 @@ using RealPresenceDesktop.ViewModel.Setting;
 using RealPresenceDesktop.Utilities;
 using System;
 using System.Windows.Interop;
-using RealPresenceDesktop.Resources;
 using System.ComponentModel;
 using RealPresenceDesktop.ViewModel;
 using RealPresenceDesktop.Model.MediaControl;

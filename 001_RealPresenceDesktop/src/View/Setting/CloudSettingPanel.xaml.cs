@@ -5,7 +5,6 @@ using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.ViewModel.Setting;
 using System.Windows.Media;
 using System.Windows.Threading;
-using RealPresenceDesktop.Resources;
 
 namespace RealPresenceDesktop.View.Setting
 {

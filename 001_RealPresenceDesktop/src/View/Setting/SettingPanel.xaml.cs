@@ -258,7 +258,7 @@ namespace RealPresenceDesktop.View.Setting
             Size boundary = new Size(800, 540);   //set this boundary size according to the UI;
             Size convertBoundary = new Size();
 
-            ViewUtils.ConvertCoordinates(boundary, out convertBoundary);
+            ViewUtils.ConvertCoordinates(boundary, ref convertBoundary);
             this.Width = convertBoundary.Width;
             this.Height = convertBoundary.Height;
             

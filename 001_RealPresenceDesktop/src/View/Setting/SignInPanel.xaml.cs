@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.Model.ConfModeConfiguration;
 using RealPresenceDesktop.ViewModel.Setting;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ServerConnectionManage;
@@ -67,7 +66,7 @@ namespace RealPresenceDesktop.View.Setting
             Size boundary = new Size(800, 540);   //set this boundary size according to the UI;
             Size convertBoundary = new Size(); ;
 
-            ViewUtils.ConvertCoordinates(boundary, out convertBoundary);
+            ViewUtils.ConvertCoordinates(boundary, ref convertBoundary);
             this.Width = convertBoundary.Width;
             this.Height = convertBoundary.Height;
         }

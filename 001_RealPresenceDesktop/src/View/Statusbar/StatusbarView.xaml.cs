@@ -1,8 +1,5 @@
 using RealPresenceDesktop.Model.Call;
-using RealPresenceDesktop.Properties;
 using RealPresenceDesktop.Utilities;
-using RealPresenceDesktop.View.Call;
-using RealPresenceDesktop.View.Dialer;
 using RealPresenceDesktop.View.Setting;
 using RealPresenceDesktop.ViewModel.Statusbar;
 using System;

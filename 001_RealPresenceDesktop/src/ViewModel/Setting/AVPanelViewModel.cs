@@ -129,7 +129,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
         private void OnAVMuteStatusChanged(object sender, AVMuteStatusChangedEventArgs e)
         {
             LogManager.Debug("AVPanelViewModel::OnAVMuteStatusChanged start");
-            if (e.Device == SystemMuteDevice.Mic)
+            if (e.Device == SystemMuteDevice.AudioInput)
             {
                 AudioInputMuted = e.Muted;
                 LogManager.Debug("AVPanelViewModel::OnAVMuteStatusChanged AudioInputMuted changed to : {0}", e.Muted);

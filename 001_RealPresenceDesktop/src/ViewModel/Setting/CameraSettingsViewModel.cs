@@ -5,7 +5,6 @@ using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.XMLAPI.schema;
 using RealPresenceDesktop.Model.MediaControl;
 using System.Windows.Threading;
-using RealPresenceDesktop.Resource.i18n;
 
 namespace RealPresenceDesktop.ViewModel.Setting
 {

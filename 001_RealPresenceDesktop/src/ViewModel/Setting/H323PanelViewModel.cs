@@ -1,6 +1,5 @@
 namespace RealPresenceDesktop.ViewModel.Setting
 {
-     using RealPresenceDesktop.ICore;
      using RealPresenceDesktop.Model.Preference;
      using System;
      using RealPresenceDesktop.Utilities;    

@@ -2,8 +2,8 @@ namespace RealPresenceDesktop.ViewModel.Setting
 {
     using System.Collections.Generic;
     using System.Windows.Input;
-    using RealPresenceDesktop.ICore;
     using RealPresenceDesktop.Model.Preference;
+    using RealPresenceDesktop.Utilities;
 
     /// <summary>
     /// This class is the view model for overall settings,
@@ -66,6 +66,14 @@ namespace RealPresenceDesktop.ViewModel.Setting
             get
             {
                 return _currentPage;
+            }
+            set
+            {
+                if (_currentPage != value)
+                {
+                    _currentPage = value;
+                    OnPropertyChanged("CurrentPage");
+                }
             }
         }
 

@@ -3,7 +3,6 @@ namespace RealPresenceDesktop.ViewModel.Setting
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using RealPresenceDesktop.ICore;
     using RealPresenceDesktop.Model.CMAIntegration;
     using System.Windows;
     using System.Windows.Input;

@@ -1,14 +1,11 @@
 using System;
 using RealPresenceDesktop.Model.Call;
 using System.Windows.Input;
-using RealPresenceDesktop.Resources;
 using RealPresenceDesktop.ViewCommands;
 using RealPresenceDesktop.View;
 using RealPresenceDesktop.Utilities;
 using System.Collections.Specialized;
 using RealPresenceDesktop.Model.Preference;
-using RealPresenceDesktop.PresentationProxy.Proxy;
-using RealPresenceDesktop.Layout;
 using System.Windows;
 
 namespace RealPresenceDesktop.ViewModel.TalkingToolbar

@@ -19,7 +19,7 @@ namespace RealPresenceDesktop.ViewModel.Converter.DialPadPanel
 
             CallType callType = (CallType)value;
             // Only H.323 gets its own image; every other CallType falls through to the SIP image.
-            if (callType == CallType.eH323CallType)
+            if (callType == CallType.H323)
             {
                 strPicPath = "pack://application:,,,/Resources/Icons/DialpadPanel/h323_on_202x40.png";
                 LogManager.Debug("CallTypeToImageConverter::Convert - switch to h323_on_202x40.png");

@@ -1,0 +1,24 @@
+using System.Windows;
+using RealPresenceDesktop.ViewModel;
+
+namespace RealPresenceDesktop.View
+{
+    /// <summary>
+    /// Asks whether to install a newer version. ShowDialog returns true when the user accepts;
+    /// the cancel button and closing the window return false.
+    /// </summary>
+    public partial class ConfirmWindow : Window
+    {
+        public ConfirmWindow(WPFWindowViewModel viewModel, string newVersion)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+            promptText.Text = string.Format("A new version ({0}) is available. Update now?", newVersion);
+        }
+
+        private void okButton_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}

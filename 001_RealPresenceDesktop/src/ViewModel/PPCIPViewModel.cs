@@ -1,0 +1,260 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using RealPresenceDesktop.ServiceEngine;
+using RealPresenceDesktop.Utilities;
+
+namespace RealPresenceDesktop.ViewModel
+{
+    /// <summary>
+    /// State of content sharing straight to a room system (PPCIP): whether the PPCIP panel is
+    /// the active mode, the connection and playing status, the last error and the addresses used
+    /// before, newest first.
+    /// </summary>
+    public class PPCIPViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// Created on first read without locking, like the other view model singletons.
+        /// </summary>
+        private static PPCIPViewModel _instance;
+
+        public static PPCIPViewModel Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new PPCIPViewModel();
+                }
+                return _instance;
+            }
+        }
+
+        public event PPCIPStatusCallback PPCIPStatusChanged;
+
+        private bool _isInPPCIPMode = false;
+        private PPCIPStatus _currentPPCIPStatus = PPCIPStatus.PPCIP_STAT_IDLE;
+        private string _errorMessage = string.Empty;
+        private bool _ppcipSettingEnable = false;
+        private bool _autoDetectSettingEnable = false;
+        private bool _isDetectingRoomDevice = false;
+        private ObservableCollection<string> _histories = new ObservableCollection<string>();
+
+        private PPCIPViewModel()
+        {
+        }
+
+        /// <summary>
+        /// Runs each time the PPCIP panel is shown: clears the last error and reloads the
+        /// address history.
+        /// </summary>
+        public void InitPPCIP()
+        {
+            LogManager.Debug("PPCIPViewModel::InitPPCIP enter");
+            ErrorMessage = string.Empty;
+            loadHistories();
+            LogManager.Debug("PPCIPViewModel::InitPPCIP exit");
+        }
+
+        /// <summary>
+        /// Records the address in the history and starts connecting to it. This program holds no
+        /// transport to a room system, so the attempt ends as a connection failure.
+        /// </summary>
+        public void Connected(string name, string password, string ip)
+        {
+            LogManager.Debug("PPCIPViewModel::Connected {0} to {1}", name, ip);
+            if (CurrentPPCIPStatus != PPCIPStatus.PPCIP_STAT_IDLE)
+            {
+                return;
+            }
+            ErrorMessage = string.Empty;
+            addHistory(ip);
+            changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTING, PPCIPStatusChangeReason.PPCIP_OK);
+
+            LogManager.Error("PPCIPViewModel::Connected no PPCIP transport to {0}", ip);
+            changeStatus(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);
+        }
+
+        public void Disconnected()
+        {
+            LogManager.Debug("PPCIPViewModel::Disconnected");
+            if (CurrentPPCIPStatus != PPCIPStatus.PPCIP_STAT_IDLE)
+            {
+                changeStatus(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_OK);
+            }
+        }
+
+        /// <summary>
+        /// Plays a monitor (its index) or an application window (its handle) on the connected
+        /// room system; with no transport the play falls back to connected.
+        /// </summary>
+        public void PlayContent(string id, ContentType type)
+        {
+            LogManager.Debug("PPCIPViewModel::PlayContent {0} {1}", type, id);
+            if (!IsPPCIPConnected)
+            {
+                return;
+            }
+            changeStatus(PPCIPStatus.PPCIP_STAT_TRYPLAY, PPCIPStatusChangeReason.PPCIP_OK);
+
+            LogManager.Error("PPCIPViewModel::PlayContent no PPCIP transport for {0}", id);
+            changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);
+        }
+
+        public void StopPlayContent()
+        {
+            LogManager.Debug("PPCIPViewModel::StopPlayContent");
+            if (IsPPCIPPlaying)
+            {
+                changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatusChangeReason.PPCIP_OK);
+            }
+        }
+
+        /// <summary>
+        /// The engine looks for room systems while the PPCIP panel is the active mode and
+        /// auto-detection is enabled; the request is sent only when that changes.
+        /// </summary>
+        private void updateRoomDeviceDetect()
+        {
+            bool detect = _isInPPCIPMode && _autoDetectSettingEnable;
+            if (detect != _isDetectingRoomDevice)
+            {
+                _isDetectingRoomDevice = detect;
+                LogManager.Debug("PPCIPViewModel::updateRoomDeviceDetect {0}", detect);
+                ServiceEngineFactory.Instance().GetMediaEngine().RoomDeviceDetect(detect);
+            }
+        }
+
+        /// <summary>
+        /// Publishes the status both as a property change and through PPCIPStatusChanged.
+        /// </summary>
+        private void changeStatus(PPCIPStatus status, PPCIPStatusChangeReason reason)
+        {
+            CurrentPPCIPStatus = status;
+            if (PPCIPStatusChanged != null)
+            {
+                PPCIPStatusChanged(status, reason);
+            }
+        }
+
+        private void loadHistories()
+        {
+            _histories.Clear();
+            foreach (PPCIPHistroyItem item in PPCIPHistoryUtil.GetHistories())
+            {
+                _histories.Add(item.Address);
+            }
+        }
+
+        /// <summary>
+        /// An address used before moves to the front instead of being listed twice.
+        /// </summary>
+        private void addHistory(string ip)
+        {
+            PPCIPHistroyItem old = PPCIPHistoryUtil.GetHistories().FirstOrDefault(i => i.Address == ip);
+            if (old != null)
+            {
+                PPCIPHistoryUtil.RemoveHistory(old);
+            }
+            PPCIPHistoryUtil.AddHistory(new PPCIPHistroyItem() { Address = ip, TimeStamp = DateTime.Now.ToString("s") });
+            loadHistories();
+        }
+
+        public bool IsInPPCIPMode
+        {
+            get { return _isInPPCIPMode; }
+            set
+            {
+                if (_isInPPCIPMode != value)
+                {
+                    _isInPPCIPMode = value;
+                    OnPropertyChanged("IsInPPCIPMode");
+                    updateRoomDeviceDetect();
+                }
+            }
+        }
+
+        public PPCIPStatus CurrentPPCIPStatus
+        {
+            get { return _currentPPCIPStatus; }
+            private set
+            {
+                if (_currentPPCIPStatus != value)
+                {
+                    _currentPPCIPStatus = value;
+                    OnPropertyChanged("CurrentPPCIPStatus");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Connected covers trying to play and playing as well.
+        /// </summary>
+        public bool IsPPCIPConnected
+        {
+            get
+            {
+                return _currentPPCIPStatus == PPCIPStatus.PPCIP_STAT_CONNECTED
+                    || _currentPPCIPStatus == PPCIPStatus.PPCIP_STAT_TRYPLAY
+                    || _currentPPCIPStatus == PPCIPStatus.PPCIP_STAT_PLAYING;
+            }
+        }
+
+        public bool IsPPCIPPlaying
+        {
+            get
+            {
+                return _currentPPCIPStatus == PPCIPStatus.PPCIP_STAT_TRYPLAY
+                    || _currentPPCIPStatus == PPCIPStatus.PPCIP_STAT_PLAYING;
+            }
+        }
+
+        public string ErrorMessage
+        {
+            get { return _errorMessage; }
+            set
+            {
+                if (_errorMessage != value)
+                {
+                    _errorMessage = value;
+                    OnPropertyChanged("ErrorMessage");
+                }
+            }
+        }
+
+        public bool PPCIPSettingEnable
+        {
+            get { return _ppcipSettingEnable; }
+            set
+            {
+                if (_ppcipSettingEnable != value)
+                {
+                    _ppcipSettingEnable = value;
+                    OnPropertyChanged("PPCIPSettingEnable");
+                }
+            }
+        }
+
+        public bool AutoDetectSettingEnable
+        {
+            get { return _autoDetectSettingEnable; }
+            set
+            {
+                if (_autoDetectSettingEnable != value)
+                {
+                    _autoDetectSettingEnable = value;
+                    OnPropertyChanged("AutoDetectSettingEnable");
+                    updateRoomDeviceDetect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Addresses connected to before, newest first.
+        /// </summary>
+        public ObservableCollection<string> Histories
+        {
+            get { return _histories; }
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.ObjectModel;
+
+using RealPresenceDesktop.Model.CallHistory;
+using RealPresenceDesktop.Model.PlaceCallHelper;
+using RealPresenceDesktop.ViewModel.Converter.RecentsPanel;
+using RealPresenceDesktop.XMLAPI.schema;
+
+namespace RealPresenceDesktop.ViewModel
+{
+    /// <summary>
+    /// View model for the recent-calls list: one row per call history group, newest first, with
+    /// the addresses of the group's latest call for redialing. The rows are rebuilt whenever the
+    /// call history changes.
+    /// </summary>
+    public class RecentsPanelViewModel : ViewModelBase
+    {
+        private ObservableCollection<RecentCall> records = new ObservableCollection<RecentCall>();
+
+        public RecentsPanelViewModel()
+        {
+            SortRecords(CallHistoryManager.Instance.GetGroupInfo());
+            CallHistoryManager.Instance.CallHistoryChanged += OnCallHistoryChanged;
+        }
+
+        private void OnCallHistoryChanged(object sender, EventArgs e)
+        {
+            SortRecords(CallHistoryManager.Instance.GetGroupInfo());
+        }
+
+        public ObservableCollection<RecentCall> Records
+        {
+            get { return records; }
+        }
+
+        /// <summary>
+        /// Rebuilds Records in the order of groupInfos, so Records[i] is the row of groupInfos[i].
+        /// </summary>
+        public void SortRecords(CallHistoryGroupInfo[] groupInfos)
+        {
+            records.Clear();
+            foreach (CallHistoryGroupInfo groupInfo in groupInfos)
+            {
+                CallHistoryDetailInfo[] details = CallHistoryManager.Instance.GetDetailInfoOfGroup(groupInfo);
+                AddressInfos addresses = null;
+                string displayAddr = string.Empty;
+                // Details come newest first; the latest call gives the addresses.
+                if (details != null && details.Length > 0)
+                {
+                    CallHistoryDetailInfo latest = details[0];
+                    addresses = new AddressInfos(latest.H323E164, latest.H323Alias, latest.H323URL, latest.SIPURI, latest.IPAddress);
+                    displayAddr = groupInfo.CallType == CallType.SIP ? FirstAddress(latest.SIPURI, latest.IPAddress)
+                        : FirstAddress(latest.H323E164, latest.H323Alias, latest.IPAddress, latest.H323URL);
+                }
+                records.Add(new RecentCall(groupInfo.Direction, groupInfo.DisplayName, displayAddr,
+                    CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
+            }
+        }
+
+        private static string FirstAddress(params string[] candidates)
+        {
+            foreach (string address in candidates)
+            {
+                if (!string.IsNullOrEmpty(address) && address != "(null)")
+                {
+                    return address;
+                }
+            }
+            return string.Empty;
+        }
+    }
+}
