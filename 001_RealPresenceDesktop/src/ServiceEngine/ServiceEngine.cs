@@ -102,7 +102,7 @@ namespace RealPresenceDesktop.ServiceEngine
             {
                 if (_socket != null)
                 {
-                    _socket.Shutdown(SocketShutdown.Both);
+                    NetworkUtil.Shutdown(_socket);
                     _socket.Close();
                     _socket = null;
                 }
@@ -152,7 +152,7 @@ namespace RealPresenceDesktop.ServiceEngine
                         }
                         else if (_stopThread)
                         {
-                            _socket.Shutdown(SocketShutdown.Both);
+                            NetworkUtil.Shutdown(_socket);
                             _socket.Close();
                             _socket = null;
                             return;
@@ -229,7 +229,7 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     OnNetworkError(new NetworkErrorEventArgs(se.Message));
 
-                    _socket.Shutdown(SocketShutdown.Both);
+                    NetworkUtil.Shutdown(_socket);
                     _socket.Close();
                     _socket = null;
                     return;
@@ -274,7 +274,7 @@ namespace RealPresenceDesktop.ServiceEngine
         {
             if (_socket != null)
             {
-                _socket.Shutdown(SocketShutdown.Both);
+                NetworkUtil.Shutdown(_socket);
                 _socket.Close();
                 _socket = null;
             }
@@ -381,7 +381,7 @@ namespace RealPresenceDesktop.ServiceEngine
                     OnNetworkError(new NetworkErrorEventArgs(se.Message));
                     if (_socket != null)
                     {
-                        _socket.Shutdown(SocketShutdown.Both);
+                        NetworkUtil.Shutdown(_socket);
                         _socket.Close();
                         _socket = null;
                     }

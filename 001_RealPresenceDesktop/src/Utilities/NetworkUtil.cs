@@ -105,6 +105,20 @@ namespace RealPresenceDesktop.Utilities
             return "0.0.0.0";
         }
 
+        /// <summary>
+        /// Shuts a connection down; a connection the engine has already dropped is only closed.
+        /// </summary>
+        public static void Shutdown(Socket socket)
+        {
+            try
+            {
+                socket.Shutdown(SocketShutdown.Both);
+            }
+            catch (SocketException)
+            {
+            }
+        }
+
         private static void EnsurePortMap()
         {
             if (_portMap == null)
