@@ -367,7 +367,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter.Value = info.CallRate;
                 command.Parameters.Add(parameter);
 
-                parameter = new SQLiteParameter("@callDirection", System.Data.DbType.UInt32);
+                parameter = new SQLiteParameter("@CallDirection", System.Data.DbType.UInt32);
                 switch (info.CallDirection)
                 {
                     case CallDirection.OutgoingCall:
@@ -575,7 +575,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 }
                 command.Parameters.Add(parameter);
 
-                parameter = new SQLiteParameter("@callDirection", System.Data.DbType.UInt32);
+                parameter = new SQLiteParameter("@CallDirection", System.Data.DbType.UInt32);
                 switch (groupInfo.Direction)
                 {
                     case CallDirection.OutgoingCall:
@@ -721,7 +721,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 }
                 command.Parameters.Add(parameter);
 
-                parameter = new SQLiteParameter("@callDirection", System.Data.DbType.UInt32);
+                parameter = new SQLiteParameter("@CallDirection", System.Data.DbType.UInt32);
                 switch (info.Direction)
                 {
                     case CallDirection.OutgoingCall:

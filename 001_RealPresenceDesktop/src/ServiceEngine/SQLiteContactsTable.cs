@@ -1049,7 +1049,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 ContactsTableName);
 
             SQLiteParameter idParam = new SQLiteParameter(
-                "@contactID", DbType.Int32);
+                "@ContactID", DbType.Int32);
             idParam.Value = contactID;
 
             command.Parameters.Add(idParam);
@@ -1100,7 +1100,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 DevicesTableName);
 
             SQLiteParameter idParam = new SQLiteParameter(
-                "@contactID", DbType.Int32);
+                "@ContactID", DbType.Int32);
             idParam.Value = contactID;
 
             command.Parameters.Add(idParam);
@@ -1157,7 +1157,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 DevicesTableName);
 
             SQLiteParameter idParam = new SQLiteParameter(
-                "@contactID", DbType.Int32);
+                "@ContactID", DbType.Int32);
             idParam.Value = contactID;
 
             command.Parameters.Add(idParam);
@@ -1177,7 +1177,7 @@ namespace RealPresenceDesktop.ServiceEngine
             command.CommandText = string.Format(m_strDeleteDevicesCommand,
                 DevicesTableName);
 
-            SQLiteParameter idParam = new SQLiteParameter("@contactID", DbType.Int32);
+            SQLiteParameter idParam = new SQLiteParameter("@ContactID", DbType.Int32);
             idParam.Value = contactID;
 
             command.Parameters.Add(idParam);

@@ -34,24 +34,14 @@ namespace RealPresenceDesktop.Model.ServerConnectionManage
                 if (_status != value)
                 {
                     _status = value;
-                    if (ConnectionStatusChanged != null)
+                    // The event is posted to the UI dispatcher asynchronously, so handlers may
+                    // read a Status newer than the change that queued them; with no UI dispatcher
+                    // nothing is raised.
+                    if ((ConnectionStatusChanged != null) && (ModuleContext.Instance.UIDispatcher != null))
                     {
-                        PostConnectionStatusChanged();
+                        ModuleContext.Instance.UIDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, ConnectionStatusChanged, this, null);
                     }
                 }
-            }
-        }
-
-        /// <summary>
-        /// The event is posted to the WPF dispatcher asynchronously, so handlers may read a Status
-        /// newer than the change that queued them; with no Application nothing is raised. Kept
-        /// apart from the setter so the setter holds no WPF type.
-        /// </summary>
-        private void PostConnectionStatusChanged()
-        {
-            if (System.Windows.Application.Current != null)
-            {
-                System.Windows.Application.Current.Dispatcher.BeginInvoke(ConnectionStatusChanged, this, null);
             }
         }
 
