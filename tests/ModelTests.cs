@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using RealPresenceDesktop.Model.Call;
+using RealPresenceDesktop.Model.CallHistory;
 using RealPresenceDesktop.Model.CMAIntegration;
 using RealPresenceDesktop.Model.ErrorManager;
 using RealPresenceDesktop.Model.LDAP;
@@ -132,6 +133,27 @@ namespace RealPresenceDesktop.Tests
             {
                 HangUpAndWaitClosed(session);
             }
+        }
+
+        [Fact]
+        public void FinishedCallsAreRecordedWithTheirAddressAndAnUnansweredOneAsMissed()
+        {
+            ICallSession answered = ReceiveCall("10.1.9.1");
+            Model.CallManager.AcceptCall();
+            Assert.True(EngineFixture.WaitFor(() => answered.callStatus == CallStatus.connected));
+            HangUpAndWaitClosed(answered);
+            HangUpAndWaitClosed(ReceiveCall("10.1.9.2"));
+
+            CallHistoryDetailInfo first = null, second = null;
+            Assert.True(EngineFixture.WaitFor(() =>
+            {
+                CallHistoryDetailInfo[] details = CallHistoryManager.Instance.GetGroupInfo().SelectMany(g => CallHistoryManager.Instance.GetDetailInfoOfGroup(g)).ToArray();
+                first = details.FirstOrDefault(d => d.IPAddress == "10.1.9.1");
+                second = details.FirstOrDefault(d => d.IPAddress == "10.1.9.2");
+                return first != null && second != null;
+            }), "both calls are in the history with their addresses");
+            Assert.Equal(CallDirection.IncomingCall, first.CallDirection);
+            Assert.Equal(CallDirection.IncomingCallMissed, second.CallDirection);
         }
 
         [Fact]
