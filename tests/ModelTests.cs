@@ -323,6 +323,12 @@ namespace RealPresenceDesktop.Tests
             string callId = _engine.StandIn.SendIncomingCall(address);
             ICallSession session = null;
             Assert.True(EngineFixture.WaitFor(() => (session = Model.CallManager.callSessions.ToArray().FirstOrDefault(s => s.callId == callId)) != null), "the incoming call appears");
+            // The session is added, and its history recorder built, under this lock on the
+            // notification thread; in the program that thread is the UI thread, so nothing acts
+            // on the call before it is released.
+            lock (typeof(CallManager).GetField("_callSessionCollectionChangeLock", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Model.CallManager))
+            {
+            }
             return session;
         }
 
