@@ -9,6 +9,7 @@ using RealPresenceDesktop.Model.ErrorManager;
 using RealPresenceDesktop.Model.LDAP;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ServerConnectionManage;
+using RealPresenceDesktop.Model.SoftwareUpdate;
 using RealPresenceDesktop.ServiceEngine;
 using RealPresenceDesktop.XMLAPI.schema;
 using Xunit;
@@ -24,6 +25,7 @@ namespace RealPresenceDesktop.Tests
     {
         private const string PreferenceInitialValueXml = "RealPresenceDesktop.Model.Preference.PreferenceInitialValue.xml";
         private const string SignInServer = "127.0.0.1";
+        private const string SignInUser = "desktop";
         private const string DialedAddress = "127.0.0.2";
 
         readonly EngineFixture _engine;
@@ -66,7 +68,7 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void PlaceCallRefusesADisabledCallTypeAndPlacesNothing()
+        public void WithCallingOffNoCallIsPlacedOrReceived()
         {
             // Signed out (the state after start-up) and without a licence, calling is off.
             SignOut();
@@ -79,6 +81,9 @@ namespace RealPresenceDesktop.Tests
             Assert.Empty(Model.CallManager.callSessions);
             Thread.Sleep(200);
             Assert.Equal(creates, Count("CCStub <- CreateCallReq"));
+
+            // The engine receives nothing through a call server the config file turns off.
+            Assert.Null(_engine.StandIn.SendIncomingCall("10.1.2.9"));
         }
 
         [Fact]
@@ -105,7 +110,7 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void MicMuteDtmfAndFeccOfAConnectedCallReachTheEngine()
+        public void MicMuteDtmfFeccAndContentOfAConnectedCallReachTheEngine()
         {
             ICallSession session = ReceiveCall("10.1.2.4");
             try
@@ -128,6 +133,12 @@ namespace RealPresenceDesktop.Tests
 
                 media.SendFECC(FECCKey.left, FECCAction.start);
                 Assert.Equal(feccs + 1, Count("MPStub <- SendFECCKeyReq"));
+
+                Assert.False(media.IsSendingContent);
+                media.SendContent(true, "DISPLAY1", "");
+                Assert.True(EngineFixture.WaitFor(() => media.IsSendingContent), "the engine reports the content as sent");
+                media.SendContent(false, "DISPLAY1", "");
+                Assert.True(EngineFixture.WaitFor(() => !media.IsSendingContent), "the engine reports the content as stopped");
             }
             finally
             {
@@ -208,16 +219,21 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void SignInTurnsTheProvisioningResultIntoProvisionData()
+        public void SignInIsRefusedUnlessTheServerKnowsTheAccountAndTurnsItsResultIntoProvisionData()
         {
             SignOut();
             ISettingRetriever provision = Model.CMAConnectionManager.ProvisionDataRetriever;
             Assert.Equal("", provision.GetPreferenceValue(PreferenceKey.GK_ADDRESS));
             Assert.Equal("False", provision.GetPreferenceValue(PreferenceKey.ENABLE_H323));
+            IServerConnectionStatusIndicator connection = ServerConnection();
+
+            Login("guest");
+            Assert.True(EngineFixture.WaitFor(() => connection.ErrorMessage != null && connection.ErrorMessage.ErrorCode == 10006), "the refusal is shown");
+            Assert.Equal(ServerConnectionStatus.Disconnected, connection.Status);
+            Assert.Equal("False", provision.GetPreferenceValue(PreferenceKey.ENABLE_H323));
 
             SignIn();
 
-            IServerConnectionStatusIndicator connection = ServerConnection();
             Assert.True(EngineFixture.WaitFor(() => connection.Status == ServerConnectionStatus.Connected), "the server connection is up, was " + connection.Status);
             Assert.Null(connection.ErrorMessage);
             Assert.Equal("True", provision.GetPreferenceValue(PreferenceKey.ENABLE_H323));
@@ -239,6 +255,26 @@ namespace RealPresenceDesktop.Tests
             Assert.Equal("False", provision.GetPreferenceValue(PreferenceKey.ENABLE_H323));
             Assert.True(EngineFixture.WaitFor(() => connection.Status == ServerConnectionStatus.Disconnected), "the server connection is down, was " + connection.Status);
             Assert.Equal(10001, connection.ErrorMessage.ErrorCode);
+        }
+
+        [Fact]
+        public void UpdateCheckNotifiesTheOfferedVersion()
+        {
+            SoftwareUpdateNotifyUIEventArgs offered = null;
+            EventHandler<SoftwareUpdateNotifyUIEventArgs> onNotify = (s, e) => offered = e;
+            Model.SoftUpdateManager.SoftwareUpdateNotify += onNotify;
+            try
+            {
+                Model.SoftUpdateManager.CheckUpdate();
+                Assert.True(EngineFixture.WaitFor(() => offered != null), "the update notice arrives");
+            }
+            finally
+            {
+                Model.SoftUpdateManager.SoftwareUpdateNotify -= onNotify;
+            }
+            Assert.Equal("2.0.0", offered.NewVersion);
+            Assert.Equal("updates/RealPresenceDesktop-2.0.0.msi", offered.Path);
+            Assert.False(offered.IsRequired);
         }
 
         [Fact]
@@ -285,25 +321,38 @@ namespace RealPresenceDesktop.Tests
         }
 
         /// <summary>
-        /// Signs in with a server address through ICMASigninAssistant, as the sign-in screen does,
-        /// and waits until the provisioning result has been taken in.
+        /// Lets the account through the stand-in's provisioning server, signs in with a server
+        /// address through ICMASigninAssistant, as the sign-in screen does, and waits until the
+        /// provisioning result has been taken in.
         /// </summary>
         private void SignIn()
+        {
+            _engine.StandIn.AllowSignIn(SignInUser);
+            Login(SignInUser);
+            Assert.True(EngineFixture.WaitFor(() => Model.CMAConnectionManager.ProvisionDataRetriever.GetPreferenceValue(PreferenceKey.GK_ADDRESS) == "127.0.0.1"), "the provision data is taken in");
+        }
+
+        /// <summary>
+        /// Signs in as the given user and waits for the provisioning server's result.
+        /// </summary>
+        private void Login(string user)
         {
             int results = Count("CCSkeleton <- ProvisionResultResp");
             SigninInfo info = new SigninInfo();
             info._email = "";
             info._serverAddress = SignInServer;
-            info._username = "desktop";
+            info._username = user;
             info._password = "secret";
             info._isSavingPassword = false;
             Model.CmaSigninAssistant.Login(info);
             Assert.True(EngineFixture.WaitFor(() => Count("CCSkeleton <- ProvisionResultResp") > results), "a provisioning result arrives");
-            Assert.True(EngineFixture.WaitFor(() => Model.CMAConnectionManager.ProvisionDataRetriever.GetPreferenceValue(PreferenceKey.GK_ADDRESS) == "127.0.0.1"), "the provision data is taken in");
         }
 
         /// <summary>
         /// Signs out; when the server was signed in, waits until its sign-out result has arrived.
+        /// Then the reverted provision data goes out to its observers (the call servers' config
+        /// among them), as CMAProvisionManager sends it on the disconnected status that the
+        /// program's UI thread delivers; tests run no UI dispatcher.
         /// </summary>
         private void SignOut()
         {
@@ -315,12 +364,19 @@ namespace RealPresenceDesktop.Tests
                 Assert.True(EngineFixture.WaitFor(() => Count("CCSkeleton <- ProvisionResultResp") > results), "the sign-out result arrives");
                 Thread.Sleep(100);
             }
+            PreferenceNotificationMediatorManager.Instance.NotifyChanges();
         }
 
+        /// <summary>
+        /// Signs in (calls come in through the provisioned gatekeeper) and receives a call once the
+        /// stand-in has registered.
+        /// </summary>
         private ICallSession ReceiveCall(string address)
         {
+            SignIn();
             Assert.Empty(Model.CallManager.callSessions);
-            string callId = _engine.StandIn.SendIncomingCall(address);
+            string callId = null;
+            Assert.True(EngineFixture.WaitFor(() => (callId = _engine.StandIn.SendIncomingCall(address)) != null), "the stand-in takes calls");
             ICallSession session = null;
             Assert.True(EngineFixture.WaitFor(() => (session = Model.CallManager.callSessions.ToArray().FirstOrDefault(s => s.callId == callId)) != null), "the incoming call appears");
             // The session is added, and its history recorder built, under this lock on the

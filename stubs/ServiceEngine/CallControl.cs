@@ -1,11 +1,15 @@
 // A stand-in for the native service engine, which can't be had here: its call control (CC). It keeps the calls
 // and terminals it created and tells the program how they go (the far end rings, then answers), registers with
-// the call servers the program's config file turns on, and plays the directory (contacts.xml) and the
-// provisioning server (provision.xml). Its notifications go out on CCSkeleton.
+// the call servers the program's config file turns on (and receives calls only through them), and plays the
+// directory (contacts.xml) and the provisioning server (provision.xml; it refuses every sign-in but those a
+// test lets through, and offers the update of update.xml). Its notifications go out on CCSkeleton.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -55,11 +59,15 @@ namespace ServiceEngineStub
         private int _lastCallId;
         private string _configFilePath;
         private bool _directoryBound;
+        private readonly HashSet<CallType> _registered = new HashSet<CallType>();
+        private readonly HashSet<string> _signInAccounts = new HashSet<string>();
+        private string _address;
 
         public CallControl(NotificationChannel notifications, string dataDirectory)
         {
             _notifications = notifications;
             _dataDirectory = dataDirectory;
+            _address = PreferredAddress();
         }
 
         public object Handle(object request)
@@ -109,28 +117,62 @@ namespace ServiceEngineStub
                     Later(NotifyDelay, () => Notify(SearchDirectory(req.pattern, bound)));
                     break;
                 case LoginProvisionServerReq req:
-                    Later(NotifyDelay, () => Notify(ProvisionResult(LoadProvisionSetting())));
+                    ProvisionSetting result;
+                    lock (_lock)
+                    {
+                        result = _signInAccounts.Contains(req.LoginInfo.userName ?? "") ? LoadProvisionSetting() : new ProvisionSetting { statusCode = ProvisionStatus.STATUS_ERR_AUTHENTICATION_FAILED };
+                    }
+                    Later(NotifyDelay, () => Notify(ProvisionResult(result)));
                     break;
                 case LogoutProvisionServerReq req:
                     ProvisionSetting loggedOut = new ProvisionSetting();
                     loggedOut.statusCode = ProvisionStatus.OFFLINE;
                     Later(NotifyDelay, () => Notify(ProvisionResult(loggedOut)));
                     break;
+                case SoftwareUpdateCheckReq req:
+                    SoftwareUpdateNotifyReq update = new SoftwareUpdateNotifyReq();
+                    update.SoftwareUpdateMessage = (SoftwareUpdateMessage)LoadData("update.xml", typeof(SoftwareUpdateMessage), "SoftwareUpdateMessage");
+                    Later(NotifyDelay, () => Notify(update));
+                    break;
+                case SendContentReq req:
+                    ContentStatusLater(req.terminalId, ContentStatus.Send);
+                    break;
+                case StopContentReq req:
+                    ContentStatusLater(req.terminalId, ContentStatus.inactive);
+                    break;
             }
             return response;
         }
 
         /// <summary>
-        /// A far end calls in: a new call with one offered terminal, told to the program by IncomingCall.
+        /// The provisioning server accepts this account's sign-in from now on.
+        /// </summary>
+        public void AllowSignIn(string userName)
+        {
+            lock (_lock)
+            {
+                _signInAccounts.Add(userName);
+            }
+        }
+
+        /// <summary>
+        /// A far end calls in: a new call with one offered terminal, told to the program by IncomingCall. Null,
+        /// with the reason logged, while the program's config file has the call's type off or unregistered.
         /// </summary>
         public string IncomingCall(string address)
         {
             IncomingCallReq notification = new IncomingCallReq();
             string callId;
+            CallType callType = address.Contains("@") ? CallType.SIP : CallType.H323;
             lock (_lock)
             {
+                if (!_registered.Contains(callType))
+                {
+                    ServiceEngineStandIn.WriteLog("CC: no incoming {0} call: the config file has {0} calling off or unregistered", callType);
+                    return null;
+                }
                 CallRecord call = CreateCall();
-                Terminal terminal = AddTerminal(call, address, AddressKindOf(address), address.Contains("@") ? CallType.SIP : CallType.H323, IncomingCallRate, true);
+                Terminal terminal = AddTerminal(call, address, AddressKindOf(address), callType, IncomingCallRate, true);
                 terminal.State = TerminalState.Offered;
                 callId = call.Id;
                 notification.Call = new Call();
@@ -302,6 +344,56 @@ namespace ServiceEngineStub
             Later(NotifyDelay, () => NotifyDisconnected(ended));
         }
 
+        /// <summary>
+        /// Content sharing on a connected terminal: the engine reports the new content status.
+        /// </summary>
+        private void ContentStatusLater(string terminalId, ContentStatus status)
+        {
+            lock (_lock)
+            {
+                if (FindConnected(terminalId ?? "") == null)
+                {
+                    return;
+                }
+            }
+            SetContentStatusReq notification = new SetContentStatusReq();
+            notification.terminalId = terminalId;
+            notification.contentStatus = status;
+            Later(NotifyDelay, () => Notify(notification));
+        }
+
+        /// <summary>
+        /// Tells the program, as NicChanged, when the address of the connection its network monitor prefers
+        /// (a VPN, else wired, else the first active one) has changed since the last check.
+        /// </summary>
+        public void CheckAddress()
+        {
+            string address = PreferredAddress();
+            lock (_lock)
+            {
+                if (address == _address)
+                {
+                    return;
+                }
+                _address = address;
+            }
+            NicChangedReq notification = new NicChangedReq();
+            notification.strNewIpAddr = address;
+            Notify(notification);
+        }
+
+        private static string PreferredAddress()
+        {
+            var active = NetworkInterface.GetAllNetworkInterfaces()
+                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                .Select(n => new { Nic = n, Address = n.GetIPProperties().UnicastAddresses.Select(a => a.Address).LastOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a)) })
+                .Where(n => n.Address != null).ToList();
+            var preferred = active.FirstOrDefault(n => active.Count > 1 && n.Nic.Name.Contains("VPN"))
+                ?? active.FirstOrDefault(n => n.Nic.NetworkInterfaceType != NetworkInterfaceType.Wireless80211)
+                ?? active.FirstOrDefault();
+            return (preferred == null) ? "" : preferred.Address.ToString();
+        }
+
         private void NotifyDisconnected(List<Terminal> ended)
         {
             foreach (Terminal terminal in ended)
@@ -418,7 +510,8 @@ namespace ServiceEngineStub
         /// Registers with the gatekeeper (H.323) and the registrar (SIP) where the program's config file turns
         /// registration on: Inline, then Online when a server address is given, else Offline (SERVER_UNREACHABLE,
         /// a key of the program's error table). Nothing is sent
-        /// for a protocol whose registration is off (the program clears that status itself).
+        /// for a protocol whose registration is off (the program clears that status itself). Calls come in
+        /// only through a registration that goes online.
         /// </summary>
         private void Register(bool h323, bool sip)
         {
@@ -440,6 +533,18 @@ namespace ServiceEngineStub
             if (sip && ConfigValue(config, "SIP/enableSIP") == "enable" && ConfigValue(config, "SIP/sipServerType") == "specify")
             {
                 registrations.Add(new KeyValuePair<CallType, bool>(CallType.SIP, ConfigValue(config, "SIP/sipRegistarServer") != ""));
+            }
+            lock (_lock)
+            {
+                if (h323)
+                {
+                    _registered.Remove(CallType.H323);
+                }
+                if (sip)
+                {
+                    _registered.Remove(CallType.SIP);
+                }
+                _registered.UnionWith(registrations.Where(r => r.Value).Select(r => r.Key));
             }
             Later(NotifyDelay, () =>
             {

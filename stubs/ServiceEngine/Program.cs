@@ -22,7 +22,10 @@ namespace ServiceEngineStub
                 if (line.StartsWith("incoming ") && line.Length > "incoming ".Length)
                 {
                     string callId = engine.SendIncomingCall(line.Substring("incoming ".Length).Trim());
-                    ServiceEngineStandIn.WriteLog("incoming call {0}", callId);
+                    if (callId != null)
+                    {
+                        ServiceEngineStandIn.WriteLog("incoming call {0}", callId);
+                    }
                 }
                 else if (line.Length > 0)
                 {

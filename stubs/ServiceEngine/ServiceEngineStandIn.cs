@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Threading;
 using System.Xml;
 
 namespace ServiceEngineStub
@@ -18,9 +19,14 @@ namespace ServiceEngineStub
         private NotificationChannel _ccSkeleton;
         private NotificationChannel _mpSkeleton;
         private CallControl _callControl;
+        private Timer _addressCheck;
+        /// <summary>
+        /// How often this machine's addresses are compared with the last ones, in milliseconds.
+        /// </summary>
+        private const int AddressCheckPeriod = 2000;
 
         /// <summary>
-        /// Reads PortMap.xml, contacts.xml and provision.xml from the folder this assembly lies in.
+        /// Reads PortMap.xml, contacts.xml, provision.xml and update.xml from the folder this assembly lies in.
         /// </summary>
         public ServiceEngineStandIn()
             : this(Path.GetDirectoryName(typeof(ServiceEngineStandIn).Assembly.Location))
@@ -71,6 +77,9 @@ namespace ServiceEngineStub
             _ccSkeleton.Start();
             _mpStub.Start();
             _mpSkeleton.Start();
+            // Polled: under Mono, NetworkChange's netlink socket can be closed by the finalizer while it
+            // is still read, which then takes data from whatever socket reuses its descriptor.
+            _addressCheck = new Timer(state => _callControl.CheckAddress(), null, AddressCheckPeriod, AddressCheckPeriod);
         }
 
         /// <summary>
@@ -78,6 +87,10 @@ namespace ServiceEngineStub
         /// </summary>
         public void Stop()
         {
+            if (_addressCheck != null)
+            {
+                _addressCheck.Dispose();
+            }
             foreach (Channel channel in new Channel[] { _ccStub, _ccSkeleton, _mpStub, _mpSkeleton })
             {
                 if (channel != null)
@@ -88,11 +101,21 @@ namespace ServiceEngineStub
         }
 
         /// <summary>
-        /// A call from the given address comes in: sends IncomingCall and returns the new call's id.
+        /// A call from the given address comes in: sends IncomingCall and returns the new call's id; null
+        /// (the reason logged) while the program's config file has that call type off or unregistered.
         /// </summary>
         public string SendIncomingCall(string address)
         {
             return _callControl.IncomingCall(address);
+        }
+
+        /// <summary>
+        /// The provisioning server, which refuses every sign-in, lets this account sign in from now on.
+        /// For tests only: the console offers no way to call it.
+        /// </summary>
+        public void AllowSignIn(string userName)
+        {
+            _callControl.AllowSignIn(userName);
         }
 
         private static int PortNumber(XmlDocument portMap, string name)

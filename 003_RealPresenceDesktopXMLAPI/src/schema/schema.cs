@@ -40,6 +40,7 @@ namespace RealPresenceDesktop.XMLAPI.schema {
         inactive,
         waitingForReceiver,
         Receive,
+        Send,
         Stop,
         error,
         p2PCONTENTUNAVAILABLE,
@@ -183,6 +184,8 @@ namespace RealPresenceDesktop.XMLAPI.schema {
         OFFLINE,
         STATUS_OK_NOTYETPROVISION,
         STATUS_OK_PROVISIONED,
+        STATUS_ERR_AUTHENTICATION_FAILED,
+        STATUS_ERR_DEVICE_TYPE,
     }
     
     [System.SerializableAttribute()]
