@@ -380,6 +380,7 @@ namespace RealPresenceDesktop.View
                         if (window.IsAutoAnswerVideoMute)
                         {
                             ViewModel.IsVideoMute = true;
+                            ExecuteVideoMuteAction();
                         }
 
                         // Set the mic mute if auto answer option is true

@@ -53,11 +53,8 @@ namespace RealPresenceDesktop.ViewCommands
             // path does not throw.
             if ( callSessions.Count > 0 )
             {                
-                // Video is muted through the VIDEO_MUTE preference, which the AV manager applies to
-                // the video input.
-                PreferenceItem videoMutePref = ModuleContext.Instance.UserPreferenceRetriever.GetPreferenceItem(PreferenceKey.VIDEO_MUTE);
-                videoMutePref.ChangeValueAndNotify((!videoMute) ? "true" : "false", this);
-                TriggerPreferenceItemChangedEvent(videoMutePref, new PreferenceValueChangedEventArgs(this));
+                callSessions[0].mediaSession.MuteVideo(!videoMute);                
+                TriggerPreferenceItemChangedEvent(this, new PreferenceValueChangedEventArgs(this));
                 LogManager.Debug("CALLENIACommandVideoMute:Execute - MuteVideo({0})", (!videoMute).ToString());
             }
         }

@@ -188,7 +188,7 @@ namespace RealPresenceDesktop.Model.Call
             PreferenceItem videoMutePref = ModuleContext.Instance.UserPreferenceRetriever.GetPreferenceItem(PreferenceKey.VIDEO_MUTE);
             if (videoMutePref != null)
             {
-                videoMutePref.ChangeValueAndNotify(mute.ToString(), null);
+                videoMutePref.ChangeValueAndNotify(mute ? "true" : "false", null);
             }
         }
 
