@@ -18,11 +18,11 @@ namespace RealPresenceDesktop.ViewModel
 
         /// <summary>
         /// The cause is taken before the base publishes the status, so the notice raised on
-        /// disconnected already shows it.
+        /// disconnected, or on closed for a dial the engine refused, already shows it.
         /// </summary>
         protected override void onCallStatusChanged(ICallSession session)
         {
-            if (session.callStatus == CallStatus.disconnected && session.DisconnectCause != null)
+            if ((session.callStatus == CallStatus.disconnected || session.callStatus == CallStatus.closed) && session.DisconnectCause != null)
             {
                 ConnectingInfo = session.DisconnectCause.BreifMessage;
             }
