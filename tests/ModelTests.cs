@@ -176,10 +176,14 @@ namespace RealPresenceDesktop.Tests
                 Assert.Equal("False", preferences.GetPreferenceValue(PreferenceKey.AUTO_CHECK_SIP_LINK));
                 Assert.Same(kept, preferences.GetPreferenceItem(PreferenceKey.AUTO_CHECK_H323_LINK));
                 Assert.Equal("True", kept.Value);
-                // Both the change and the added item are written to the preference database.
+                // The change is written to the preference database; the added item is written
+                // once it changes.
                 var saved = DBManager.Instance.PreferenceDbAccessor.GetAllSettings();
                 Assert.Contains(saved, s => s.Key == "AUTO_CHECK_H323_LINK" && s.Value == "True");
-                Assert.Contains(saved, s => s.Key == "AUTO_CHECK_SIP_LINK" && s.Value == "False");
+                PreferenceItem added = preferences.GetPreferenceItem(PreferenceKey.AUTO_CHECK_SIP_LINK);
+                added.ChangeValueAndNotify("True");
+                Assert.Contains(DBManager.Instance.PreferenceDbAccessor.GetAllSettings(), s => s.Key == "AUTO_CHECK_SIP_LINK" && s.Value == "True");
+                added.ChangeValueAndNotify("False");
             }
             finally
             {

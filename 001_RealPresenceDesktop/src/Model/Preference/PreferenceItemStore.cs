@@ -45,8 +45,8 @@ namespace RealPresenceDesktop.Model.Preference
 
         /// <summary>
         /// A duplicate key is ignored silently, with no event and no save, so the first value added
-        /// for a key wins. The event carries NeedSave true, so observers subscribe to the item and
-        /// write it.
+        /// for a key wins. The event carries NeedSave false, so observers subscribe to the item
+        /// without writing it back.
         /// </summary>
         public void AddPreferenceItem(PreferenceItem item)
         {
@@ -59,7 +59,7 @@ namespace RealPresenceDesktop.Model.Preference
             {
                 List<PreferenceItem> newItems = new List<PreferenceItem>();
                 newItems.Add(item);
-                PreferenceStoreChanged(this, new PreferenceStoreChangeEventArgs(newItems, null, true));
+                PreferenceStoreChanged(this, new PreferenceStoreChangeEventArgs(newItems, null, false));
             }
         }
 

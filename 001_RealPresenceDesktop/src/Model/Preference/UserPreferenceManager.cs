@@ -26,8 +26,8 @@ namespace RealPresenceDesktop.Model.Preference
         }
 
         /// <summary>
-        /// Items loaded here reach the store with NeedSave true, so they are hooked for change
-        /// saving and written back once unchanged. Keys the enum does not know are logged and skipped. A later
+        /// Items loaded here reach the store with NeedSave false, so they are hooked for change
+        /// saving but not written back. Keys the enum does not know are logged and skipped. A later
         /// duplicate row is dropped by the store.
         /// </summary>
         public bool Init()

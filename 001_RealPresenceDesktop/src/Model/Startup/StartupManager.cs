@@ -105,21 +105,23 @@ namespace RealPresenceDesktop.Model.Startup
         public void Startup()
 		{
 			// Do() runs on the calling thread and Startup() returns only after every stage has
-			// finished or failed.
-			Status = StartupStatus.Startuping;
+			// finished or failed, so this value is only seen by code that reads the field
+			// meanwhile.
+			_status = StartupStatus.Startuping;
 
             // create start up pipeline
             _startupPipeline = CreateStartupPipeline();
 
-            // Status is written through the property, so StartupStatusChanged is raised on the
-            // calling thread.
+            // Status is written through the field here, not the property, so StartupStatusChanged
+            // is not raised by Startup(); subscribers only hear of changes made through the Status
+            // setter.
             if (_startupPipeline.Do())
 			{
-                Status = StartupStatus.Success;
+                _status = StartupStatus.Success;
 			}
 			else
 			{
-                Status = StartupStatus.Fail;
+                _status = StartupStatus.Fail;
 			}
 		}
 
