@@ -10,6 +10,8 @@ using RealPresenceDesktop.Model.LDAP;
 using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ServerConnectionManage;
 using RealPresenceDesktop.ServiceEngine;
+using RealPresenceDesktop.ViewModel;
+using RealPresenceDesktop.ViewModel.Converter.RecentsPanel;
 using RealPresenceDesktop.XMLAPI.schema;
 using Xunit;
 
@@ -154,6 +156,35 @@ namespace RealPresenceDesktop.Tests
             }), "both calls are in the history with their addresses");
             Assert.Equal(CallDirection.IncomingCall, first.CallDirection);
             Assert.Equal(CallDirection.IncomingCallMissed, second.CallDirection);
+        }
+
+        [Fact]
+        public void RecentsKeepTheirRowsWhenANewCallReordersThem()
+        {
+            HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+            HangUpAndWaitClosed(ReceiveCall("10.1.8.2"));
+            RecentsPanelViewModel recents = new RecentsPanelViewModel();
+            RecentCall first = null, second = null;
+            Assert.True(EngineFixture.WaitFor(() =>
+            {
+                recents.SortRecords(CallHistoryManager.Instance.GetGroupInfo());
+                first = recents.Records.FirstOrDefault(r => r.Name == "10.1.8.1");
+                second = recents.Records.FirstOrDefault(r => r.Name == "10.1.8.2");
+                return first != null && second != null;
+            }), "both calls have a row");
+            Assert.True(recents.Records.IndexOf(second) < recents.Records.IndexOf(first));
+
+            // Another call from the first address moves its row to the top as the history changes.
+            HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+            Assert.True(EngineFixture.WaitFor(() => recents.Records.ToArray().FirstOrDefault() == first), "the row of the latest call comes first");
+
+            // The details button sorts again, then finds the clicked row and its group by position.
+            CallHistoryGroupInfo[] groupInfos = CallHistoryManager.Instance.GetGroupInfo();
+            recents.SortRecords(groupInfos);
+            Assert.Same(first, recents.Records[0]);
+            Assert.Equal("10.1.8.1", groupInfos[recents.Records.IndexOf(first)].DisplayName);
+            Assert.Equal("10.1.8.2", groupInfos[recents.Records.IndexOf(second)].DisplayName);
+            Assert.Equal(2, first.Num);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 using RealPresenceDesktop.Model.CallHistory;
 using RealPresenceDesktop.Model.PlaceCallHelper;
@@ -34,13 +35,15 @@ namespace RealPresenceDesktop.ViewModel
         }
 
         /// <summary>
-        /// Rebuilds Records in the order of groupInfos, so Records[i] is the row of groupInfos[i].
+        /// Puts Records in the order of groupInfos, so Records[i] is the row of groupInfos[i]. A
+        /// group's row (same name, call type and direction) is kept and moved, so a view still
+        /// finds the rows it shows; new groups get new rows and rows of vanished groups go.
         /// </summary>
         public void SortRecords(CallHistoryGroupInfo[] groupInfos)
         {
-            records.Clear();
-            foreach (CallHistoryGroupInfo groupInfo in groupInfos)
+            for (int i = 0; i < groupInfos.Length; i++)
             {
+                CallHistoryGroupInfo groupInfo = groupInfos[i];
                 CallHistoryDetailInfo[] details = CallHistoryManager.Instance.GetDetailInfoOfGroup(groupInfo);
                 AddressInfos addresses = null;
                 string displayAddr = string.Empty;
@@ -52,8 +55,24 @@ namespace RealPresenceDesktop.ViewModel
                     displayAddr = groupInfo.CallType == CallType.SIP ? FirstAddress(latest.SIPURI, latest.IPAddress)
                         : FirstAddress(latest.H323E164, latest.H323Alias, latest.IPAddress, latest.H323URL);
                 }
-                records.Add(new RecentCall(groupInfo.Direction, groupInfo.DisplayName, displayAddr,
-                    CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
+                RecentCall row = records.FirstOrDefault(r => r.Name == groupInfo.DisplayName && r.Type == groupInfo.CallType && r.Direction == groupInfo.Direction);
+                if (row == null)
+                {
+                    records.Insert(i, new RecentCall(groupInfo.Direction, groupInfo.DisplayName, displayAddr,
+                        CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
+                }
+                else
+                {
+                    row.DisplayAddr = displayAddr;
+                    row.Num = CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo);
+                    row.Time = groupInfo.LastCallTime;
+                    row.Addresses = addresses;
+                    records.Move(records.IndexOf(row), i);
+                }
+            }
+            while (records.Count > groupInfos.Length)
+            {
+                records.RemoveAt(records.Count - 1);
             }
         }
 
