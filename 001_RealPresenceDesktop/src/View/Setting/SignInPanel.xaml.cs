@@ -160,6 +160,7 @@ namespace RealPresenceDesktop.View.Setting
         {
             LogManager.Debug("SignInPanel::OnSkipSignInClick start!");
             this.Visibility = Visibility.Collapsed;
+            ClosePanel();
 
             ViewUtils.LaunchLicenceView();
         }
