@@ -84,6 +84,42 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
+        public void ACallLinkArgumentIsPlacedAsSipOrH323ByItsScheme()
+        {
+            SignIn();
+            int dials = Count("CCStub <- DialTerminalReq");
+
+            // The auto-start switch is no link: nothing is placed.
+            Assert.Null(Model.PlaceCallAssistant.PlaceCallLink("/startCALLENIA"));
+            Assert.Empty(Model.CallManager.callSessions);
+
+            Assert.Equal(DialTerminalResult.OK.ToString(), Model.PlaceCallAssistant.PlaceCallLink("callto://" + DialedAddress + "/"));
+            ICallSession session = Assert.Single(Model.CallManager.callSessions);
+            try
+            {
+                Assert.Equal(CallType.H323, session.callType);
+                Assert.Equal(DialedAddress, session.remoteAddressInfo.addressMap[AddressType.IPV4]);
+            }
+            finally
+            {
+                HangUpAndWaitClosed(session);
+            }
+
+            Assert.Equal(DialTerminalResult.OK.ToString(), Model.PlaceCallAssistant.PlaceCallLink("sip:alice@" + DialedAddress));
+            session = Assert.Single(Model.CallManager.callSessions);
+            try
+            {
+                Assert.Equal(CallType.SIP, session.callType);
+                Assert.Equal("alice@" + DialedAddress, session.remoteAddressInfo.addressMap[AddressType.SIP]);
+            }
+            finally
+            {
+                HangUpAndWaitClosed(session);
+            }
+            Assert.Equal(dials + 2, Count("CCStub <- DialTerminalReq"));
+        }
+
+        [Fact]
         public void IncomingCallIsAcceptedToConnectedAndClosesAfterHangUp()
         {
             ICallSession session = ReceiveCall("10.1.2.3");

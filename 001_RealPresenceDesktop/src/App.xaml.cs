@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
 using RealPresenceDesktop.Model.Startup;
@@ -22,6 +23,12 @@ namespace RealPresenceDesktop
 
         private SplashWindow _splash;
         private Mutex _instanceMutex;
+
+        /// <summary>
+        /// The argument other than the auto-start switch: a callto:, h323: or sip: link when the
+        /// program is started as their handler (RegEditUtils), or null.
+        /// </summary>
+        private string _callLink;
 
         /// <summary>
         /// True when Windows started the program at sign-in: the splash stays invisible and the
@@ -57,11 +64,15 @@ namespace RealPresenceDesktop
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            // A second start only brings the running instance's main window forward.
+            _callLink = Array.Find(e.Args, arg => !arg.Equals(AutoStartSwitch, StringComparison.OrdinalIgnoreCase));
+
+            // A second start hands its call link to the running instance and brings that
+            // instance's main window forward.
             bool createdNew;
             _instanceMutex = new Mutex(true, NativeMethods.processWindowName, out createdNew);
             if (!createdNew)
             {
+                SendCallLink(_callLink);
                 NativeMethods.PostMessage((IntPtr)NativeMethods.HWND_BROADCAST, NativeMethods.WM_SHOWME, IntPtr.Zero, IntPtr.Zero);
                 Shutdown();
                 return;
@@ -103,10 +114,40 @@ namespace RealPresenceDesktop
             window.Show();
             _splash.Close();
 
+            // A call link is placed once post-startup has succeeded, as calls need it.
+            if (_callLink != null)
+            {
+                StartupManager.Instance().OnStartupStatusChanged += delegate
+                {
+                    Dispatcher.BeginInvoke(new Action(delegate { ModuleContext.Instance.PlaceCallAssistant.PlaceCallLink(_callLink); }));
+                };
+            }
+
             // Post-startup waits on servers and the licence module, so it stays off the UI thread.
             Thread postStartup = new Thread(new ThreadStart(StartupManager.Instance().PostStartup));
             postStartup.IsBackground = true;
             postStartup.Start();
+        }
+
+        /// <summary>
+        /// Sends the link to the running instance's main window as WM_COPYDATA (a UTF-16 string
+        /// with its terminating zero); that window places the call.
+        /// </summary>
+        private static void SendCallLink(string link)
+        {
+            IntPtr window = NativeMethods.FindWindow(null, NativeMethods.processWindowName);
+            if (link == null || window == IntPtr.Zero)
+            {
+                return;
+            }
+            NativeMethods.COPYDATASTRUCT data = new NativeMethods.COPYDATASTRUCT();
+            data.cbData = (link.Length + 1) * 2;
+            data.lpData = Marshal.StringToHGlobalUni(link);
+            IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(data));
+            Marshal.StructureToPtr(data, lParam, false);
+            NativeMethods.SendMessage(window, NativeMethods.WM_COPYDATA, IntPtr.Zero, lParam);
+            Marshal.FreeHGlobal(lParam);
+            Marshal.FreeHGlobal(data.lpData);
         }
 
         private void Application_Exit(object sender, ExitEventArgs e)

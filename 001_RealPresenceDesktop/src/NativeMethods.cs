@@ -24,7 +24,7 @@ namespace RealPresenceDesktop
         [StructLayout(LayoutKind.Sequential)]
         public struct COPYDATASTRUCT
         {
-            public int dwData;
+            public IntPtr dwData;
             public int cbData;
             public IntPtr lpData;
         }

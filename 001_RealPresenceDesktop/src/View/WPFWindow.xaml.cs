@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -174,7 +175,8 @@ namespace RealPresenceDesktop.View
         }
 
         /// <summary>
-        /// A second start of the program broadcasts WM_SHOWME and exits; this window comes forward.
+        /// A second start of the program sends its call link as WM_COPYDATA, broadcasts WM_SHOWME
+        /// and exits; this window places the call and comes forward.
         /// </summary>
         private void WPFWindow_SourceInitialized(object sender, EventArgs e)
         {
@@ -186,6 +188,14 @@ namespace RealPresenceDesktop.View
             if (msg == NativeMethods.WM_SHOWME)
             {
                 restoreWindow();
+                handled = true;
+            }
+            else if (msg == NativeMethods.WM_COPYDATA)
+            {
+                NativeMethods.COPYDATASTRUCT data = (NativeMethods.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(NativeMethods.COPYDATASTRUCT));
+                string link = Marshal.PtrToStringUni(data.lpData);
+                // Placed after the sender is released, as placing waits on the engine.
+                Dispatcher.BeginInvoke(new Action(delegate { ModuleContext.Instance.PlaceCallAssistant.PlaceCallLink(link); }));
                 handled = true;
             }
             return IntPtr.Zero;

@@ -37,5 +37,12 @@ namespace RealPresenceDesktop.Model.PlaceCallHelper
         /// <param name="addresses">The remote's address</param>
         /// <returns>The pipeline's id.</returns>
         string PlaceCall(CallType callType, AddressInfos addresses);
+
+        /// <summary>
+        /// To place the call of a callto:, h323: or sip: link.
+        /// </summary>
+        /// <param name="link">The link, like "sip:alice@example.com"</param>
+        /// <returns>PlaceCall's result, or null when the text is no such link.</returns>
+        string PlaceCallLink(string link);
     }
 }

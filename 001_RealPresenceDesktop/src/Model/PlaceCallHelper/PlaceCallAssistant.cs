@@ -186,6 +186,25 @@ namespace RealPresenceDesktop.Model.PlaceCallHelper
             return ModuleContext.Instance.CallManager.dialTerminal(callType, addressType, address, (int)dPreCallRateVal);
         }
         /// <summary>
+        /// Places the call of a link the program is handed as the registered handler of callto:,
+        /// h323: and sip: links (see RegEditUtils): sip: as SIP, the others as H.323, e.g.
+        /// "callto://10.0.0.5/" dials 10.0.0.5. Anything else places nothing and returns null.
+        /// </summary>
+        public string PlaceCallLink(string link)
+        {
+            int colon = link == null ? -1 : link.IndexOf(':');
+            string scheme = colon < 0 ? "" : link.Substring(0, colon).ToLowerInvariant();
+            if (scheme != "callto" && scheme != "h323" && scheme != "sip")
+            {
+                return null;
+            }
+            string address = Uri.UnescapeDataString(link.Substring(colon + 1).Trim('/'));
+            string result = PlaceCall(scheme == "sip" ? CallType.SIP : CallType.H323, address);
+            LogManager.Debug("PlaceCallAssistant::PlaceCallLink - {0} returns {1}", link, result);
+            return result;
+        }
+
+        /// <summary>
         /// Check if call type is enable
         /// </summary>
         /// <returns></returns>
