@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Xml;
 using RealPresenceDesktop.Utilities;
 
@@ -33,11 +31,6 @@ namespace RealPresenceDesktop.UpdateModule
         /// </summary>
         public string newVersion = "";
 
-        /// <summary>
-        /// The local port of the logging server; 0 leaves the updater's log in the program log only.
-        /// </summary>
-        private static int _loggingPort = 0;
-
         private string _packageUri = "";
         private string _currentVersion = "";
         private string _descriptionFile = "";
@@ -55,9 +48,12 @@ namespace RealPresenceDesktop.UpdateModule
             _descriptionFile = descriptionFile;
         }
 
+        /// <summary>
+        /// Kept for the update check, which passes the logging server's port; the updater logs to
+        /// the program log only.
+        /// </summary>
         public static void SetLoggingPort(int port)
         {
-            _loggingPort = port;
         }
 
         /// <summary>
@@ -161,21 +157,9 @@ namespace RealPresenceDesktop.UpdateModule
             return false;
         }
 
-        /// <summary>
-        /// Writes to the program log and, when a logging port is set, sends the line to the logging
-        /// server on this machine.
-        /// </summary>
         private static void Log(string message)
         {
             LogManager.Debug("CALLENIAUpdater: {0}", message);
-            if (_loggingPort != 0)
-            {
-                using (UdpClient udp = new UdpClient())
-                {
-                    byte[] data = Encoding.UTF8.GetBytes("CALLENIAUpdater: " + message);
-                    udp.Send(data, data.Length, "127.0.0.1", _loggingPort);
-                }
-            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Windows;
+using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.ViewModel;
 
 namespace RealPresenceDesktop.View
@@ -13,7 +14,7 @@ namespace RealPresenceDesktop.View
         {
             InitializeComponent();
             DataContext = viewModel;
-            promptText.Text = string.Format("A new version ({0}) is available. Update now?", newVersion);
+            promptText.Text = string.Format(StringUtils.GetString("CALLENIA_UPDATE_CONFIRMPROMPT"), newVersion);
         }
 
         private void okButton_Click(object sender, RoutedEventArgs e)

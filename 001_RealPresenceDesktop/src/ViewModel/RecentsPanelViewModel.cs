@@ -5,14 +5,13 @@ using System.Linq;
 using RealPresenceDesktop.Model.CallHistory;
 using RealPresenceDesktop.Model.PlaceCallHelper;
 using RealPresenceDesktop.ViewModel.Converter.RecentsPanel;
-using RealPresenceDesktop.XMLAPI.schema;
 
 namespace RealPresenceDesktop.ViewModel
 {
     /// <summary>
     /// View model for the recent-calls list: one row per call history group, newest first, with
-    /// the addresses of the group's latest call for redialing. The rows are rebuilt whenever the
-    /// call history changes.
+    /// the addresses of the group's latest call for redialing. The rows are reordered whenever the
+    /// call history changes, keeping each group's row.
     /// </summary>
     public class RecentsPanelViewModel : ViewModelBase
     {
@@ -46,24 +45,20 @@ namespace RealPresenceDesktop.ViewModel
                 CallHistoryGroupInfo groupInfo = groupInfos[i];
                 CallHistoryDetailInfo[] details = CallHistoryManager.Instance.GetDetailInfoOfGroup(groupInfo);
                 AddressInfos addresses = null;
-                string displayAddr = string.Empty;
                 // Details come newest first; the latest call gives the addresses.
                 if (details != null && details.Length > 0)
                 {
                     CallHistoryDetailInfo latest = details[0];
                     addresses = new AddressInfos(latest.H323E164, latest.H323Alias, latest.H323URL, latest.SIPURI, latest.IPAddress);
-                    displayAddr = groupInfo.CallType == CallType.SIP ? FirstAddress(latest.SIPURI, latest.IPAddress)
-                        : FirstAddress(latest.H323E164, latest.H323Alias, latest.IPAddress, latest.H323URL);
                 }
                 RecentCall row = records.FirstOrDefault(r => r.Name == groupInfo.DisplayName && r.Type == groupInfo.CallType && r.Direction == groupInfo.Direction);
                 if (row == null)
                 {
-                    records.Insert(i, new RecentCall(groupInfo.Direction, groupInfo.DisplayName, displayAddr,
+                    records.Insert(i, new RecentCall(groupInfo.Direction, groupInfo.DisplayName, string.Empty,
                         CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
                 }
                 else
                 {
-                    row.DisplayAddr = displayAddr;
                     row.Num = CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo);
                     row.Time = groupInfo.LastCallTime;
                     row.Addresses = addresses;
@@ -74,18 +69,6 @@ namespace RealPresenceDesktop.ViewModel
             {
                 records.RemoveAt(records.Count - 1);
             }
-        }
-
-        private static string FirstAddress(params string[] candidates)
-        {
-            foreach (string address in candidates)
-            {
-                if (!string.IsNullOrEmpty(address) && address != "(null)")
-                {
-                    return address;
-                }
-            }
-            return string.Empty;
         }
     }
 }

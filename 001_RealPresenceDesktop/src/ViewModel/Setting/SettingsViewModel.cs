@@ -67,14 +67,6 @@ namespace RealPresenceDesktop.ViewModel.Setting
             {
                 return _currentPage;
             }
-            set
-            {
-                if (_currentPage != value)
-                {
-                    _currentPage = value;
-                    OnPropertyChanged("CurrentPage");
-                }
-            }
         }
 
         public ICommand CancelCommand

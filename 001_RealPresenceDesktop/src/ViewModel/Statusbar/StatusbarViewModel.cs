@@ -74,22 +74,9 @@ namespace RealPresenceDesktop.ViewModel.Statusbar
             // The mediator is kept in a field so the observation is held by this instance.
             this._preferenceNotificationMediator =
                PreferenceNotificationMediatorManager.Instance.ObserveAmongSettings(prefKeys, ModuleContext.Instance.PreferenceInfluxRetriever);
-            this._preferenceNotificationMediator.SomePreferenceItemChanged += new EventHandler(OnPreferenceSettingChanged);
 
             // The base wiring runs after this class's preference observation is in place.
             base.registerEvents();
-        }
-
-        /// <summary>
-        /// A change of any observed key refreshes the status properties that read it.
-        /// </summary>
-        private void OnPreferenceSettingChanged(object sender, EventArgs e)
-        {
-            OnPropertyChanged("IsH323Enabled");
-            OnPropertyChanged("IsH323GkSpecified");
-            OnPropertyChanged("IsSipEnabled");
-            OnPropertyChanged("IsSipServerSpecified");
-            OnPropertyChanged("IsCmaEnabled");
         }
 
         /// <summary>
