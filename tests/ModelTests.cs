@@ -197,30 +197,36 @@ namespace RealPresenceDesktop.Tests
         [Fact]
         public void RecentsKeepTheirRowsWhenANewCallReordersThem()
         {
-            HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
-            HangUpAndWaitClosed(ReceiveCall("10.1.8.2"));
             RecentsPanelViewModel recents = new RecentsPanelViewModel();
-            RecentCall first = null, second = null;
-            Assert.True(EngineFixture.WaitFor(() =>
+            // Subscribed after the view model, so it takes the rows as each history change sorted them.
+            RecentCall[] rows = null;
+            EventHandler sorted = (sender, e) => rows = recents.Records.ToArray();
+            CallHistoryManager.Instance.CallHistoryChanged += sorted;
+            try
             {
-                recents.SortRecords(CallHistoryManager.Instance.GetGroupInfo());
-                first = recents.Records.FirstOrDefault(r => r.Name == "10.1.8.1");
-                second = recents.Records.FirstOrDefault(r => r.Name == "10.1.8.2");
-                return first != null && second != null;
-            }), "both calls have a row");
-            Assert.True(recents.Records.IndexOf(second) < recents.Records.IndexOf(first));
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.2"));
+                Assert.True(EngineFixture.WaitFor(() => rows != null && rows.Any(r => r.Name == "10.1.8.1") && rows.Any(r => r.Name == "10.1.8.2")), "both calls have a row");
+                RecentCall first = rows.Single(r => r.Name == "10.1.8.1");
+                RecentCall second = rows.Single(r => r.Name == "10.1.8.2");
+                Assert.Same(second, rows[0]);
 
-            // Another call from the first address moves its row to the top as the history changes.
-            HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
-            Assert.True(EngineFixture.WaitFor(() => recents.Records.ToArray().FirstOrDefault() == first), "the row of the latest call comes first");
+                // Another call from the first address moves its row to the top.
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+                Assert.True(EngineFixture.WaitFor(() => rows[0] == first), "the row of the latest call comes first");
+                Assert.Same(second, rows[1]);
+                Assert.Equal(2, first.Num);
 
-            // The details button sorts again, then finds the clicked row and its group by position.
-            CallHistoryGroupInfo[] groupInfos = CallHistoryManager.Instance.GetGroupInfo();
-            recents.SortRecords(groupInfos);
-            Assert.Same(first, recents.Records[0]);
-            Assert.Equal("10.1.8.1", groupInfos[recents.Records.IndexOf(first)].DisplayName);
-            Assert.Equal("10.1.8.2", groupInfos[recents.Records.IndexOf(second)].DisplayName);
-            Assert.Equal(2, first.Num);
+                // The details button sorts again, then finds the clicked row's group by its position.
+                CallHistoryGroupInfo[] groupInfos = CallHistoryManager.Instance.GetGroupInfo();
+                recents.SortRecords(groupInfos);
+                Assert.Equal("10.1.8.1", groupInfos[recents.Records.IndexOf(first)].DisplayName);
+                Assert.Equal("10.1.8.2", groupInfos[recents.Records.IndexOf(second)].DisplayName);
+            }
+            finally
+            {
+                CallHistoryManager.Instance.CallHistoryChanged -= sorted;
+            }
         }
 
         [Fact]
