@@ -11,6 +11,8 @@ using RealPresenceDesktop.Model.Preference;
 using RealPresenceDesktop.Model.ServerConnectionManage;
 using RealPresenceDesktop.Model.SoftwareUpdate;
 using RealPresenceDesktop.ServiceEngine;
+using RealPresenceDesktop.ViewModel;
+using RealPresenceDesktop.ViewModel.Converter.RecentsPanel;
 using RealPresenceDesktop.XMLAPI.schema;
 using Xunit;
 
@@ -84,6 +86,42 @@ namespace RealPresenceDesktop.Tests
 
             // The engine receives nothing through a call server the config file turns off.
             Assert.Null(_engine.StandIn.SendIncomingCall("10.1.2.9"));
+        }
+
+        [Fact]
+        public void ACallLinkArgumentIsPlacedAsSipOrH323ByItsScheme()
+        {
+            SignIn();
+            int dials = Count("CCStub <- DialTerminalReq");
+
+            // The auto-start switch is no link: nothing is placed.
+            Assert.Null(Model.PlaceCallAssistant.PlaceCallLink("/startCALLENIA"));
+            Assert.Empty(Model.CallManager.callSessions);
+
+            Assert.Equal(DialTerminalResult.OK.ToString(), Model.PlaceCallAssistant.PlaceCallLink("callto://" + DialedAddress + "/"));
+            ICallSession session = Assert.Single(Model.CallManager.callSessions);
+            try
+            {
+                Assert.Equal(CallType.H323, session.callType);
+                Assert.Equal(DialedAddress, session.remoteAddressInfo.addressMap[AddressType.IPV4]);
+            }
+            finally
+            {
+                HangUpAndWaitClosed(session);
+            }
+
+            Assert.Equal(DialTerminalResult.OK.ToString(), Model.PlaceCallAssistant.PlaceCallLink("sip:alice@" + DialedAddress));
+            session = Assert.Single(Model.CallManager.callSessions);
+            try
+            {
+                Assert.Equal(CallType.SIP, session.callType);
+                Assert.Equal("alice@" + DialedAddress, session.remoteAddressInfo.addressMap[AddressType.SIP]);
+            }
+            finally
+            {
+                HangUpAndWaitClosed(session);
+            }
+            Assert.Equal(dials + 2, Count("CCStub <- DialTerminalReq"));
         }
 
         [Fact]
@@ -165,6 +203,41 @@ namespace RealPresenceDesktop.Tests
             }), "both calls are in the history with their addresses");
             Assert.Equal(CallDirection.IncomingCall, first.CallDirection);
             Assert.Equal(CallDirection.IncomingCallMissed, second.CallDirection);
+        }
+
+        [Fact]
+        public void RecentsKeepTheirRowsWhenANewCallReordersThem()
+        {
+            RecentsPanelViewModel recents = new RecentsPanelViewModel();
+            // Subscribed after the view model, so it takes the rows as each history change sorted them.
+            RecentCall[] rows = null;
+            EventHandler sorted = (sender, e) => rows = recents.Records.ToArray();
+            CallHistoryManager.Instance.CallHistoryChanged += sorted;
+            try
+            {
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.2"));
+                Assert.True(EngineFixture.WaitFor(() => rows != null && rows.Any(r => r.Name == "10.1.8.1") && rows.Any(r => r.Name == "10.1.8.2")), "both calls have a row");
+                RecentCall first = rows.Single(r => r.Name == "10.1.8.1");
+                RecentCall second = rows.Single(r => r.Name == "10.1.8.2");
+                Assert.Same(second, rows[0]);
+
+                // Another call from the first address moves its row to the top.
+                HangUpAndWaitClosed(ReceiveCall("10.1.8.1"));
+                Assert.True(EngineFixture.WaitFor(() => rows[0] == first), "the row of the latest call comes first");
+                Assert.Same(second, rows[1]);
+                Assert.Equal(2, first.Num);
+
+                // The details button sorts again, then finds the clicked row's group by its position.
+                CallHistoryGroupInfo[] groupInfos = CallHistoryManager.Instance.GetGroupInfo();
+                recents.SortRecords(groupInfos);
+                Assert.Equal("10.1.8.1", groupInfos[recents.Records.IndexOf(first)].DisplayName);
+                Assert.Equal("10.1.8.2", groupInfos[recents.Records.IndexOf(second)].DisplayName);
+            }
+            finally
+            {
+                CallHistoryManager.Instance.CallHistoryChanged -= sorted;
+            }
         }
 
         [Fact]

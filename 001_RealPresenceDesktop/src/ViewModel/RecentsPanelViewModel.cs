@@ -1,17 +1,17 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 using RealPresenceDesktop.Model.CallHistory;
 using RealPresenceDesktop.Model.PlaceCallHelper;
 using RealPresenceDesktop.ViewModel.Converter.RecentsPanel;
-using RealPresenceDesktop.XMLAPI.schema;
 
 namespace RealPresenceDesktop.ViewModel
 {
     /// <summary>
     /// View model for the recent-calls list: one row per call history group, newest first, with
-    /// the addresses of the group's latest call for redialing. The rows are rebuilt whenever the
-    /// call history changes.
+    /// the addresses of the group's latest call for redialing. The rows are reordered whenever the
+    /// call history changes, keeping each group's row.
     /// </summary>
     public class RecentsPanelViewModel : ViewModelBase
     {
@@ -34,39 +34,41 @@ namespace RealPresenceDesktop.ViewModel
         }
 
         /// <summary>
-        /// Rebuilds Records in the order of groupInfos, so Records[i] is the row of groupInfos[i].
+        /// Puts Records in the order of groupInfos, so Records[i] is the row of groupInfos[i]. A
+        /// group's row (same name, call type and direction) is kept and moved, so a view still
+        /// finds the rows it shows; new groups get new rows and rows of vanished groups go.
         /// </summary>
         public void SortRecords(CallHistoryGroupInfo[] groupInfos)
         {
-            records.Clear();
-            foreach (CallHistoryGroupInfo groupInfo in groupInfos)
+            for (int i = 0; i < groupInfos.Length; i++)
             {
+                CallHistoryGroupInfo groupInfo = groupInfos[i];
                 CallHistoryDetailInfo[] details = CallHistoryManager.Instance.GetDetailInfoOfGroup(groupInfo);
                 AddressInfos addresses = null;
-                string displayAddr = string.Empty;
                 // Details come newest first; the latest call gives the addresses.
                 if (details != null && details.Length > 0)
                 {
                     CallHistoryDetailInfo latest = details[0];
                     addresses = new AddressInfos(latest.H323E164, latest.H323Alias, latest.H323URL, latest.SIPURI, latest.IPAddress);
-                    displayAddr = groupInfo.CallType == CallType.SIP ? FirstAddress(latest.SIPURI, latest.IPAddress)
-                        : FirstAddress(latest.H323E164, latest.H323Alias, latest.IPAddress, latest.H323URL);
                 }
-                records.Add(new RecentCall(groupInfo.Direction, groupInfo.DisplayName, displayAddr,
-                    CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
-            }
-        }
-
-        private static string FirstAddress(params string[] candidates)
-        {
-            foreach (string address in candidates)
-            {
-                if (!string.IsNullOrEmpty(address) && address != "(null)")
+                RecentCall row = records.FirstOrDefault(r => r.Name == groupInfo.DisplayName && r.Type == groupInfo.CallType && r.Direction == groupInfo.Direction);
+                if (row == null)
                 {
-                    return address;
+                    records.Insert(i, new RecentCall(groupInfo.Direction, groupInfo.DisplayName, string.Empty,
+                        CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo), groupInfo.LastCallTime, groupInfo.CallType, addresses));
+                }
+                else
+                {
+                    row.Num = CallHistoryManager.Instance.NumberOfDetailInfoInGroup(groupInfo);
+                    row.Time = groupInfo.LastCallTime;
+                    row.Addresses = addresses;
+                    records.Move(records.IndexOf(row), i);
                 }
             }
-            return string.Empty;
+            while (records.Count > groupInfos.Length)
+            {
+                records.RemoveAt(records.Count - 1);
+            }
         }
     }
 }
