@@ -1,8 +1,9 @@
 // A stand-in for the native service engine, which can't be had here: its call control (CC). It keeps the calls
 // and terminals it created and tells the program how they go (the far end rings, then answers), registers with
 // the call servers the program's config file turns on (and receives calls only through them), and plays the
-// directory (contacts.xml) and the provisioning server (provision.xml; it refuses every sign-in but those a
-// test lets through, and offers the update of update.xml). Its notifications go out on CCSkeleton.
+// directory (contacts.xml), the provisioning server (provision.xml; it refuses every sign-in but those a
+// test lets through, and offers the update of update.xml) and the room systems (RoomSystems). Its
+// notifications go out on CCSkeleton.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,12 +63,14 @@ namespace ServiceEngineStub
         private readonly HashSet<CallType> _registered = new HashSet<CallType>();
         private readonly HashSet<string> _signInAccounts = new HashSet<string>();
         private string _address;
+        private readonly RoomSystems _rooms;
 
         public CallControl(NotificationChannel notifications, string dataDirectory)
         {
             _notifications = notifications;
             _dataDirectory = dataDirectory;
             _address = PreferredAddress();
+            _rooms = new RoomSystems(dataDirectory);
         }
 
         public object Handle(object request)
@@ -139,6 +142,18 @@ namespace ServiceEngineStub
                     break;
                 case StopContentReq req:
                     ContentStatusLater(req.terminalId, ContentStatus.inactive);
+                    break;
+                case RoomDeviceDiscoverReq req:
+                    if (req.value == "start")
+                    {
+                        Later(NotifyDelay, () => Notify(_rooms.Detected()));
+                    }
+                    break;
+                case RoomDeviceConnectReq _:
+                case RoomDeviceDisconnectReq _:
+                case RoomDevicePlayContentReq _:
+                case RoomDeviceStopContentReq _:
+                    _rooms.Handle(request, response);
                     break;
             }
             return response;

@@ -26,7 +26,7 @@ namespace ServiceEngineStub
         private const int AddressCheckPeriod = 2000;
 
         /// <summary>
-        /// Reads PortMap.xml, contacts.xml, provision.xml and update.xml from the folder this assembly lies in.
+        /// Reads PortMap.xml, contacts.xml, provision.xml, update.xml and rooms.xml from the folder this assembly lies in.
         /// </summary>
         public ServiceEngineStandIn()
             : this(Path.GetDirectoryName(typeof(ServiceEngineStandIn).Assembly.Location))

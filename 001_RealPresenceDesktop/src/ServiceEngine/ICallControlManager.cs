@@ -610,6 +610,27 @@ namespace RealPresenceDesktop.ServiceEngine
         /// RoomDeviceArrayUpdateReceived.
         /// </summary>
         void RoomDeviceDetect(bool start);
+
+        /// <summary>
+        /// Connects to the room system at the address with its password, under the given name.
+        /// </summary>
+        XMLAPI.schema.RoomDeviceResult RoomDeviceConnect(string name, string password, string address);
+
+        /// <summary>
+        /// Ends the connection to the room system.
+        /// </summary>
+        void RoomDeviceDisconnect();
+
+        /// <summary>
+        /// Plays a monitor (its index) or an application window (its handle) on the connected room
+        /// system; contentType names which.
+        /// </summary>
+        XMLAPI.schema.RoomDeviceResult RoomDevicePlayContent(string contentId, string contentType);
+
+        /// <summary>
+        /// Stops the content playing on the connected room system.
+        /// </summary>
+        XMLAPI.schema.RoomDeviceResult RoomDeviceStopContent();
     }
     #endregion
 

@@ -411,6 +411,36 @@ namespace RealPresenceDesktop.ServiceEngine
             // The reply is ignored.
             _engine.SendMessageToCC(req);
         }
+
+        public RoomDeviceResult RoomDeviceConnect(string name, string password, string address)
+        {
+            RoomDeviceConnectReq req = new RoomDeviceConnectReq();
+            req.name = name;
+            req.password = password;
+            req.address = address;
+            RoomDeviceConnectResp resp = _engine.SendMessageToCC(req) as RoomDeviceConnectResp;
+            return (resp == null) ? RoomDeviceResult.CONNECTION_FAILED : resp.result;
+        }
+
+        public void RoomDeviceDisconnect()
+        {
+            _engine.SendMessageToCC(new RoomDeviceDisconnectReq());
+        }
+
+        public RoomDeviceResult RoomDevicePlayContent(string contentId, string contentType)
+        {
+            RoomDevicePlayContentReq req = new RoomDevicePlayContentReq();
+            req.contentId = contentId;
+            req.contentType = contentType;
+            RoomDevicePlayContentResp resp = _engine.SendMessageToCC(req) as RoomDevicePlayContentResp;
+            return (resp == null) ? RoomDeviceResult.CONNECTION_FAILED : resp.result;
+        }
+
+        public RoomDeviceResult RoomDeviceStopContent()
+        {
+            RoomDeviceStopContentResp resp = _engine.SendMessageToCC(new RoomDeviceStopContentReq()) as RoomDeviceStopContentResp;
+            return (resp == null) ? RoomDeviceResult.CONNECTION_FAILED : resp.result;
+        }
         #endregion
     }
 }

@@ -15,6 +15,7 @@ namespace RealPresenceDesktop.View
         public PPCIPPanel()
         {
             InitializeComponent();
+            this.DataContext = PPCIPViewModel.Instance;
             PPCIPViewModel.Instance.PPCIPStatusChanged += new PPCIPStatusCallback(onPPCIPStatusChanged);
         }
 

@@ -3,13 +3,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using RealPresenceDesktop.ServiceEngine;
 using RealPresenceDesktop.Utilities;
+using RealPresenceDesktop.XMLAPI.schema;
 
 namespace RealPresenceDesktop.ViewModel
 {
     /// <summary>
-    /// State of content sharing straight to a room system (PPCIP): whether the PPCIP panel is
-    /// the active mode, the connection and playing status, the last error and the addresses used
-    /// before, newest first.
+    /// State of content sharing straight to a room system (PPCIP), which the service engine
+    /// reaches: whether the PPCIP panel is the active mode, the room systems detected, the
+    /// connection and playing status, the last error and the addresses used before, newest first.
     /// </summary>
     public class PPCIPViewModel : ViewModelBase
     {
@@ -39,9 +40,11 @@ namespace RealPresenceDesktop.ViewModel
         private bool _autoDetectSettingEnable = false;
         private bool _isDetectingRoomDevice = false;
         private ObservableCollection<string> _histories = new ObservableCollection<string>();
+        private ObservableCollection<SmartPairingItem> _smartPairingItems = new ObservableCollection<SmartPairingItem>();
 
         private PPCIPViewModel()
         {
+            ServiceEngineFactory.Instance().GetMediaEventDispatcher().RoomDeviceArrayUpdateReceived += onRoomDeviceArrayUpdate;
         }
 
         /// <summary>
@@ -57,8 +60,8 @@ namespace RealPresenceDesktop.ViewModel
         }
 
         /// <summary>
-        /// Records the address in the history and starts connecting to it. This program holds no
-        /// transport to a room system, so the attempt ends as a connection failure.
+        /// Records the address in the history and connects to the room system there through the
+        /// engine; a refusal ends idle with its reason and an error message.
         /// </summary>
         public void Connected(string name, string password, string ip)
         {
@@ -71,8 +74,8 @@ namespace RealPresenceDesktop.ViewModel
             addHistory(ip);
             changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTING, PPCIPStatusChangeReason.PPCIP_OK);
 
-            LogManager.Error("PPCIPViewModel::Connected no PPCIP transport to {0}", ip);
-            changeStatus(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);
+            RoomDeviceResult result = ServiceEngineFactory.Instance().GetMediaEngine().RoomDeviceConnect(name, password, ip);
+            changeStatus(result, PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatus.PPCIP_STAT_IDLE);
         }
 
         public void Disconnected()
@@ -80,13 +83,14 @@ namespace RealPresenceDesktop.ViewModel
             LogManager.Debug("PPCIPViewModel::Disconnected");
             if (CurrentPPCIPStatus != PPCIPStatus.PPCIP_STAT_IDLE)
             {
+                ServiceEngineFactory.Instance().GetMediaEngine().RoomDeviceDisconnect();
                 changeStatus(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_OK);
             }
         }
 
         /// <summary>
         /// Plays a monitor (its index) or an application window (its handle) on the connected
-        /// room system; with no transport the play falls back to connected.
+        /// room system; a refused play falls back to connected with its reason.
         /// </summary>
         public void PlayContent(string id, ContentType type)
         {
@@ -97,8 +101,8 @@ namespace RealPresenceDesktop.ViewModel
             }
             changeStatus(PPCIPStatus.PPCIP_STAT_TRYPLAY, PPCIPStatusChangeReason.PPCIP_OK);
 
-            LogManager.Error("PPCIPViewModel::PlayContent no PPCIP transport for {0}", id);
-            changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);
+            RoomDeviceResult result = ServiceEngineFactory.Instance().GetMediaEngine().RoomDevicePlayContent(id, type.ToString());
+            changeStatus(result, PPCIPStatus.PPCIP_STAT_PLAYING, PPCIPStatus.PPCIP_STAT_CONNECTED);
         }
 
         public void StopPlayContent()
@@ -106,7 +110,20 @@ namespace RealPresenceDesktop.ViewModel
             LogManager.Debug("PPCIPViewModel::StopPlayContent");
             if (IsPPCIPPlaying)
             {
-                changeStatus(PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatusChangeReason.PPCIP_OK);
+                RoomDeviceResult result = ServiceEngineFactory.Instance().GetMediaEngine().RoomDeviceStopContent();
+                changeStatus(result, PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatus.PPCIP_STAT_IDLE);
+            }
+        }
+
+        /// <summary>
+        /// The room systems the engine reports replace those listed.
+        /// </summary>
+        private void onRoomDeviceArrayUpdate(object sender, RoomDeviceArrayUpdateEventArgs args)
+        {
+            _smartPairingItems.Clear();
+            foreach (RoomDevice device in args.m_value ?? new RoomDevice[0])
+            {
+                _smartPairingItems.Add(new SmartPairingItem() { Name = device.name, Address = device.address, Signal = device.signal });
             }
         }
 
@@ -122,7 +139,28 @@ namespace RealPresenceDesktop.ViewModel
                 _isDetectingRoomDevice = detect;
                 LogManager.Debug("PPCIPViewModel::updateRoomDeviceDetect {0}", detect);
                 ServiceEngineFactory.Instance().GetMediaEngine().RoomDeviceDetect(detect);
+                if (!detect)
+                {
+                    _smartPairingItems.Clear();
+                }
             }
+        }
+
+        /// <summary>
+        /// Moves on by the engine's result: to the next status when it is done, else to the
+        /// fallback status with the refusal's reason and its error message.
+        /// </summary>
+        private void changeStatus(RoomDeviceResult result, PPCIPStatus done, PPCIPStatus failed)
+        {
+            if (result == RoomDeviceResult.OK)
+            {
+                changeStatus(done, PPCIPStatusChangeReason.PPCIP_OK);
+                return;
+            }
+            LogManager.Error("PPCIPViewModel: the room system answered {0}", result);
+            bool invalidPassword = result == RoomDeviceResult.INVALID_PASSWORD;
+            ErrorMessage = StringUtils.GetString(invalidPassword ? "CALLENIA_PPCIP_ERROR_INVALIDPASSWORD" : "CALLENIA_PPCIP_ERROR_CONNECTIONFAILED");
+            changeStatus(failed, invalidPassword ? PPCIPStatusChangeReason.PPCIP_INVALID_PASSWORD : PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);
         }
 
         /// <summary>
@@ -247,6 +285,14 @@ namespace RealPresenceDesktop.ViewModel
                     updateRoomDeviceDetect();
                 }
             }
+        }
+
+        /// <summary>
+        /// The room systems detected while detection runs.
+        /// </summary>
+        public ObservableCollection<SmartPairingItem> SmartPairingItems
+        {
+            get { return _smartPairingItems; }
         }
 
         /// <summary>

@@ -107,10 +107,57 @@ namespace RealPresenceDesktop.XMLAPI.schema {
     }
     
     /// <summary>
-    /// No caller reads or writes a member of it; the element is carried whole.
+    /// A room system found by room device detection: its name, address and signal strength.
     /// </summary>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
     public class RoomDevice {
+        
+        private string nameField;
+        
+        private string addressField;
+        
+        private int signalField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string name {
+            get {
+                return this.nameField;
+            }
+            set {
+                this.nameField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string address {
+            get {
+                return this.addressField;
+            }
+            set {
+                this.addressField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public int signal {
+            get {
+                return this.signalField;
+            }
+            set {
+                this.signalField = value;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// The outcome of a request to a room system: done, refused for its password, or not reached.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dratavia.com/cmad/xml/schema")]
+    public enum RoomDeviceResult {
+        OK,
+        INVALID_PASSWORD,
+        CONNECTION_FAILED,
     }
 }

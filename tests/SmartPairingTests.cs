@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using RealPresenceDesktop.ViewModel;
+using Xunit;
+
+namespace RealPresenceDesktop.Tests
+{
+    /// <summary>
+    /// Smart pairing through PPCIPViewModel, which reaches the room systems through the engine
+    /// stand-in (rooms.xml: "Board Room" at 127.0.0.11 with password "board", "Lab" at 127.0.0.12).
+    /// </summary>
+    [Collection("engine")]
+    public class SmartPairingTests
+    {
+        private readonly List<KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>> _changes = new List<KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>>();
+
+        public SmartPairingTests(EngineFixture engine)
+        {
+        }
+
+        private static PPCIPViewModel Pairing
+        {
+            get { return PPCIPViewModel.Instance; }
+        }
+
+        [Fact]
+        public void DetectionListsTheRoomSystemsWhileThePanelIsShown()
+        {
+            Pairing.AutoDetectSettingEnable = true;
+            Pairing.IsInPPCIPMode = true;
+            try
+            {
+                Assert.True(EngineFixture.WaitFor(() => Pairing.SmartPairingItems.Count == 2), "the rooms are listed");
+                SmartPairingItem board = Pairing.SmartPairingItems.Single(i => i.Name == "Board Room");
+                Assert.Equal("127.0.0.11", board.Address);
+                Assert.Equal(80, board.Signal);
+            }
+            finally
+            {
+                Pairing.IsInPPCIPMode = false;
+            }
+            Assert.Empty(Pairing.SmartPairingItems);
+        }
+
+        [Fact]
+        public void ConnectNeedsTheRoomsPasswordAndContentPlaysOnlyWhileConnected()
+        {
+            PPCIPStatusCallback record = (status, reason) => _changes.Add(new KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>(status, reason));
+            Pairing.PPCIPStatusChanged += record;
+            try
+            {
+                Pairing.Connected("CALLENIA-WIN", "wrong", "127.0.0.11");
+                Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
+                Assert.Equal(new KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_INVALID_PASSWORD), _changes.Last());
+                Assert.NotEqual("", Pairing.ErrorMessage);
+
+                Pairing.Connected("CALLENIA-WIN", "secret", "127.0.0.99");
+                Assert.Equal(PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED, _changes.Last().Value);
+
+                Pairing.PlayContent("0", ContentType.CONTENT_TYPE_MONITOR);
+                Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
+
+                Pairing.Connected("CALLENIA-WIN", "board", "127.0.0.11");
+                Assert.Equal(PPCIPStatus.PPCIP_STAT_CONNECTED, Pairing.CurrentPPCIPStatus);
+                Assert.Equal("", Pairing.ErrorMessage);
+                Assert.Equal("127.0.0.11", Pairing.Histories.First());
+
+                Pairing.PlayContent("0", ContentType.CONTENT_TYPE_MONITOR);
+                Assert.Equal(PPCIPStatus.PPCIP_STAT_PLAYING, Pairing.CurrentPPCIPStatus);
+                Pairing.StopPlayContent();
+                Assert.Equal(PPCIPStatus.PPCIP_STAT_CONNECTED, Pairing.CurrentPPCIPStatus);
+            }
+            finally
+            {
+                Pairing.Disconnected();
+                Pairing.PPCIPStatusChanged -= record;
+            }
+            Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
+        }
+    }
+}
