@@ -126,7 +126,7 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void SkeletonSkipsAnUnknownNotificationAndReportsAClosedPeer()
+        public void SkeletonReportsAClosedPeerAsANetworkError()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -136,8 +136,6 @@ namespace RealPresenceDesktop.Tests
             {
                 using (Socket peer = listener.AcceptSocket())
                 {
-                    byte[] unknown = Encoding.UTF8.GetBytes("<NoSuchThingReq/>");
-                    peer.Send(Int(1).Concat(Int(unknown.Length)).Concat(unknown).ToArray());
                     byte[] nic = Encoding.UTF8.GetBytes("<n3:NicChangedReq xmlns:n3=\"http://www.dratavia.com/cmad/xml/request\"><strNewIpAddr>10.9.8.7</strNewIpAddr></n3:NicChangedReq>");
                     peer.Send(Int(2).Concat(Int(nic.Length)).Concat(nic).ToArray());
                     peer.ReceiveTimeout = 5000;

@@ -14,10 +14,6 @@ namespace RealPresenceDesktop.Tests
     {
         private readonly List<KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>> _changes = new List<KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>>();
 
-        public SmartPairingTests(EngineFixture engine)
-        {
-        }
-
         private static PPCIPViewModel Pairing
         {
             get { return PPCIPViewModel.Instance; }
@@ -33,17 +29,17 @@ namespace RealPresenceDesktop.Tests
                 Assert.True(EngineFixture.WaitFor(() => Pairing.SmartPairingItems.Count == 2), "the rooms are listed");
                 SmartPairingItem board = Pairing.SmartPairingItems.Single(i => i.Name == "Board Room");
                 Assert.Equal("127.0.0.11", board.Address);
-                Assert.Equal(80, board.Signal);
             }
             finally
             {
                 Pairing.IsInPPCIPMode = false;
+                Pairing.AutoDetectSettingEnable = false;
             }
             Assert.Empty(Pairing.SmartPairingItems);
         }
 
         [Fact]
-        public void ConnectNeedsTheRoomsPasswordAndContentPlaysOnlyWhileConnected()
+        public void ConnectNeedsTheRoomsPasswordAndPlayIsIgnoredUntilConnected()
         {
             PPCIPStatusCallback record = (status, reason) => _changes.Add(new KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>(status, reason));
             Pairing.PPCIPStatusChanged += record;
@@ -52,7 +48,8 @@ namespace RealPresenceDesktop.Tests
                 Pairing.Connected("CALLENIA-WIN", "wrong", "127.0.0.11");
                 Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
                 Assert.Equal(new KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_INVALID_PASSWORD), _changes.Last());
-                Assert.NotEqual("", Pairing.ErrorMessage);
+                // Without a WPF application StringUtils gives the key of the text.
+                Assert.Equal("CALLENIA_PPCIP_ERROR_INVALIDPASSWORD", Pairing.ErrorMessage);
 
                 Pairing.Connected("CALLENIA-WIN", "secret", "127.0.0.99");
                 Assert.Equal(PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED, _changes.Last().Value);

@@ -399,14 +399,27 @@ namespace ServiceEngineStub
 
         private static string PreferredAddress()
         {
-            var active = NetworkInterface.GetAllNetworkInterfaces()
-                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                .Select(n => new { Nic = n, Address = n.GetIPProperties().UnicastAddresses.Select(a => a.Address).LastOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a)) })
-                .Where(n => n.Address != null).ToList();
-            var preferred = active.FirstOrDefault(n => active.Count > 1 && n.Nic.Name.Contains("VPN"))
-                ?? active.FirstOrDefault(n => n.Nic.NetworkInterfaceType != NetworkInterfaceType.Wireless80211)
-                ?? active.FirstOrDefault();
-            return (preferred == null) ? "" : preferred.Address.ToString();
+            List<NetworkInterface> nics = new List<NetworkInterface>();
+            List<IPAddress> addresses = new List<IPAddress>();
+            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (nic.OperationalStatus != OperationalStatus.Up || nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                {
+                    continue;
+                }
+                IPAddress address = nic.GetIPProperties().UnicastAddresses.Select(a => a.Address).LastOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+                if (address != null)
+                {
+                    nics.Add(nic);
+                    addresses.Add(address);
+                }
+            }
+            int preferred = nics.FindIndex(n => nics.Count > 1 && n.Name.Contains("VPN"));
+            if (preferred < 0)
+            {
+                preferred = nics.FindIndex(n => n.NetworkInterfaceType != NetworkInterfaceType.Wireless80211);
+            }
+            return (nics.Count == 0) ? "" : addresses[Math.Max(preferred, 0)].ToString();
         }
 
         private void NotifyDisconnected(List<Terminal> ended)

@@ -11,6 +11,11 @@ namespace ServiceEngineStub
 {
     public class ServiceEngineStandIn
     {
+        /// <summary>
+        /// How often this machine's addresses are compared with the last ones, in milliseconds.
+        /// </summary>
+        private const int AddressCheckPeriod = 2000;
+
         private static TextWriter _log = Console.Out;
 
         private readonly string _dataDirectory;
@@ -20,10 +25,6 @@ namespace ServiceEngineStub
         private NotificationChannel _mpSkeleton;
         private CallControl _callControl;
         private Timer _addressCheck;
-        /// <summary>
-        /// How often this machine's addresses are compared with the last ones, in milliseconds.
-        /// </summary>
-        private const int AddressCheckPeriod = 2000;
 
         /// <summary>
         /// Reads PortMap.xml, contacts.xml, provision.xml, update.xml and rooms.xml from the folder this assembly lies in.

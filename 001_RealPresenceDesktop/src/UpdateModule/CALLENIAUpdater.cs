@@ -49,8 +49,8 @@ namespace RealPresenceDesktop.UpdateModule
         }
 
         /// <summary>
-        /// Kept for the update check, which passes the logging server's port; the updater logs to
-        /// the program log only.
+        /// Takes the logging server's port; the updater logs to the program log only, so the port is
+        /// not used.
         /// </summary>
         public static void SetLoggingPort(int port)
         {

@@ -18,9 +18,6 @@ namespace RealPresenceDesktop.Utilities
         private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 
         [DllImport("user32.dll")]
-        private static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
-
-        [DllImport("user32.dll")]
         private static extern bool RedrawWindow(IntPtr hWnd, IntPtr lprcUpdate, IntPtr hrgnUpdate, uint flags);
 
         private static IntPtr Handle
@@ -33,7 +30,7 @@ namespace RealPresenceDesktop.Utilities
         /// </summary>
         public static void Show()
         {
-            ShowWindow(Handle, SW_SHOW);
+            NativeMethods.ShowWindow(Handle, SW_SHOW);
         }
 
         /// <summary>

@@ -115,14 +115,10 @@ namespace RealPresenceDesktop.Utilities
             }
 
             // The root element's local name must equal a class name in the XMLAPI request
-            // namespace; an unknown name gives null.
+            // namespace. Otherwise GetType returns null and the XmlSerializer constructor in
+            // XmlToObj throws.
             string strType = "RealPresenceDesktop.XMLAPI.request." + msgType + ", XMLAPI";
             Type type = Type.GetType(strType);
-            if (null == type)
-            {
-                LogManager.Debug("=====> error: unknown request type {0}", msgType);
-                return null;
-            }
             object obj = XmlToObj(msgBody, type);
             return obj;
         }

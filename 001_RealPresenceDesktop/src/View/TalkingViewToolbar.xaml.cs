@@ -393,8 +393,6 @@ namespace RealPresenceDesktop.View
                         // branch stops the timer, and the closed branch stops the meter.
                         ViewModel.startCallDuringTimer();
                         startMicVolumeMeter();
-                        // The same rule as in registerEvents: content can be shared unless its
-                        // status is Stop or the call is audio only.
                         sendContent.IsEnabled = !(ModuleContext.Instance.CallManager.callSessions[0].mediaSession.CurrentContentStatus == XMLAPI.schema.ContentStatus.Stop || ModuleContext.Instance.CallManager.callSessions[0].mediaSession.AudioOnlyFlag);
                         // This is the same remove-then-add pair as in registerEvents. A call that
                         // was already connected when the toolbar loaded may pass through here

@@ -157,7 +157,7 @@ namespace RealPresenceDesktop.ViewModel
                 changeStatus(done, PPCIPStatusChangeReason.PPCIP_OK);
                 return;
             }
-            LogManager.Error("PPCIPViewModel: the room system answered {0}", result);
+            LogManager.Error("PPCIPViewModel::changeStatus room system answered {0}", result);
             bool invalidPassword = result == RoomDeviceResult.INVALID_PASSWORD;
             ErrorMessage = StringUtils.GetString(invalidPassword ? "CALLENIA_PPCIP_ERROR_INVALIDPASSWORD" : "CALLENIA_PPCIP_ERROR_CONNECTIONFAILED");
             changeStatus(failed, invalidPassword ? PPCIPStatusChangeReason.PPCIP_INVALID_PASSWORD : PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED);

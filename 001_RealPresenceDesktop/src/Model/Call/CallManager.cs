@@ -83,15 +83,18 @@ namespace RealPresenceDesktop.Model.Call
 			{
 				callSession.callStatusChanged += new System.EventHandler(this.onCallStatusChanged);
 				callSession.HandleIncomingCallReq(incomingCall);
-				// While PPCIP mode is busy the incoming call is hung up at once; it is still added,
-				// so its disconnect reaches it and closes it.
+				// While PPCIP mode is busy the incoming call is hung up at once and never added to
+				// the list.
 				if (ViewModel.PPCIPViewModel.Instance.IsInPPCIPMode && ViewModel.PPCIPViewModel.Instance.CurrentPPCIPStatus != ViewModel.PPCIPStatus.PPCIP_STAT_IDLE)
 				{
 					callSession.hangUp();
 				}
-				lock (this._callSessionCollectionChangeLock)
+				else
 				{
-					this._callSessions.Add(callSession);
+					lock (this._callSessionCollectionChangeLock)
+					{
+						this._callSessions.Add(callSession);
+					}
 				}
 			}
 		}

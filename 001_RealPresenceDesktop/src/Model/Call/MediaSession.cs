@@ -414,7 +414,7 @@ namespace RealPresenceDesktop.Model.Call
 
         /// <summary>
         /// The remote content stream is dropped on every status change; it comes back only when the
-        /// next WINDOW_CONTENT resolution event arrives.
+        /// next RemoteContent resolution event arrives.
         /// </summary>
         public void OnContentStatusChanged(object sender, ContentStatusChangedEventArgs args)
         {

@@ -298,7 +298,7 @@ namespace RealPresenceDesktop.Model.LDAP
 				LDAPConfig.expireTime = 5;
 
 				// Rebinds only when the config is new or differs from the current one, so repeated
-				// ONLINE results with identical settings do not rebind.
+				// STATUS_OK_PROVISIONED results with identical settings do not rebind.
 				if (_LDAPConfig == null || !IsSameConfig(_LDAPConfig, LDAPConfig))
 				{
 					_LDAPConfig = LDAPConfig;

@@ -67,14 +67,10 @@ namespace RealPresenceDesktop.Model.LicenseManage
             LicenseStatus ret = _engine.StartLicenseModule();
          
             // The status is set later on the UI thread, so handlers run there and Status may
-            // still hold the old value when this method returns. With no reply (null) the status
-            // is left as it is.
-            if (ret != null)
-            {
-                ModuleContext.Instance.UIDispatcher.BeginInvoke(new Action(
-                    () => Status = (ActiveStatus)ret.status
-                    ));
-            }
+            // still hold the old value when this method returns.
+            ModuleContext.Instance.UIDispatcher.BeginInvoke(new Action(
+                () => Status = (ActiveStatus)ret.status
+                ));
           
             DT = DateTime.Now;
             LogManager.Debug("Performance detect------StartLicenseModule exit: " + DT.ToString("HH:mm:ss.fff"));

@@ -16,7 +16,7 @@ namespace RealPresenceDesktop.Model.Preference
 
         /// <summary>
         /// Fills only the keys the database lacked with their embedded defaults. Existing values
-        /// are kept. Added items are saved by the store's observers.
+        /// are kept. Added items get no database write here.
         /// </summary>
         public bool Validate()
         {

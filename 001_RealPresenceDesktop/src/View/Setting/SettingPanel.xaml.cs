@@ -43,7 +43,6 @@ namespace RealPresenceDesktop.View.Setting
         public SettingPanel()
         {
             InitializeComponent();
-            // The in-call toolbar's view model reads this DataContext while the main window is built.
             doBinding();
             this.Loaded += SettingPanel_Loaded;
         }
