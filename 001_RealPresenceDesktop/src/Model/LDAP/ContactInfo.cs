@@ -322,15 +322,19 @@ namespace RealPresenceDesktop.Model.LDAP
 			IsFrequent = newContact.IsFrequent;
 			IsEditable = newContact.IsEditable;
 
-			// Devices are copied element by element into this object's existing array, which is
-			// never reallocated. This object must already hold a non-null array at least as long
-			// as the source's.
+			// Devices are replaced by a new array of clones of the source's devices, or set to
+			// null when the source has none.
 			if (newContact.Devices != null)
 			{
+				Devices = new DeviceInfo[newContact.Devices.Length];
 				for (int i = 0; i < newContact.Devices.Length; i++)
 				{
-					Devices[i].Copy(newContact.Devices[i]);
+					Devices[i] = newContact.Devices[i].Clone();
 				}
+			}
+			else
+			{
+				Devices = null;
 			}
 		}
 
