@@ -448,7 +448,6 @@ namespace RealPresenceDesktop.View
                 }
             }
 
-            // Last, because MoveVideoPosition keeps the last rectangle for the self view refresh.
             if (!InPreviewMode)
             {
                 moveVideo("", 0, cell);

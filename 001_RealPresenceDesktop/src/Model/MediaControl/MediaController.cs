@@ -475,13 +475,14 @@ namespace RealPresenceDesktop.Model.MediaControl
         public static extern void MP_MoveVideoWindow(string terminalID, int windowType, int left, int top, int width, int height);
 
         /// <summary>
-        /// Whatever windowType is passed, the rectangle is stored in the local preview cache, so a
-        /// later refresh uses the last position moved here.
+        /// When windowType is 0 (local people), the rectangle is stored in the local preview cache,
+        /// so a later refresh uses the last local position moved here.
         /// </summary>
         public void MoveVideoPosition(string terminalID, int windowType, int left, int top, int width, int height)
         {
             MP_MoveVideoWindow(terminalID, windowType, left, top, width, height);
-            updateVideoRect(left, top, width, height);
+            if (windowType == 0)
+                updateVideoRect(left, top, width, height);
         }
 
         public void SetVideoState(WindowId videoType, XMLAPI.schema.WindowState videoState)
