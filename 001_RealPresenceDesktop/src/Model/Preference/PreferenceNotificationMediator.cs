@@ -134,7 +134,7 @@ namespace RealPresenceDesktop.Model.Preference
         }
 
         /// <summary>
-        /// The removal is not taken under _notificationMediatorListLock, unlike the add and the
+        /// The removal is taken under _notificationMediatorListLock, like the add and the
         /// notify loop.
         /// </summary>
         public void FinishUsingMediator(PreferenceNotificationMediator mediator)
@@ -142,7 +142,10 @@ namespace RealPresenceDesktop.Model.Preference
             if (mediator != null)
             {
                 mediator.Dispose();
-                _mediators.Remove(mediator);
+                lock (_notificationMediatorListLock)
+                {
+                    _mediators.Remove(mediator);
+                }
             }
         }
 
