@@ -50,10 +50,10 @@ namespace RealPresenceDesktop.Model.Startup
             // A Run value that is not a string makes path null, and the Equals call below throws.
             string path = rObj as string;
 
-            // The command must match the current executable path followed by the /startCALLENIA switch.
+            // The command must match the quoted current executable path followed by the /startCALLENIA switch.
             // Comparing without regard to case means a moved or renamed executable triggers a
             // rewrite, while a change only in letter case does not.
-            string newpath = string.Format("{0} /startCALLENIA", Application.ExecutablePath.ToString());
+            string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath.ToString());
             if (!path.Equals(newpath, StringComparison.OrdinalIgnoreCase))
                 return true;
             else
@@ -73,7 +73,7 @@ namespace RealPresenceDesktop.Model.Startup
                 {
                     if (IsNeedtoUpdateRunValue())
                     {
-                        string newpath = string.Format("{0} /startCALLENIA", Application.ExecutablePath.ToString());
+                        string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath.ToString());
                         // Rewriting only when the value differs avoids needless registry writes on
                         // every start.
                         rk.SetValue(name, newpath);
