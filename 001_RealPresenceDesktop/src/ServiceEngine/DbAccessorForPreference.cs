@@ -15,12 +15,9 @@ namespace RealPresenceDesktop.ServiceEngine
     {
         public bool Initialize()
         {
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                // The write lock is released only on the success path; if anything below throws,
-                // the release is skipped.
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
                 {
                     conn.Open();
@@ -31,12 +28,14 @@ namespace RealPresenceDesktop.ServiceEngine
                     }
                     conn.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception ex)
             {
                 throw (ex);
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return true;
@@ -48,10 +47,9 @@ namespace RealPresenceDesktop.ServiceEngine
         public List<KeyValuePair<string, string>> GetAllSettings()
         {
             List<KeyValuePair<string, string>> settings = new List<KeyValuePair<string, string>>();
+            SQLiteDBProvider.Lock.AcquireReadLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireReadLock();
-
                 using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
                 {
                     conn.Open();
@@ -78,14 +76,16 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     conn.Close();
                 }
-
-                // As with the write paths, this release is reached only when nothing above throws.
-                SQLiteDBProvider.Lock.ReleaseReadLock();
             }
             catch (Exception ex)
             {
                 // Only the message is kept, so the exception type and stack trace are lost.
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                // As with the write paths, the lock is released whether or not anything above throws.
+                SQLiteDBProvider.Lock.ReleaseReadLock();
             }
             
             return settings;
@@ -96,10 +96,9 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         public bool SaveSettings(List<KeyValuePair<string, string>> settings)
         {
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
                 {
                     conn.Open();
@@ -125,12 +124,14 @@ namespace RealPresenceDesktop.ServiceEngine
                     transaction.Commit();
                     conn.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception ex)
             {
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
 
@@ -141,10 +142,9 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         public bool SaveSetting(KeyValuePair<string, string> setting)
         {
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
                 {
                     conn.Open();
@@ -159,12 +159,14 @@ namespace RealPresenceDesktop.ServiceEngine
                     UpdateOrSaveSetting(selectOneCommand, updateOneCommand, insertOneCommand, setting);
                     conn.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception ex)
             {
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return true;
