@@ -181,6 +181,7 @@ namespace RealPresenceDesktop.ServiceEngine
                     info.DisplayName = (string)reader.GetString(reader.GetOrdinal("DisplayName"));
                     info.H323E164 = (string)reader.GetString(reader.GetOrdinal("H323E164"));
                     info.H323Alias = (string)reader.GetString(reader.GetOrdinal("H323Alias"));
+                    info.H323URL = (string)reader.GetString(reader.GetOrdinal("H323URL"));
                     info.SIPURI = (string)reader.GetString(reader.GetOrdinal("SIPURI"));
                     info.IPAddress = (string)reader.GetString(reader.GetOrdinal("IPAddress"));
 
@@ -330,76 +331,82 @@ namespace RealPresenceDesktop.ServiceEngine
         public int InsertDetailInfo(CallHistoryDetailInfo info)
         {
             SQLiteDBProvider.Lock.AcquireWriteLock();
-            using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
+            try
             {
-                conn.Open();
-                SQLiteCommand command = conn.CreateCommand();
-                command.CommandText = m_strInsertDetailCommand;
-
-                SQLiteParameter parameter;
-
-                parameter = new SQLiteParameter("@GroupID", System.Data.DbType.UInt32);
-                // Resolves the group before the insert runs. This may add a new group row whose
-                // LastCallTime is taken from a freshly built group info.
-                parameter.Value = GetGroupIDWithDetailInfo(info);
-                command.Parameters.Add(parameter);
-
-                command.Parameters.Add(new SQLiteParameter("@DisplayName", info.DisplayName));
-                command.Parameters.Add(new SQLiteParameter("@H323E164", info.H323E164));
-                command.Parameters.Add(new SQLiteParameter("@H323Alias", info.H323Alias));
-                command.Parameters.Add(new SQLiteParameter("@H323URL", info.H323URL));
-                command.Parameters.Add(new SQLiteParameter("@SIPURI", info.SIPURI));
-                command.Parameters.Add(new SQLiteParameter("@IPAddress", info.IPAddress));
-
-                parameter = new SQLiteParameter("@CallType", System.Data.DbType.UInt32);
-                switch (info.CallType)
+                using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
                 {
-                    case CallType.H323:
-                        parameter.Value =  0;
-                        break;
-                    case CallType.SIP:
-                        parameter.Value =  1;
-                        break;
+                    conn.Open();
+                    SQLiteCommand command = conn.CreateCommand();
+                    command.CommandText = m_strInsertDetailCommand;
+
+                    SQLiteParameter parameter;
+
+                    parameter = new SQLiteParameter("@GroupID", System.Data.DbType.UInt32);
+                    // Resolves the group before the insert runs. This may add a new group row whose
+                    // LastCallTime is taken from a freshly built group info.
+                    parameter.Value = GetGroupIDWithDetailInfo(info);
+                    command.Parameters.Add(parameter);
+
+                    command.Parameters.Add(new SQLiteParameter("@DisplayName", info.DisplayName));
+                    command.Parameters.Add(new SQLiteParameter("@H323E164", info.H323E164));
+                    command.Parameters.Add(new SQLiteParameter("@H323Alias", info.H323Alias));
+                    command.Parameters.Add(new SQLiteParameter("@H323URL", info.H323URL));
+                    command.Parameters.Add(new SQLiteParameter("@SIPURI", info.SIPURI));
+                    command.Parameters.Add(new SQLiteParameter("@IPAddress", info.IPAddress));
+
+                    parameter = new SQLiteParameter("@CallType", System.Data.DbType.UInt32);
+                    switch (info.CallType)
+                    {
+                        case CallType.H323:
+                            parameter.Value =  0;
+                            break;
+                        case CallType.SIP:
+                            parameter.Value =  1;
+                            break;
+                    }
+                    command.Parameters.Add(parameter);
+
+                    parameter = new SQLiteParameter("@CallRate", System.Data.DbType.UInt32);
+                    parameter.Value = info.CallRate;
+                    command.Parameters.Add(parameter);
+
+                    parameter = new SQLiteParameter("@CallDirection", System.Data.DbType.UInt32);
+                    switch (info.CallDirection)
+                    {
+                        case CallDirection.OutgoingCall:
+                            parameter.Value = 0;
+                            break;
+                        case CallDirection.IncomingCall:
+                            parameter.Value = 1;
+                            break;
+                        case CallDirection.IncomingCallMissed:
+                            parameter.Value = 2;
+                            break;
+                        case CallDirection.OutgoingCallUnreachable:
+                            parameter.Value = 3;
+                            break;
+                    }
+                    command.Parameters.Add(parameter);
+
+                    parameter = new SQLiteParameter("@StartTime", System.Data.DbType.Int64);
+                    // Stored as ticks so that ORDER BY StartTime sorts calls chronologically as plain
+                    // integers.
+                    parameter.Value = info.StartTime.Ticks;
+                    command.Parameters.Add(parameter);
+
+                    parameter = new SQLiteParameter("@Duration", System.Data.DbType.Int64);
+                    parameter.Value = info.Duration;
+                    command.Parameters.Add(parameter);
+
+                    int insertCount = command.ExecuteNonQuery();
+                    conn.Close();
+                    LogManager.Debug("CallHistoryTable inserted {0} rows", insertCount);
                 }
-                command.Parameters.Add(parameter);
-
-                parameter = new SQLiteParameter("@CallRate", System.Data.DbType.UInt32);
-                parameter.Value = info.CallRate;
-                command.Parameters.Add(parameter);
-
-                parameter = new SQLiteParameter("@CallDirection", System.Data.DbType.UInt32);
-                switch (info.CallDirection)
-                {
-                    case CallDirection.OutgoingCall:
-                        parameter.Value = 0;
-                        break;
-                    case CallDirection.IncomingCall:
-                        parameter.Value = 1;
-                        break;
-                    case CallDirection.IncomingCallMissed:
-                        parameter.Value = 2;
-                        break;
-                    case CallDirection.OutgoingCallUnreachable:
-                        parameter.Value = 3;
-                        break;
-                }
-                command.Parameters.Add(parameter);
-
-                parameter = new SQLiteParameter("@StartTime", System.Data.DbType.Int64);
-                // Stored as ticks so that ORDER BY StartTime sorts calls chronologically as plain
-                // integers.
-                parameter.Value = info.StartTime.Ticks;
-                command.Parameters.Add(parameter);
-
-                parameter = new SQLiteParameter("@Duration", System.Data.DbType.Int64);
-                parameter.Value = info.Duration;
-                command.Parameters.Add(parameter);
-
-                int insertCount = command.ExecuteNonQuery();
-                conn.Close();
-                LogManager.Debug("CallHistoryTable inserted {0} rows", insertCount);
             }
-            SQLiteDBProvider.Lock.ReleaseWriteLock();
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
+            }
             return 0;
         }
 
@@ -411,25 +418,31 @@ namespace RealPresenceDesktop.ServiceEngine
         public int UpdateGroupInfo(CallHistoryDetailInfo info)
         {
             SQLiteDBProvider.Lock.AcquireWriteLock();
-            using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
+            try
             {
-                conn.Open();
-                SQLiteCommand command = conn.CreateCommand();
-                command.CommandText = m_strUpdateGroupCommand;
+                using (SQLiteConnection conn = SQLiteDBProvider.CreateConnection())
+                {
+                    conn.Open();
+                    SQLiteCommand command = conn.CreateCommand();
+                    command.CommandText = m_strUpdateGroupCommand;
 
-                SQLiteParameter parameter = new SQLiteParameter("@LastCallTime", System.Data.DbType.Int64);
-                parameter.Value = info.StartTime.Ticks;
-                command.Parameters.Add(parameter);
+                    SQLiteParameter parameter = new SQLiteParameter("@LastCallTime", System.Data.DbType.Int64);
+                    parameter.Value = info.StartTime.Ticks;
+                    command.Parameters.Add(parameter);
 
-                parameter = new SQLiteParameter("@GroupID", System.Data.DbType.UInt32);
-                parameter.Value =  GetGroupIDWithDetailInfo(info);
-                command.Parameters.Add(parameter);
+                    parameter = new SQLiteParameter("@GroupID", System.Data.DbType.UInt32);
+                    parameter.Value =  GetGroupIDWithDetailInfo(info);
+                    command.Parameters.Add(parameter);
 
-                int insertCount = command.ExecuteNonQuery();
-                conn.Close();
-                LogManager.Debug("CallHistoryGroupTable update {0} rows", insertCount);
+                    int insertCount = command.ExecuteNonQuery();
+                    conn.Close();
+                    LogManager.Debug("CallHistoryGroupTable update {0} rows", insertCount);
+                }
             }
-            SQLiteDBProvider.Lock.ReleaseWriteLock();
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
+            }
             return 0;
         }
         private int DeleteDetailInfosInGroup(int groupID)
