@@ -355,7 +355,7 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void DirectorySearchReturnsTheContactsWhoseNameHoldsThePattern()
+        public void DirectorySearchReturnsTheContactsWhoseNameHoldsThePatternAlsoWithMissingFields()
         {
             ILDAPManager directory = Model.LDAPManager;
             var bound = new ManualResetEvent(false);
@@ -385,6 +385,20 @@ namespace RealPresenceDesktop.Tests
             Assert.Equal(searches + 1, Count("CCStub <- GetContactsReq"));
             Assert.Equal(new[] { "anna.berg", "david.evans" }, query.Result.Select(c => c.LDAPUserName).OrderBy(n => n).ToArray());
             Assert.Equal("Anna", query.Result.Single(c => c.LDAPUserName == "anna.berg").LDAPFirstName);
+
+            // A contact with no title whose one device has H.323 data and no SIP URI is stored and
+            // found, its missing fields as the placeholder; a copy onto a fresh contact takes its device.
+            query = directory.CreateLDAPQuery("greta");
+            finished.Reset();
+            query.QueryFinished += (s, e) => finished.Set();
+            directory.InvokeLDAPQuery(query);
+            Assert.True(finished.WaitOne(5000), "the second query finishes");
+            ContactInfo greta = Assert.Single(query.Result);
+            Assert.Equal("(null)", greta.LDAPTitle);
+            Assert.Equal("(null)", Assert.Single(greta.Devices).SIPURI);
+            ContactInfo copy = new ContactInfo();
+            copy.Copy(greta);
+            Assert.Equal("greta.holm", Assert.Single(copy.Devices).H323Alias);
         }
 
         /// <summary>

@@ -348,44 +348,49 @@ namespace RealPresenceDesktop.ServiceEngine
             int contactID;
 
             SQLiteDBProvider.Lock.AcquireWriteLock();
-
-            using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
+            try
             {
-                connection.Open();
-
-                // All inserts, updates and deletes for the whole array are committed together, so
-                // a partly processed batch is never committed.
-                SQLiteTransaction transaction = connection.BeginTransaction();
-
-                foreach (DirectoryContact contact in contacts)
+                using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
-                    // Directory sync always works on non-custom rows (isCustom false). A custom
-                    // contact with the same user name is never overwritten here.
-                    contactID = GetContactID(connection, contact, false);
+                    connection.Open();
 
-                    if (contactID != -1)
+                    // All inserts, updates and deletes for the whole array are committed together, so
+                    // a partly processed batch is never committed.
+                    SQLiteTransaction transaction = connection.BeginTransaction();
+
+                    foreach (DirectoryContact contact in contacts)
                     {
-
-                        UpdateOneContact(connection, contactID, contact);
-                        UpdateDevices(connection, contactID, contact.LdapDevice);
-                    }
-                    else
-                    {
-                        // InsertOneContact returns an affected-row count, not the new ID, so the
-                        // ID is looked up again by name before the devices are attached.
-                        InsertOneContact(connection, contact, false);
-
+                        // Directory sync always works on non-custom rows (isCustom false). A custom
+                        // contact with the same user name is never overwritten here.
                         contactID = GetContactID(connection, contact, false);
 
-                        InsertDevices(connection, contactID, contact.LdapDevice);
+                        if (contactID != -1)
+                        {
+
+                            UpdateOneContact(connection, contactID, contact);
+                            UpdateDevices(connection, contactID, contact.LdapDevice);
+                        }
+                        else
+                        {
+                            // InsertOneContact returns an affected-row count, not the new ID, so the
+                            // ID is looked up again by name before the devices are attached.
+                            InsertOneContact(connection, contact, false);
+
+                            contactID = GetContactID(connection, contact, false);
+
+                            InsertDevices(connection, contactID, contact.LdapDevice);
+                        }
                     }
+
+                    transaction.Commit();
+
+                    connection.Close();
                 }
-
-                transaction.Commit();
-
-                connection.Close();
             }
-            SQLiteDBProvider.Lock.ReleaseWriteLock();
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
+            }
 
             return true;
         }
@@ -448,25 +453,25 @@ namespace RealPresenceDesktop.ServiceEngine
                 while (reader.Read())
                 {
                     ContactInfo contact = new ContactInfo();
-                    contact.GabSystemName = reader.GetString(reader.GetOrdinal("GAB_SystemName"));
-                    contact.GabIPAddress = reader.GetString(reader.GetOrdinal("GAB_IPAddress"));
-                    contact.GabE164Ext = reader.GetString(reader.GetOrdinal("GAB_E164Ext"));
-                    contact.LDAPUserName = reader.GetString(reader.GetOrdinal("LDAP_UserName"));
-                    contact.LDAPTitle = reader.GetString(reader.GetOrdinal("LDAP_Title"));
-                    contact.LDAPLocation = reader.GetString(reader.GetOrdinal("LDAP_Location"));
-                    contact.LDAPPhoneNumber = reader.GetString(reader.GetOrdinal("LDAP_PhoneNumber"));
-                    contact.LDAPEmail = reader.GetString(reader.GetOrdinal("LDAP_Email"));
-                    contact.LDAPAccount = reader.GetString(reader.GetOrdinal("LDAP_Account"));
-                    contact.LDAPDomain = reader.GetString(reader.GetOrdinal("LDAP_Domain"));
-                    contact.LDAPFirstName = reader.GetString(reader.GetOrdinal("LDAP_FirstName"));
-                    contact.LDAPLastName = reader.GetString(reader.GetOrdinal("LDAP_LastName"));
-                    contact.LDAPDepartment = reader.GetString(reader.GetOrdinal("LDAP_Department"));
-                    contact.LDAPGuid = reader.GetString(reader.GetOrdinal("LDAP_Guid"));
-                    contact.LDAPXmppJid = reader.GetString(reader.GetOrdinal("LDAP_XMPPJid"));
-                    contact.LDAPIsGroup = reader.GetString(reader.GetOrdinal("LDAP_IsGroup"));
-                    contact.LDAPGroupName = reader.GetString(reader.GetOrdinal("LDAP_GroupName"));
-                    contact.LDAPGroupID = reader.GetString(reader.GetOrdinal("LDAP_GroupID"));
-                    contact.LDAPDeviceURI = reader.GetString(reader.GetOrdinal("LDAP_DeviceURI"));
+                    contact.GabSystemName = ReadString(reader, "GAB_SystemName");
+                    contact.GabIPAddress = ReadString(reader, "GAB_IPAddress");
+                    contact.GabE164Ext = ReadString(reader, "GAB_E164Ext");
+                    contact.LDAPUserName = ReadString(reader, "LDAP_UserName");
+                    contact.LDAPTitle = ReadString(reader, "LDAP_Title");
+                    contact.LDAPLocation = ReadString(reader, "LDAP_Location");
+                    contact.LDAPPhoneNumber = ReadString(reader, "LDAP_PhoneNumber");
+                    contact.LDAPEmail = ReadString(reader, "LDAP_Email");
+                    contact.LDAPAccount = ReadString(reader, "LDAP_Account");
+                    contact.LDAPDomain = ReadString(reader, "LDAP_Domain");
+                    contact.LDAPFirstName = ReadString(reader, "LDAP_FirstName");
+                    contact.LDAPLastName = ReadString(reader, "LDAP_LastName");
+                    contact.LDAPDepartment = ReadString(reader, "LDAP_Department");
+                    contact.LDAPGuid = ReadString(reader, "LDAP_Guid");
+                    contact.LDAPXmppJid = ReadString(reader, "LDAP_XMPPJid");
+                    contact.LDAPIsGroup = ReadString(reader, "LDAP_IsGroup");
+                    contact.LDAPGroupName = ReadString(reader, "LDAP_GroupName");
+                    contact.LDAPGroupID = ReadString(reader, "LDAP_GroupID");
+                    contact.LDAPDeviceURI = ReadString(reader, "LDAP_DeviceURI");
                     contact.LocalDialCount = reader.GetInt32(reader.GetOrdinal("LOCAL_DialCount"));
                     int IsCustom = reader.GetInt32(reader.GetOrdinal("IsCustom"));
                     // The column holds 0 or 1, and any non-zero value is read as custom.
@@ -626,9 +631,9 @@ namespace RealPresenceDesktop.ServiceEngine
         {
              bool ret = false;
 
+            SQLiteDBProvider.Lock.AcquireReadLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireReadLock();
 
                 using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
@@ -663,13 +668,16 @@ namespace RealPresenceDesktop.ServiceEngine
                     }
 
                 }
-                SQLiteDBProvider.Lock.ReleaseReadLock();
             }
             catch (Exception)
             { 
                 // Any exception, including a failed open or query, is reported as "does not
                 // exist".
                 ret = false;
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseReadLock();
             }
 
             return ret;
@@ -684,10 +692,9 @@ namespace RealPresenceDesktop.ServiceEngine
         {
             bool ret = true;
 
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
                     connection.Open();
@@ -746,12 +753,14 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     connection.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception)
             {
                 ret = false;
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return ret;
@@ -765,10 +774,9 @@ namespace RealPresenceDesktop.ServiceEngine
         {
             bool ret = true;
 
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
                     connection.Open();
@@ -803,12 +811,14 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     connection.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception)
             {
                 ret = false;
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return ret;
@@ -818,11 +828,10 @@ namespace RealPresenceDesktop.ServiceEngine
         {
             bool ret = true;
 
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
                 int contactID;
-
-                SQLiteDBProvider.Lock.AcquireWriteLock();
 
                 using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
@@ -847,12 +856,14 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     connection.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception)
             {
                 ret = false;
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return ret;
@@ -866,10 +877,9 @@ namespace RealPresenceDesktop.ServiceEngine
         {
             bool ret = true;
 
+            SQLiteDBProvider.Lock.AcquireWriteLock();
             try
             {
-                SQLiteDBProvider.Lock.AcquireWriteLock();
-
                 using (SQLiteConnection connection = SQLiteDBProvider.CreateConnection())
                 {
                     connection.Open();
@@ -904,7 +914,6 @@ namespace RealPresenceDesktop.ServiceEngine
                     // collect dials.
                     if (LOCAL_DialCount < 0)
                     {
-                        SQLiteDBProvider.Lock.ReleaseWriteLock();
                         return true;
                     }
                     
@@ -919,12 +928,14 @@ namespace RealPresenceDesktop.ServiceEngine
 
                     connection.Close();
                 }
-
-                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
             catch (Exception)
             {
                 ret = false;
+            }
+            finally
+            {
+                SQLiteDBProvider.Lock.ReleaseWriteLock();
             }
 
             return ret;
@@ -956,6 +967,15 @@ namespace RealPresenceDesktop.ServiceEngine
 
         private void EnsureServerTable(SQLiteConnection conn)
         {
+        }
+
+        /// <summary>
+        /// A NULL column reads as the "(null)" placeholder that ContactInfo and DeviceInfo start with.
+        /// </summary>
+        private static string ReadString(SQLiteDataReader reader, string column)
+        {
+            int ordinal = reader.GetOrdinal(column);
+            return reader.IsDBNull(ordinal) ? "(null)" : reader.GetString(ordinal);
         }
 
         /// <summary>
@@ -1113,7 +1133,7 @@ namespace RealPresenceDesktop.ServiceEngine
             command.Parameters.Add(new SQLiteParameter("@H323URL", device.h323URL));
             // Strips one repeated scheme prefix by dropping the first four characters. For
             // example, "sip:sip:x" is stored as "sip:x". Other values are stored as given.
-            if (device.sipURL.StartsWith("sip:sip:"))
+            if (device.sipURL != null && device.sipURL.StartsWith("sip:sip:"))
             {
                 command.Parameters.Add(new SQLiteParameter("@SIPURI",
                                        device.sipURL.Substring(4, device.sipURL.Length - 4)));
@@ -1203,13 +1223,13 @@ namespace RealPresenceDesktop.ServiceEngine
             while (reader.Read())
             {
                 DeviceInfo device = new DeviceInfo();
-                device.ResourceName = reader.GetString(reader.GetOrdinal("ResourceName"));
-                device.CommonUniqueID = reader.GetString(reader.GetOrdinal("CommonUniqueID"));
-                device.IPAddress = reader.GetString(reader.GetOrdinal("IPAddress"));
-                device.E164Ext = reader.GetString(reader.GetOrdinal("E164Ext"));
-                device.H323Alias = reader.GetString(reader.GetOrdinal("H323Alias"));
-                device.H323URL = reader.GetString(reader.GetOrdinal("H323URL"));
-                device.SIPURI = reader.GetString(reader.GetOrdinal("SIPURI"));
+                device.ResourceName = ReadString(reader, "ResourceName");
+                device.CommonUniqueID = ReadString(reader, "CommonUniqueID");
+                device.IPAddress = ReadString(reader, "IPAddress");
+                device.E164Ext = ReadString(reader, "E164Ext");
+                device.H323Alias = ReadString(reader, "H323Alias");
+                device.H323URL = ReadString(reader, "H323URL");
+                device.SIPURI = ReadString(reader, "SIPURI");
 
                 retList.Add(device);
             }
