@@ -209,13 +209,17 @@ namespace RealPresenceDesktop.ServiceEngine
                 // type='table' keeps an index or view with the same name from counting as the
                 // table.
                 string sql = "SELECT * FROM sqlite_master WHERE name = @name and type='table'";
-                SQLiteCommand cmd = new SQLiteCommand(sql, conn);
-                cmd.Parameters.AddWithValue("@name", tableName);
-
-                SQLiteDataReader reader = cmd.ExecuteReader();
-                if (reader.HasRows)
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
                 {
-                    result = true;
+                    cmd.Parameters.AddWithValue("@name", tableName);
+
+                    using (SQLiteDataReader reader = cmd.ExecuteReader())
+                    {
+                        if (reader.HasRows)
+                        {
+                            result = true;
+                        }
+                    }
                 }
             }
 
