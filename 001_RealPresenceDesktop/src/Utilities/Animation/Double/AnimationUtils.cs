@@ -494,7 +494,7 @@ namespace RealPresenceDesktop.Utilities.Animation.Double
             // the root canvas and the element. Before the first layout these are 0. Example: a
             // 1280x720 canvas and a 320x180 element give (480, 270).
             Point to = new Point((window.rootCanvas.ActualWidth - element.ActualWidth) / 2.0, (window.rootCanvas.ActualHeight - element.ActualHeight) / 2.0);
-            MoveToPosition(element, to, completedHandler, sb, duration);
+            MoveToPosition(element, to, completedHandler, sb, duration, args);
         }
 
 
