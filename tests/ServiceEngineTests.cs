@@ -126,7 +126,7 @@ namespace RealPresenceDesktop.Tests
         }
 
         [Fact]
-        public void SkeletonReportsAClosedPeerAsANetworkError()
+        public void SkeletonSkipsAnUnknownMessageAndReportsAClosedPeerAsANetworkError()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -137,7 +137,8 @@ namespace RealPresenceDesktop.Tests
                 using (Socket peer = listener.AcceptSocket())
                 {
                     byte[] nic = Encoding.UTF8.GetBytes("<n3:NicChangedReq xmlns:n3=\"http://www.dratavia.com/cmad/xml/request\"><strNewIpAddr>10.9.8.7</strNewIpAddr></n3:NicChangedReq>");
-                    peer.Send(Int(2).Concat(Int(nic.Length)).Concat(nic).ToArray());
+                    byte[] unknown = Encoding.UTF8.GetBytes("<n3:NoSuchReq xmlns:n3=\"http://www.dratavia.com/cmad/xml/request\" />");
+                    peer.Send(Int(1).Concat(Int(unknown.Length)).Concat(unknown).Concat(Int(2)).Concat(Int(nic.Length)).Concat(nic).ToArray());
                     peer.ReceiveTimeout = 5000;
                     var buffer = new byte[4096];
                     int got = 0, n;

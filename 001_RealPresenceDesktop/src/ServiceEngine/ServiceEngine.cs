@@ -192,6 +192,9 @@ namespace RealPresenceDesktop.ServiceEngine
                             if (notifyObj == null)
                             {
                                 LogManager.Error("Unmarshal notification failed, xml: {0}", xmlMsg);
+                                rcvLen = bytes2Rcv = 4;
+                                rcvStage = ReceiveStage.ReceiveMsgId;
+                                break;
                             }
                             LogManager.Debug("<--++++++-- Receive Notification: {0} : xmlMsg = {1}", notifyObj.GetType().Name, xmlMsg );
                             PropertyInfo[] properties = notifyObj.GetType().GetProperties();

@@ -115,10 +115,14 @@ namespace RealPresenceDesktop.Utilities
             }
 
             // The root element's local name must equal a class name in the XMLAPI request
-            // namespace. Otherwise GetType returns null and the XmlSerializer constructor in
-            // XmlToObj throws.
+            // namespace. Otherwise GetType returns null and this method returns null.
             string strType = "RealPresenceDesktop.XMLAPI.request." + msgType + ", XMLAPI";
             Type type = Type.GetType(strType);
+            if (null == type)
+            {
+                LogManager.Debug("=====> error: unknown request type {0}", msgType);
+                return null;
+            }
             object obj = XmlToObj(msgBody, type);
             return obj;
         }
