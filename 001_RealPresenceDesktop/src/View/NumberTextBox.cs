@@ -94,6 +94,7 @@ namespace RealPresenceDesktop.View
                     }
                 }
             }
+            base.OnTextChanged(e);
             
         }
 
