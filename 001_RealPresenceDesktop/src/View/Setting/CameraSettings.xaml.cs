@@ -29,14 +29,16 @@ namespace RealPresenceDesktop.View.Setting
 
         void CameraSettings_Loaded(object sender, RoutedEventArgs e)
         {
-            // Loaded can fire again each time the control is re-added to the tree, and each call
-            // adds the handlers once more.
+            // Loaded can fire again each time the control is re-added to the tree; registerEvents
+            // removes any earlier handlers before adding them, so each is attached only once.
             registerEvents();
         }
 
         private void registerEvents()
         {
+            this.IsVisibleChanged -= new DependencyPropertyChangedEventHandler(CameraSettings_IsVisibleChanged);
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(CameraSettings_IsVisibleChanged);
+            ViewUtils.WPFWindow().ViewModel.PropertyChanged -= new PropertyChangedEventHandler(WPFWindowViewModel_PropertyChanged);
             ViewUtils.WPFWindow().ViewModel.PropertyChanged += new PropertyChangedEventHandler(WPFWindowViewModel_PropertyChanged);
         }
 
