@@ -95,7 +95,7 @@ namespace RealPresenceDesktop.View
         }
         void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if((bool)e.Result)
+            if(e.Error == null && (bool)e.Result)
             {
                 Close();
             }
