@@ -23,12 +23,17 @@ namespace RealPresenceDesktop.ViewModel.Converter.Setting
         }
 
         /// <summary>
-        /// Writes the parameter back as a string, so the bound source must accept a string, not an
-        /// int.
+        /// The checked button writes its parameter back as a string, so the bound source must accept
+        /// a string, not an int; the button being unchecked leaves the source alone.
         /// </summary>
         public object ConvertBack(object value, System.Type targetType, object parameter, CultureInfo culture) 
         {
-            return parameter.ToString();
+            if (value is bool && (bool)value)
+            {
+                return parameter.ToString();
+            }
+
+            return Binding.DoNothing;
         }
     }
 }
