@@ -748,9 +748,9 @@ namespace RealPresenceDesktop.ViewModel
         {
             LogManager.Debug("EditContactViewModel::AddNewDevice enter");
             // The stored name gets the type as a suffix, e.g. "Office" with "CMADDesktop" becomes
-            // "Office_CMADDesktop". The suffix is applied before the duplicate check, and it stays
-            // applied even when the add fails.
-            device.ResourceName = string.Format("{0}_{1}", ResourceName, ResourceTypeString);
+            // "Office_CMADDesktop". The suffixed name is used for the duplicate check and is stored
+            // only when the add succeeds.
+            string newResourceName = string.Format("{0}_{1}", ResourceName, ResourceTypeString);
 
             if (contact.Devices != null && contact.Devices.Length > 0)
             {
@@ -758,7 +758,7 @@ namespace RealPresenceDesktop.ViewModel
                 {
                     // Names are compared ignoring case and surrounding whitespace. A device with a
                     // null name in the list would throw here.
-                    if (device.ResourceName.ToLower().Trim().Equals(di.ResourceName.ToLower().Trim()))
+                    if (newResourceName.ToLower().Trim().Equals(di.ResourceName.ToLower().Trim()))
                     {
                         LogManager.Debug("EditContactViewModel::AddNewDevice device name duplicate.");
                         LogManager.Debug("EditContactViewModel::AddNewDevice exit");
@@ -777,6 +777,7 @@ namespace RealPresenceDesktop.ViewModel
                 }
             }
 
+            device.ResourceName = newResourceName;
             device.IsEditable = true;
             devices.Add(device);
             // Devices is replaced with a new array, not grown, so earlier references to the old
