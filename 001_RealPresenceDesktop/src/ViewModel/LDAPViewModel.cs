@@ -242,8 +242,13 @@ namespace RealPresenceDesktop.ViewModel
             LogManager.Debug("LDAPViewModel::DoQuery enter.");
             LogManager.Debug("LDAPViewModel::DoQuery query pattern is :" + pattern);
 
-            // Each call makes a new query and replaces the field; handlers stay attached to
-            // earlier queries, so their events still update Contacts.
+            // Each call makes a new query and replaces the field; handlers are detached from the
+            // earlier query, so its late events no longer update Contacts.
+            if (query != null)
+            {
+                query.ResultChanged -= new EventHandler(query_ResultChanged);
+                query.QueryFinished -= new EventHandler(query_QueryFinished);
+            }
             query = ldapManager.CreateLDAPQuery(pattern);
             query.ResultChanged += new EventHandler(query_ResultChanged);
             query.QueryFinished += new EventHandler(query_QueryFinished);
