@@ -23,9 +23,9 @@ namespace RealPresenceDesktop.ViewModel.Setting
         {
             LogManager.Debug("Save cloud settings begin.");
             SaveChanges(PreferenceKey.CLOUD_ACCOUNT_NAME, _couldAccountName);
-            // ToString throws if the password is null, for example when the preference returned
+            // The password is passed as is; it may be null, for example when the preference returned
             // null.
-            SaveChanges(PreferenceKey.CLOUD_ACCOUNT_PASSWORD,_cloudAccountPassword.ToString());
+            SaveChanges(PreferenceKey.CLOUD_ACCOUNT_PASSWORD,_cloudAccountPassword);
             LogManager.Debug("Save cloud settings finished.");
         }
 
