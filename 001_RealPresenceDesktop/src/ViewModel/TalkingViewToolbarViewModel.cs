@@ -337,6 +337,7 @@ namespace RealPresenceDesktop.ViewModel
                 case CallStatus.connected:
                     // A new timer is made on each connect, and the count is reset so that
                     // StopAESTimer waits its full eight ticks again.
+                    if (refreshAESImagetimer != null) refreshAESImagetimer.Stop();
                     refreshAESImagetimer = new DispatcherTimer();
                     refreshAESImagetimer.Interval = new TimeSpan(0, 0, 1);
                     refreshAESImagetimer.Tick += new EventHandler(RefreshAESImage);
