@@ -1,394 +1,145 @@
 using System;
-using System.Text;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Reflection;
 
 using RealPresenceDesktop.Utilities;
 
 namespace RealPresenceDesktop.ServiceEngine
 {
-    class ServiceEngineException : Exception
+    /// <summary>
+    /// The link to the native service engine: one Stub (requests) and one Skeleton (notifications)
+    /// for each of call control (CC) and the media processor (MP).
+    /// </summary>
+    class ServiceEngine
     {
-        private ServiceErrorCode errCode;
-        private string errMessage;
+        private static readonly ServiceEngine _instance = new ServiceEngine();
 
-        public ServiceEngineException(ServiceErrorCode errorCode, string message)
+        private Stub _ccStub;
+        private Skeleton _ccSkeleton;
+        private Stub _mpStub;
+        private Skeleton _mpSkeleton;
+        private ServiceEngineStatus _status = ServiceEngineStatus.Stoped;
+        private object _statusLock = new object();
+
+        public event EventHandler<ServiceEngineNotificationEventArgs> NotificationReceived;
+        public event EventHandler<ServiceEngineStatusEventArgs> StatusChanged;
+
+        private ServiceEngine()
         {
-            ErrorCode = errorCode;
-            ErrorMessage = message;
+            _ccStub = Stub.CreateInstance("CCStub");
+            _ccSkeleton = Skeleton.CreateInstance("CCSkeleton");
+            _mpStub = Stub.CreateInstance("MPStub");
+            _mpSkeleton = Skeleton.CreateInstance("MPSkeleton");
+
+            _ccStub.NetworkErrorEventHandler += OnNetworkError;
+            _mpStub.NetworkErrorEventHandler += OnNetworkError;
+            _ccSkeleton.NetworkErrorEventHandler += OnNetworkError;
+            _mpSkeleton.NetworkErrorEventHandler += OnNetworkError;
+            _ccSkeleton.NotificatonEventHandler += OnNotification;
+            _mpSkeleton.NotificatonEventHandler += OnNotification;
         }
 
-        public ServiceErrorCode ErrorCode
+        public static ServiceEngine Instance
         {
-            get
-            {
-                return errCode;
-            }
+            get { return _instance; }
+        }
+
+        public ServiceEngineStatus Status
+        {
+            get { return _status; }
             private set
             {
-                errCode = value;
-            }
-        }
-
-        public string ErrorMessage
-        {
-            get
-            {
-                return errMessage;
-            }
-            private set
-            {
-                errMessage = value;
-            }
-        }
-    }
-
-    class Skeleton
-    {
-        private enum ReceiveStage
-        {
-            ReceiveMsgId,
-            ReceiveMsgLen,
-            ReceiveMsgBody
-        };
-
-        private Socket _socket;
-        private Thread _workerThread;
-        private bool _stopThread;
-        private string _name;
-        public event EventHandler<ServiceEngineNotificationEventArgs> NotificatonEventHandler;
-        public event EventHandler<NetworkErrorEventArgs> NetworkErrorEventHandler;
-
-        private Skeleton(string name)
-        {
-            _name = name;
-        }
-
-        public static Skeleton CreateInstance(string name)
-        {
-            return new Skeleton(name);
-        }
-
-        public void ConnectToServer(string ip, int port)
-        {
-            Socket sock = NetworkUtil.ConnectToServer(ip, port);
-            if (sock == null)
-            {
-                throw new ServiceEngineException(ServiceErrorCode.ConnectionFailed, "Connect to" + _name + "Failed");
-            }
-            _socket = sock;
-            _workerThread = new Thread(new ParameterizedThreadStart(SkeletonThreadMain));
-            _workerThread.Name = _name;
-            _stopThread = false;
-            _workerThread.Start(_socket);
-        }
-        
-        public void Stop()
-        {
-            if (_workerThread != null)
-            {
-                LogManager.Debug("Thread {0} exiting...", _workerThread.Name);
-                _stopThread = true;
-                int count = 50;
-                while (_workerThread.IsAlive && (count-- > 0))
+                lock (_statusLock)
                 {
-                    Thread.Sleep(20);
-                }
-                LogManager.Debug("Thread {0} exited", _workerThread.Name);
-            }
-            else
-            {
-                if (_socket != null)
-                {
-                    NetworkUtil.Shutdown(_socket);
-                    _socket.Close();
-                    _socket = null;
-                }
-            }
-        }
-
-        protected virtual void OnNotificationReceived(ServiceEngineNotificationEventArgs e)
-        {
-            if (null != NotificatonEventHandler)
-                NotificatonEventHandler(this, e);
-        }
-
-        protected virtual void OnNetworkError(NetworkErrorEventArgs e)
-        {
-            if (null != NetworkErrorEventHandler)
-                NetworkErrorEventHandler(this, e);
-        }
-
-        private void SkeletonThreadMain(object data)
-        {
-            Socket sock = (Socket)data;
-            int bytes2Rcv, rcvLen;
-            int msgId = 0, msgLen = 0;
-            string xmlMsg;
-
-            byte[] bytes = new byte[1024 ];
-            bytes2Rcv = rcvLen = 4 ;
-            ReceiveStage rcvStage = ReceiveStage.ReceiveMsgId;
-
-            _socket.Blocking = false;
-            while (true)
-            {
-                try
-                {
-                    bytes.Initialize();
-                    while (rcvLen > 0)
+                    if (_status == value)
                     {
-                        if (sock.Poll(200, SelectMode.SelectRead))
-                        {
-                            int received = sock.Receive(bytes, (bytes2Rcv - rcvLen), rcvLen, SocketFlags.None);
-                            if (received == 0)
-                            {
-                                // The peer closed the connection.
-                                throw new SocketException((int)SocketError.ConnectionReset);
-                            }
-                            rcvLen -= received;
-                        }
-                        else if (_stopThread)
-                        {
-                            NetworkUtil.Shutdown(_socket);
-                            _socket.Close();
-                            _socket = null;
-                            return;
-                        }
+                        return;
                     }
-
-                    switch (rcvStage)
-                    {
-                        case ReceiveStage.ReceiveMsgId:
-                            msgId = BitConverter.ToInt32(bytes, 0);
-                            msgId = System.Net.IPAddress.NetworkToHostOrder(msgId);
-                            rcvLen = bytes2Rcv = 4;
-                            rcvStage = ReceiveStage.ReceiveMsgLen;
-                            break;
-                        case ReceiveStage.ReceiveMsgLen:
-                            msgLen = BitConverter.ToInt32(bytes, 0);
-                            msgLen = System.Net.IPAddress.NetworkToHostOrder(msgLen);
-                            if (msgLen < 0)
-                            {
-                                throw new SocketException((int)SocketError.InvalidArgument);
-                            }
-                            rcvLen = bytes2Rcv = msgLen;
-                            if (bytes2Rcv > bytes.Length)
-                            {
-                                int len = bytes.Length;
-                                while (bytes2Rcv > len)
-                                {
-                                    len = (len > int.MaxValue / 2) ? bytes2Rcv : len * 2;
-                                }
-                                bytes = new byte[len];
-                            }
-                            rcvStage = ReceiveStage.ReceiveMsgBody;
-                            break;
-                        case ReceiveStage.ReceiveMsgBody:
-                            xmlMsg = Encoding.UTF8.GetString(bytes, 0, msgLen);
-                            Object notifyObj = XMLUtils.CreateRequestObject(msgId, msgLen, xmlMsg);
-                            if (notifyObj == null)
-                            {
-                                LogManager.Error("Unmarshal notification failed, xml: {0}", xmlMsg);
-                                rcvLen = bytes2Rcv = 4;
-                                rcvStage = ReceiveStage.ReceiveMsgId;
-                                break;
-                            }
-                            LogManager.Debug("<--++++++-- Receive Notification: {0} : xmlMsg = {1}", notifyObj.GetType().Name, xmlMsg );
-                            PropertyInfo[] properties = notifyObj.GetType().GetProperties();
-                            foreach (PropertyInfo property in properties)
-                            {
-                                LogManager.Debug("      {0} : {1}", property.Name, property.GetValue(notifyObj, null));
-                            }
-
-                            OnNotificationReceived(new ServiceEngineNotificationEventArgs(notifyObj));
-
-                            Object ackObj = XMLUtils.CreateResponseObjectFromRequest(notifyObj);
-                            byte[] ack = XMLUtils.ObjToXml(ackObj, "n4");
-                            msgId = IPAddress.HostToNetworkOrder(msgId);
-                            sock.Send(BitConverter.GetBytes(msgId));
-                            msgLen = IPAddress.HostToNetworkOrder(ack.Length);
-                            sock.Send(BitConverter.GetBytes(msgLen));
-                            rcvLen = ack.Length;
-                            while (rcvLen > 0)
-                            {
-                                rcvLen -= sock.Send(ack, (ack.Length - rcvLen), rcvLen, SocketFlags.None);
-                            }
-                            LogManager.Debug("--++++++--> Send Notification Ack: {0} : xmlMsg = {1}", ackObj.GetType().Name, xmlMsg);
-                            rcvLen = bytes2Rcv = 4;
-                            rcvStage = ReceiveStage.ReceiveMsgId;
-                            break;
-                    }
+                    _status = value;
                 }
-                catch (SocketException se)
+                LogManager.Info("Service engine status changed to {0}", value);
+                if (StatusChanged != null)
                 {
-                    LogManager.Debug("Socket Exception = {0}", se);
-                    LogManager.Debug("Socket Exception Native code: " + se.NativeErrorCode);
-
-                    OnNetworkError(new NetworkErrorEventArgs(se.Message));
-
-                    NetworkUtil.Shutdown(_socket);
-                    _socket.Close();
-                    _socket = null;
-                    return;
+                    StatusChanged(this, new ServiceEngineStatusEventArgs(value));
                 }
             }
         }
-    }
 
-    class Stub
-    {
-        private Socket _socket;
-        public event EventHandler<NetworkErrorEventArgs> NetworkErrorEventHandler;
-        private int _nextMsgId;
-        private object _sendLock;
-        private string _name;
-
-        private Stub(string name)
+        /// <summary>
+        /// Connects the four channels; the status is Ready once all are connected.
+        /// </summary>
+        public bool Start()
         {
-            _name = name;
-        }
-
-        public static Stub CreateInstance(string name)
-        {
-            return new Stub(name);
-        }
-
-        public bool IsConnected { get { return (_socket != null); } }
-
-        public void ConnectToServer(string ip, int port)
-        {
-            Socket sock = NetworkUtil.ConnectToServer(ip, port);
-            if (sock == null)
+            Status = ServiceEngineStatus.Initializing;
+            string ip = NetworkUtil.GetServiceEngineAddress();
+            try
             {
-                throw new ServiceEngineException(ServiceErrorCode.ConnectionFailed, "connect to " + _name + "Failed");
+                _ccStub.ConnectToServer(ip, NetworkUtil.GetPortNumber("CCStub"));
+                _ccSkeleton.ConnectToServer(ip, NetworkUtil.GetPortNumber("CCSkeleton"));
+                _mpStub.ConnectToServer(ip, NetworkUtil.GetPortNumber("MPStub"));
+                _mpSkeleton.ConnectToServer(ip, NetworkUtil.GetPortNumber("MPSkeleton"));
             }
-            _socket = sock;
-            _nextMsgId = 1;
-            _sendLock = new Object();
+            catch (ServiceEngineException e)
+            {
+                LogManager.Error("Start service engine failed: {0}", e.ErrorMessage);
+                StopChannels();
+                Status = ServiceEngineStatus.Error;
+                return false;
+            }
+            Status = ServiceEngineStatus.Ready;
+            return true;
         }
 
         public void Stop()
         {
-            if (_socket != null)
+            Status = ServiceEngineStatus.Stopping;
+            StopChannels();
+            Status = ServiceEngineStatus.Stoped;
+        }
+
+        public object SendMessageToCC(object req)
+        {
+            return SendMessage(_ccStub, req);
+        }
+
+        public object SendMessageToMP(object req)
+        {
+            return SendMessage(_mpStub, req);
+        }
+
+        private object SendMessage(Stub stub, object req)
+        {
+            if (!stub.IsConnected)
             {
-                NetworkUtil.Shutdown(_socket);
-                _socket.Close();
-                _socket = null;
+                LogManager.Error("Service engine is not connected, {0} is not sent", req.GetType().Name);
+                return null;
+            }
+            object resp = XMLUtils.CreateResponseObjectFromRequest(req);
+            if (stub.sendReqSync(req, ref resp) != 0)
+            {
+                return null;
+            }
+            return resp;
+        }
+
+        private void StopChannels()
+        {
+            _ccSkeleton.Stop();
+            _mpSkeleton.Stop();
+            _ccStub.Stop();
+            _mpStub.Stop();
+        }
+
+        private void OnNotification(object sender, ServiceEngineNotificationEventArgs e)
+        {
+            if (NotificationReceived != null)
+            {
+                NotificationReceived(this, e);
             }
         }
 
-        private void OnNetworkError(NetworkErrorEventArgs e)
+        private void OnNetworkError(object sender, NetworkErrorEventArgs e)
         {
-            if (null != NetworkErrorEventHandler)
-                NetworkErrorEventHandler(this, e);
-        }
-
-        private int ReceiveAll(byte[] buffer)
-        {
-            int received = 0;
-            while (received < buffer.Length)
-            {
-                int bytes = _socket.Receive(buffer, received, buffer.Length - received, SocketFlags.None);
-                if (bytes == 0)
-                {
-                    throw new SocketException((int)SocketError.ConnectionReset);
-                }
-                received += bytes;
-            }
-            return received;
-        }
-
-        public int sendReqSync(Object request, ref Object response)
-        {
-            if (_socket == null)
-            {
-                return -1;
-            }
-
-            lock (_sendLock)
-            {
-                try
-                {
-                    byte[] xmlReq = XMLUtils.ObjToXml(request, "n3");
-
-                    int tick = Environment.TickCount;
-
-                    //send msg id
-                    int msgId = IPAddress.HostToNetworkOrder(_nextMsgId++);
-                    _socket.Send(BitConverter.GetBytes(msgId));
-
-                    //send msg len
-                    int msgLen = IPAddress.HostToNetworkOrder(xmlReq.Length);
-                    _socket.Send(BitConverter.GetBytes(msgLen));
-                    //send msg body
-                    int sendBytes = xmlReq.Length;
-                    while (sendBytes > 0)
-                    {
-                        sendBytes -= _socket.Send(xmlReq, (xmlReq.Length - sendBytes), sendBytes, SocketFlags.None);
-                    }
-
-                    string requestXML = Encoding.UTF8.GetString(xmlReq);
-                    LogManager.Debug("--++++++--> Send request: {0} : reqXml = {1}", request.GetType().Name, requestXML);
-
-                    // receive response synchronously
-                    //receive msg id
-                    byte[] rcvBuf = new byte[4];
-                    int rcvBytes = ReceiveAll(rcvBuf);
-                    msgId = BitConverter.ToInt32(rcvBuf, 0);
-                    msgId = System.Net.IPAddress.NetworkToHostOrder(msgId);
-
-                    //receive msg len
-                    rcvBuf = new byte[4];
-                    rcvBytes = ReceiveAll(rcvBuf);
-                    msgLen = BitConverter.ToInt32(rcvBuf, 0);
-                    msgLen = System.Net.IPAddress.NetworkToHostOrder(msgLen);
-
-                    //receive msg body
-                    if (msgLen < 0)
-                    {
-                        throw new SocketException((int)SocketError.InvalidArgument);
-                    }
-                    rcvBuf = new byte[msgLen];
-                    int leftBytes = msgLen;
-                    while (leftBytes > 0)
-                    {
-                        rcvBytes = _socket.Receive(rcvBuf, (msgLen - leftBytes), leftBytes, SocketFlags.None);
-                        if (rcvBytes == 0)
-                        {
-                            throw new SocketException((int)SocketError.ConnectionReset);
-                        }
-                        leftBytes -= rcvBytes;
-                    }
-
-                    int tickUsed = Environment.TickCount - tick;
-                    LogManager.Debug("Send {0} returned in {1}ms", request.GetType().ToString(), tickUsed);
-
-                    string RCVXML = Encoding.UTF8.GetString(rcvBuf);
-                    Type responseType = response.GetType();
-                    response = XMLUtils.XmlToObj(RCVXML, responseType);
-
-                    LogManager.Debug("<--++++++-- Received response: {0} : resqXml = {1}", responseType.Name, RCVXML);
-
-                }
-                catch (SocketException se)
-                {
-                    LogManager.Debug("Socket Exception = {0}", se);
-                    LogManager.Debug("Socket Exception Native code: " + se.NativeErrorCode);
-
-                    OnNetworkError(new NetworkErrorEventArgs(se.Message));
-                    if (_socket != null)
-                    {
-                        NetworkUtil.Shutdown(_socket);
-                        _socket.Close();
-                        _socket = null;
-                    }
-                    return -1;
-                }
-            }
-            return 0;
+            LogManager.Error("Service engine network error: {0}", e.Message);
+            Status = ServiceEngineStatus.Error;
         }
     }
 }
