@@ -103,11 +103,11 @@ namespace RealPresenceDesktop.Model.Call
 		{
 			// Failure is reported as the enum's name string, matching the string result returned
 			// on success.
-			string text = DialTerminalResult.FAILED.ToString();
+			string failedResult = DialTerminalResult.FAILED.ToString();
 			if (this._callSessions.Count < this._maxSessionNumber)
 			{
-				string text2 = this._callEngine.createCall();
-				CallSession callSession = new CallSession(text2, this._callEngine, this._mediaEventDispatcher, this._mediaEngine);
+				string callId = this._callEngine.createCall();
+				CallSession callSession = new CallSession(callId, this._callEngine, this._mediaEventDispatcher, this._mediaEngine);
 				if (callSession != null)
 				{
 					callSession.callStatusChanged += new System.EventHandler(this.onCallStatusChanged);
@@ -116,9 +116,9 @@ namespace RealPresenceDesktop.Model.Call
 					this._callSessions.Add(callSession);
 					return callSession.dialTerminal(callType, adressType, address, rate);
 				}
-				return text;
+				return failedResult;
 			}
-			return text;
+			return failedResult;
 		}
 
 		/// <summary>

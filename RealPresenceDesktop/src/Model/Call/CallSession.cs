@@ -199,8 +199,8 @@ namespace RealPresenceDesktop.Model.Call
 				if (this._terminalId.ToLower().Contains("exception"))
 				{
 					IErrorManager errorManager = ModuleContext.Instance.ErrorManager;
-					string text = this._terminalId.Substring(10);
-					this.DisconnectCause = errorManager.CreateErrorMessage(ErrorCatetory.CallDisconnect, text);
+					string errorName = this._terminalId.Substring(10);
+					this.DisconnectCause = errorManager.CreateErrorMessage(ErrorCatetory.CallDisconnect, errorName);
 					LogManager.Info("Call exception");
 					if (this.DisconnectCause != null)
 					{

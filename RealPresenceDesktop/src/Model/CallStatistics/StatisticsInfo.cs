@@ -76,8 +76,8 @@ namespace RealPresenceDesktop.Model.CallStatistics
         /// </summary>
         public string  AES
         {
-            get { return _isAES; }
-            set { _isAES = value; }
+            get { return _aes; }
+            set { _aes = value; }
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace RealPresenceDesktop.Model.CallStatistics
         private string _direction;
         private string _displayName;
         private string _duration;
-        private string _isAES;
+        private string _aes;
         private string _videoMute;
     }
 }

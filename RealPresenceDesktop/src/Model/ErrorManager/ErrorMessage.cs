@@ -70,7 +70,7 @@ namespace RealPresenceDesktop.Model.ErrorManager
         private string getErrorMessageString()
         {
             LogManager.Info("getErrorMessageString -- The error code: {0}",ErrorCode);
-            int ErrorCodeTemp;
+            int messageCode;
             // Several codes have no message string of their own and borrow one. 20011 and 30011
             // use 10006, 30002 through 30010 use the 200xx code with the same last digits, and
             // 40018 uses 10012.
@@ -78,44 +78,44 @@ namespace RealPresenceDesktop.Model.ErrorManager
                 // for case 20011 and case 30011,  all goes to the case 10006
                 case 20011:
                 case 30011:
-                    ErrorCodeTemp = 10006;
+                    messageCode = 10006;
                     break;
                 case 30002:
-                    ErrorCodeTemp = 20002;
+                    messageCode = 20002;
                     break;
                 case 30003:
-                    ErrorCodeTemp = 20003;
+                    messageCode = 20003;
                     break;
                 case 30004:
-                    ErrorCodeTemp = 20004;
+                    messageCode = 20004;
                     break;
                 case 30005:
-                    ErrorCodeTemp = 20005;
+                    messageCode = 20005;
                     break;
                 case 30006:
-                    ErrorCodeTemp = 20006;
+                    messageCode = 20006;
                     break;
                 case 30007:
-                    ErrorCodeTemp = 20007;
+                    messageCode = 20007;
                     break;
                 case 30008:
-                    ErrorCodeTemp = 20008;
+                    messageCode = 20008;
                     break;
                 case 30009:
-                    ErrorCodeTemp = 20009;
+                    messageCode = 20009;
                     break;
                 case 30010:
-                    ErrorCodeTemp = 20010;
+                    messageCode = 20010;
                     break;
                 // for case 40018, goes to 10012
                 case 40018:
-                    ErrorCodeTemp = 10012;
+                    messageCode = 10012;
                     break;
                 default:
-                    ErrorCodeTemp = ErrorCode;
+                    messageCode = ErrorCode;
                     break;
             }
-            return StringUtils.GetString("CALLENIA_ERRMSG_" + ErrorCodeTemp.ToString());
+            return StringUtils.GetString("CALLENIA_ERRMSG_" + messageCode.ToString());
         }
 
         private string getErrorTipString()

@@ -121,19 +121,18 @@ namespace RealPresenceDesktop.Model.LDAP
                 // when the server no longer returns them.
                 if (localContact.IsCustom == false && localContact.LocalDialCount < 0)
                 {
-                    // Despite the name, true means "not returned by the server", which marks the
-                    // contact for deletion.
-                    bool isFound = true;
+                    // True marks the contact for deletion.
+                    bool isMissingFromServer = true;
                     foreach (var contact in direcoryContacts)
                     {
                         if (localContact.LDAPUserName.Equals(contact.ldapUserName))
                         {
-                            isFound = false;
+                            isMissingFromServer = false;
                             break;
                         }
                     }
 
-                    if (isFound == true)
+                    if (isMissingFromServer == true)
                     {
                         deletedContactInfos.Add(localContact);
                     }

@@ -600,10 +600,10 @@ namespace RealPresenceDesktop.Model.MediaControl
             // unplugged has already been turned into "AUTO" at this point.
             this.AdjustIoSettingByAvailableSource(PreferenceKey.VIDEO_INPUT, _videoInputs);
 
-            String srlAudioIn = _settingRetriever.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
-            Object oAudioIn = null;
-            Util.DeserializeStrToObj(srlAudioIn, out oAudioIn);
-            VideoInputDevice device = (VideoInputDevice)oAudioIn;
+            String srlVideoIn = _settingRetriever.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
+            Object oVideoIn = null;
+            Util.DeserializeStrToObj(srlVideoIn, out oVideoIn);
+            VideoInputDevice device = (VideoInputDevice)oVideoIn;
             // Assumes the preference deserializes to a device, which the adjust step above has
             // just written.
             String name = device.name;

@@ -105,7 +105,7 @@ namespace RealPresenceDesktop.Model.Network
         /// </summary>
         private NetworkInfo[] GetAllActiveNetworkInfos()
         {
-            List<NetworkInfo> temp = new List<NetworkInfo>();
+            List<NetworkInfo> activeInfos = new List<NetworkInfo>();
             var interfaces = NetworkInterface.GetAllNetworkInterfaces();
             foreach (var network in interfaces)
             {
@@ -121,14 +121,14 @@ namespace RealPresenceDesktop.Model.Network
                         info.Type = NetworkTypeConverter(network.NetworkInterfaceType);
                         info.IpAddress = ip;
                         info.SignalStregth = GetSignalStrengthForWirelessInterface(network);
-                        temp.Add(info);
+                        activeInfos.Add(info);
                     }
                 }
             }
             // VPN tagging runs after the list is built, because it depends on how many adapters
             // are active.
-            CheckVPNConnection(temp);
-            return temp.ToArray();
+            CheckVPNConnection(activeInfos);
+            return activeInfos.ToArray();
         }
 
         private UInt32 GetSignalStrengthForWirelessInterface(NetworkInterface nic)
@@ -250,11 +250,11 @@ namespace RealPresenceDesktop.Model.Network
         {
             NetworkInfo info = null;
             var infos = GetAllActiveNetworkInfos();
-            foreach (var temp in infos)
+            foreach (var candidate in infos)
             {
-                if (temp.IpAddress.Equals(ip))
+                if (candidate.IpAddress.Equals(ip))
                 {
-                    info = temp;
+                    info = candidate;
                     break;
                 }
             }
