@@ -86,7 +86,6 @@ namespace RealPresenceDesktop.Model.CallHistory
                         _detailInfo.CallDirection = CallDirection.OutgoingCallUnreachable;
                     }
 
-                    CallDirection tempDirection = _detailInfo.CallDirection;
                     _detailInfo.CallRate = CallSession.callRate;
                     _detailInfo.CallType = CallSession.callType;
 
@@ -137,10 +136,6 @@ namespace RealPresenceDesktop.Model.CallHistory
                             _detailInfo.IPAddress = address;
                         }
                     }
-
-                    // Restores the direction saved before the address copy, so the final value is
-                    // the one settled above.
-                    _detailInfo.CallDirection = tempDirection;
 
                     // Without a connect, StartTime keeps its construction time and Duration stays
                     // 0.

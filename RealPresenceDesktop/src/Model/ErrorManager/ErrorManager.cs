@@ -38,9 +38,7 @@ namespace RealPresenceDesktop.Model.ErrorManager
                 ErrorMessage value = null;
                 if (this._errDict[catetory].TryGetValue(errorName, out value))
                 {
-                    msg = new ErrorMessage();
-                    // This replaces the new instance made on the line above, so the caller gets
-                    // the same object that is stored in the dictionary.
+                    // The caller gets the same object that is stored in the dictionary.
                     msg = value;
                 }
             }

@@ -75,8 +75,7 @@ namespace RealPresenceDesktop.Model.LDAP
 
 		public ILDAPQuery CreateLDAPQuery(string pattern)
 		{			
-			LDAPQuery query = new LDAPQuery(_LDAPEngine, _LDAPEventDispatcher, _contactsCache, pattern);		
-			return query;
+			return new LDAPQuery(_LDAPEngine, _LDAPEventDispatcher, _contactsCache, pattern);
 		}
 
 		/// <summary>

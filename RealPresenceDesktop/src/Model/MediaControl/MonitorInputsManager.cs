@@ -57,9 +57,7 @@ namespace RealPresenceDesktop.Model.MediaControl
             {
                 // Returns the array reference as it is, not a copy, so callers share it with this
                 // manager.
-                Monitor[] tempMonitorInputs = _monitorInputs;
-
-                return tempMonitorInputs;
+                return _monitorInputs;
             }
         }
     }

@@ -41,9 +41,8 @@ namespace RealPresenceDesktop.Model.PipelineAction
 
             Parallel.Invoke(methodList.ToArray());
 
-            foreach (var item in wrapperList)
+            foreach (PipeActionIFWrapper wrapper in wrapperList)
             {
-                PipeActionIFWrapper wrapper = item as PipeActionIFWrapper;
                 if (!wrapper.Result)
                 {
                     result = false;

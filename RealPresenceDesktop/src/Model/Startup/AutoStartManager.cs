@@ -53,7 +53,7 @@ namespace RealPresenceDesktop.Model.Startup
             // The command must match the quoted current executable path followed by the /startCALLENIA switch.
             // Comparing without regard to case means a moved or renamed executable triggers a
             // rewrite, while a change only in letter case does not.
-            string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath.ToString());
+            string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath);
             if (!path.Equals(newpath, StringComparison.OrdinalIgnoreCase))
                 return true;
             else
@@ -73,7 +73,7 @@ namespace RealPresenceDesktop.Model.Startup
                 {
                     if (IsNeedtoUpdateRunValue())
                     {
-                        string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath.ToString());
+                        string newpath = string.Format("\"{0}\" /startCALLENIA", Application.ExecutablePath);
                         // Rewriting only when the value differs avoids needless registry writes on
                         // every start.
                         rk.SetValue(name, newpath);
