@@ -436,13 +436,13 @@ namespace RealPresenceDesktop.View
                     switch (stream.name)
                     {
                         case "remote_people":
-                            moveVideo(session.terminalId, 1, hasContent ? topCorner : mainVideoRect(cell, stream));
+                            moveVideo(session.terminalId, (int)XMLAPI.schema.WindowId.RemotePeople, hasContent ? topCorner : mainVideoRect(cell, stream));
                             break;
                         case "remote_content":
-                            moveVideo(session.terminalId, 2, mainVideoRect(cell, stream));
+                            moveVideo(session.terminalId, (int)XMLAPI.schema.WindowId.RemoteContent, mainVideoRect(cell, stream));
                             break;
                         case "pip_video":
-                            moveVideo(session.terminalId, 3, bottomCorner);
+                            moveVideo(session.terminalId, (int)XMLAPI.schema.WindowId.Pip, bottomCorner);
                             break;
                     }
                 }
@@ -450,7 +450,7 @@ namespace RealPresenceDesktop.View
 
             if (!InPreviewMode)
             {
-                moveVideo("", 0, cell);
+                moveVideo("", (int)XMLAPI.schema.WindowId.LocalPeople, cell);
             }
         }
 
@@ -467,8 +467,7 @@ namespace RealPresenceDesktop.View
         }
 
         /// <summary>
-        /// Window types: 0 self view, 1 far end, 2 content, 3 picture-in-picture. The media
-        /// processor takes device pixels.
+        /// Window types are WindowId numbers. The media processor takes device pixels.
         /// </summary>
         private void moveVideo(string terminalId, int windowType, Rect rect)
         {

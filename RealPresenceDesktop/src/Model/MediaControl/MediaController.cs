@@ -364,15 +364,14 @@ namespace RealPresenceDesktop.Model.MediaControl
             if (streamName.Equals("remote_people"))
             {
                 _mediaEngine.AttachWindow(terminalID, WindowId.RemotePeople, winHandle);
-                // The window type numbers pair with the WindowId used just above: 0 local people,
-                // 1 remote people, 2 remote content, 3 pip. MoveVideoPosition callers must pass
-                // the same numbers.
-                MP_MoveVideoWindow(terminalID, 1, x, y, width, height);
+                // The window type is the number of the WindowId used just above. MoveVideoPosition
+                // callers must pass the same numbers.
+                MP_MoveVideoWindow(terminalID, (int)WindowId.RemotePeople, x, y, width, height);
             }
             else if (streamName.Equals("local_people"))
             {
                 _mediaEngine.AttachWindow(terminalID, WindowId.LocalPeople, winHandle);
-                MP_MoveVideoWindow(terminalID, 0, x, y, width, height);
+                MP_MoveVideoWindow(terminalID, (int)WindowId.LocalPeople, x, y, width, height);
 
                 //cache the window info for local preview
                 _localPreviewWindowInfoCache.SaveInfo(terminalID, winHandle, x, y, width, height);
@@ -380,12 +379,12 @@ namespace RealPresenceDesktop.Model.MediaControl
             else if (streamName.Equals("remote_content"))
             {
                 _mediaEngine.AttachWindow(terminalID, WindowId.RemoteContent, winHandle);
-                MP_MoveVideoWindow(terminalID, 2, x, y, width, height);
+                MP_MoveVideoWindow(terminalID, (int)WindowId.RemoteContent, x, y, width, height);
             }
             else if (streamName.Equals("pip_video"))
             {
                 _mediaEngine.AttachWindow(terminalID, WindowId.Pip, winHandle);
-                MP_MoveVideoWindow(terminalID, 3, x, y, width, height);
+                MP_MoveVideoWindow(terminalID, (int)WindowId.Pip, x, y, width, height);
             }
         }
 
@@ -426,10 +425,10 @@ namespace RealPresenceDesktop.Model.MediaControl
             {
                 //sample window info
                 Rect windowSampleRect = new Rect(
-                    (Double)_localPreviewWindowInfoCache._x,
-                    (Double)_localPreviewWindowInfoCache._y,
-                    (Double)_localPreviewWindowInfoCache._width,
-                    (Double)_localPreviewWindowInfoCache._height);
+                    _localPreviewWindowInfoCache._x,
+                    _localPreviewWindowInfoCache._y,
+                    _localPreviewWindowInfoCache._width,
+                    _localPreviewWindowInfoCache._height);
 
                 //convert rect
                 Rect windowScaledRect = new Rect(0, 0, 0, 0);
@@ -481,7 +480,7 @@ namespace RealPresenceDesktop.Model.MediaControl
         public void MoveVideoPosition(string terminalID, int windowType, int left, int top, int width, int height)
         {
             MP_MoveVideoWindow(terminalID, windowType, left, top, width, height);
-            if (windowType == 0)
+            if (windowType == (int)WindowId.LocalPeople)
                 updateVideoRect(left, top, width, height);
         }
 
