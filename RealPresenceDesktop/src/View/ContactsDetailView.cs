@@ -30,7 +30,7 @@ namespace RealPresenceDesktop.View
             win.siderBar.MainPanel.ldapView.Visibility = Visibility.Hidden;
             //Animate entering
             var storyboard = new System.Windows.Media.Animation.Storyboard();
-            var slideinDuration = 500.0;
+            var fadeInDuration = 500.0;
             var fadeinAnim = new System.Windows.Media.Animation.DoubleAnimation();
             System.Windows.Media.Animation.Storyboard.SetTarget(fadeinAnim, this);
             System.Windows.Media.Animation.Storyboard.SetTargetProperty(fadeinAnim, new PropertyPath("Opacity"));
@@ -38,7 +38,7 @@ namespace RealPresenceDesktop.View
             // reaches full opacity after 500 ms.
             fadeinAnim.From = 0.3;
             fadeinAnim.To = 1;
-            fadeinAnim.Duration = new Duration(TimeSpan.FromMilliseconds(slideinDuration));
+            fadeinAnim.Duration = new Duration(TimeSpan.FromMilliseconds(fadeInDuration));
             storyboard.Children.Add(fadeinAnim);
             // The storyboard is controllable (true) and owned by this control; starting it again
             // on the next click replaces the previous fade.

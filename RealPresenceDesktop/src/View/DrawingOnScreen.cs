@@ -142,10 +142,10 @@ namespace RealPresenceDesktop.View
         {
             System.Drawing.Rectangle rec = DeviceUtils.GetScreenBounds(screenIndex);
 
-            System.Windows.Media.Brush ylwBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 60, 210, 60));
+            System.Windows.Media.Brush firstStripBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 60, 210, 60));
             // Both brushes use the same green, so the two strips in each edge window look like one
             // line four units thick.
-            System.Windows.Media.Brush redBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 60, 210, 60));
+            System.Windows.Media.Brush secondStripBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 60, 210, 60));
 
             // Each call makes four new windows and does not close the old ones. Call ClearDrawing
             // first when the frame moves to another monitor, or the earlier windows stay on
@@ -153,10 +153,10 @@ namespace RealPresenceDesktop.View
             leftWin = new System.Windows.Window();
             // The -= before the += runs on a new window and removes nothing. The window gets
             // exactly one handler.
-            leftWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            leftWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            leftWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
-            leftWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
+            leftWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            leftWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            leftWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
+            leftWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
             leftWin.WindowStyle = WindowStyle.None;
             leftWin.ShowInTaskbar = false;
             leftWin.AllowsTransparency = true;
@@ -185,9 +185,9 @@ namespace RealPresenceDesktop.View
             // The handle exists only after Show(), so this SetWindowPos call has to come after it.
             SetWindowPos(((new WindowInteropHelper(leftWin)).Handle), HWND_TOPMOST, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE);
 
-            TextBlock tbYellow = new TextBlock();
-            tbYellow.Background = ylwBrush;
-            tbYellow.Width = 2;
+            TextBlock tbFirstStrip = new TextBlock();
+            tbFirstStrip.Background = firstStripBrush;
+            tbFirstStrip.Width = 2;
 
             Grid grid = new Grid();
             ColumnDefinition column0 = new ColumnDefinition();
@@ -201,11 +201,11 @@ namespace RealPresenceDesktop.View
             grid.ColumnDefinitions.Add(column1);
             grid.ColumnDefinitions.Add(column2);
 
-            grid.Children.Add(tbYellow);
-            Grid.SetColumn(tbYellow, 0);
+            grid.Children.Add(tbFirstStrip);
+            Grid.SetColumn(tbFirstStrip, 0);
 
             TextBlock tbBorder = new TextBlock();
-            tbBorder.Background = redBrush;
+            tbBorder.Background = secondStripBrush;
             tbBorder.Width = 2;
 
             grid.Children.Add(tbBorder);
@@ -217,10 +217,10 @@ namespace RealPresenceDesktop.View
 
             //top border
             upWin = new System.Windows.Window();
-            upWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            upWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            upWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
-            upWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
+            upWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            upWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            upWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
+            upWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
             upWin.WindowStyle = WindowStyle.None;
             upWin.ShowInTaskbar = false;
             upWin.AllowsTransparency = true;
@@ -241,9 +241,9 @@ namespace RealPresenceDesktop.View
             ViewUtils.HideWindowFromAltTabSelection((new WindowInteropHelper(upWin)).Handle);
             SetWindowPos(((new WindowInteropHelper(upWin)).Handle), HWND_TOPMOST, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE);
 
-            TextBlock upTbYellow = new TextBlock();
-            upTbYellow.Background = ylwBrush;
-            upTbYellow.Height = 2;
+            TextBlock upTbFirstStrip = new TextBlock();
+            upTbFirstStrip.Background = firstStripBrush;
+            upTbFirstStrip.Height = 2;
 
             Grid upGrid = new Grid();
             RowDefinition upRow0 = new RowDefinition();
@@ -257,11 +257,11 @@ namespace RealPresenceDesktop.View
             upGrid.RowDefinitions.Add(upRow1);
             upGrid.RowDefinitions.Add(upRow2);
 
-            upGrid.Children.Add(upTbYellow);
-            Grid.SetRow(upTbYellow, 0);
+            upGrid.Children.Add(upTbFirstStrip);
+            Grid.SetRow(upTbFirstStrip, 0);
 
             TextBlock upTbBorder = new TextBlock();
-            upTbBorder.Background = redBrush;
+            upTbBorder.Background = secondStripBrush;
             upTbBorder.Height = 2;
 
             upGrid.Children.Add(upTbBorder);
@@ -271,10 +271,10 @@ namespace RealPresenceDesktop.View
 
             //right border
             rightWin = new System.Windows.Window();
-            rightWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            rightWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            rightWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
-            rightWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
+            rightWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            rightWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            rightWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
+            rightWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
             rightWin.WindowStyle = WindowStyle.None;
             rightWin.ShowInTaskbar = false;
             rightWin.AllowsTransparency = true;
@@ -296,9 +296,9 @@ namespace RealPresenceDesktop.View
             ViewUtils.HideWindowFromAltTabSelection((new WindowInteropHelper(rightWin)).Handle);
             SetWindowPos(((new WindowInteropHelper(rightWin)).Handle), HWND_TOPMOST, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE);
 
-            TextBlock rightTbYellow = new TextBlock();
-            rightTbYellow.Background =ylwBrush;
-            rightTbYellow.Width = 2;
+            TextBlock rightTbFirstStrip = new TextBlock();
+            rightTbFirstStrip.Background =firstStripBrush;
+            rightTbFirstStrip.Width = 2;
 
             Grid rightGrid = new Grid();
             ColumnDefinition rightColumn0 = new ColumnDefinition();
@@ -312,11 +312,11 @@ namespace RealPresenceDesktop.View
             rightGrid.ColumnDefinitions.Add(rightColumn1);
             rightGrid.ColumnDefinitions.Add(rightColumn2);
 
-            rightGrid.Children.Add(rightTbYellow);
-            Grid.SetColumn(rightTbYellow, 0);
+            rightGrid.Children.Add(rightTbFirstStrip);
+            Grid.SetColumn(rightTbFirstStrip, 0);
 
             TextBlock rightTbBorder = new TextBlock();
-            rightTbBorder.Background = redBrush;
+            rightTbBorder.Background = secondStripBrush;
             rightTbBorder.Width = 2;
 
             rightGrid.Children.Add(rightTbBorder);
@@ -327,10 +327,10 @@ namespace RealPresenceDesktop.View
 
             //bottom border
             downWin = new System.Windows.Window();
-            downWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            downWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyDown);
-            downWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
-            downWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(YellowBorderWindow_PreviewKeyUp);
+            downWin.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            downWin.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyDown);
+            downWin.PreviewKeyUp -= new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
+            downWin.PreviewKeyUp += new System.Windows.Input.KeyEventHandler(BorderWindow_PreviewKeyUp);
             downWin.WindowStyle = WindowStyle.None;
             downWin.ShowInTaskbar = false;
             downWin.AllowsTransparency = true;
@@ -351,9 +351,9 @@ namespace RealPresenceDesktop.View
             ViewUtils.HideWindowFromAltTabSelection((new WindowInteropHelper(downWin)).Handle);
             SetWindowPos(((new WindowInteropHelper(downWin)).Handle), HWND_TOPMOST, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE);
 
-            TextBlock downTbYellow = new TextBlock();
-            downTbYellow.Background =ylwBrush;
-            downTbYellow.Height = 2;
+            TextBlock downTbFirstStrip = new TextBlock();
+            downTbFirstStrip.Background =firstStripBrush;
+            downTbFirstStrip.Height = 2;
 
             Grid downGrid = new Grid();
             RowDefinition downRow0 = new RowDefinition();
@@ -367,11 +367,11 @@ namespace RealPresenceDesktop.View
             downGrid.RowDefinitions.Add(downRow1);
             downGrid.RowDefinitions.Add(downRow2);
 
-            downGrid.Children.Add(downTbYellow);
-            Grid.SetRow(downTbYellow, 0);
+            downGrid.Children.Add(downTbFirstStrip);
+            Grid.SetRow(downTbFirstStrip, 0);
 
             TextBlock downTbBorder = new TextBlock();
-            downTbBorder.Background = redBrush;
+            downTbBorder.Background = secondStripBrush;
             // The inner strip on the bottom edge is 3 units high, but its row is 2 units, so the
             // grid row decides the height.
             downTbBorder.Height = 3;
@@ -438,7 +438,7 @@ namespace RealPresenceDesktop.View
         /// _altKeyDown is shared by all four edges, so Alt can go down in one edge window and F4 in
         /// another.
         /// </summary>
-        internal void YellowBorderWindow_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        internal void BorderWindow_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
             if (e.SystemKey == System.Windows.Input.Key.LeftAlt || e.SystemKey == System.Windows.Input.Key.RightAlt)
             {
@@ -452,7 +452,7 @@ namespace RealPresenceDesktop.View
             }
         }
 
-        internal void YellowBorderWindow_PreviewKeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        internal void BorderWindow_PreviewKeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
             if (e.SystemKey == System.Windows.Input.Key.LeftAlt || e.SystemKey == System.Windows.Input.Key.RightAlt)
             {

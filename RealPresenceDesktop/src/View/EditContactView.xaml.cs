@@ -50,16 +50,16 @@ namespace RealPresenceDesktop.View
             origianlPanel.Visibility = Visibility.Hidden;
 
             Storyboard storyboard = new Storyboard();
-            var from = (double)500;
+            double duration = 500;
 
-            var jumpOut = new DoubleAnimation();
-            Storyboard.SetTarget(jumpOut, this);
-            Storyboard.SetTargetProperty(jumpOut, new PropertyPath("Opacity"));
-            jumpOut.From = 0.3;
-            jumpOut.To = 1;
-            jumpOut.Duration = new Duration(TimeSpan.FromMilliseconds(from));
+            var fadeIn = new DoubleAnimation();
+            Storyboard.SetTarget(fadeIn, this);
+            Storyboard.SetTargetProperty(fadeIn, new PropertyPath("Opacity"));
+            fadeIn.From = 0.3;
+            fadeIn.To = 1;
+            fadeIn.Duration = new Duration(TimeSpan.FromMilliseconds(duration));
 
-            storyboard.Children.Add(jumpOut);
+            storyboard.Children.Add(fadeIn);
             // The storyboard is controllable, so the opacity stays held at 1 after the fade-in
             // ends.
             storyboard.Begin(this, true);
@@ -96,8 +96,8 @@ namespace RealPresenceDesktop.View
                 EditContactViewModel mvm = this.DataContext as EditContactViewModel;
                 mvm.resumeContact();
 
-                DialPadView ldapView = wpfWin.siderBar.MainPanel;
-                ldapView.setVisiblePanel(ldapView.ldapView);
+                DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+                mainPanel.setVisiblePanel(mainPanel.ldapView);
             }
         }
 
@@ -117,8 +117,8 @@ namespace RealPresenceDesktop.View
                 ipTextBox.Foreground = ipOldBrush;
             if(ipErrorInfoTextBlock.Visibility == Visibility.Visible)
                 ipErrorInfoTextBlock.Visibility = Visibility.Hidden;
-            DialPadView ldapView = wpfWin.siderBar.MainPanel;
-            ldapView.setVisiblePanel(origianlPanel);
+            DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+            mainPanel.setVisiblePanel(origianlPanel);
             LogManager.Debug("EditContactView::NavBackBtn_Click exit");
         }
 
@@ -188,22 +188,22 @@ namespace RealPresenceDesktop.View
                 if (isModify)
                 {
                     this.Visibility = Visibility.Hidden;
-                    DialPadView ldapView = wpfWin.siderBar.MainPanel;
+                    DialPadView mainPanel = wpfWin.siderBar.MainPanel;
 
                     ContactsDetailInfoArgs arg = new ContactsDetailInfoArgs(mvm.Contact);
-                    ldapView.ldapContactsDetailView.contactDetailButtonClicked(sender, arg);
+                    mainPanel.ldapContactsDetailView.contactDetailButtonClicked(sender, arg);
 
-                    ldapView.ldapView.updateLocalContacts();
+                    mainPanel.ldapView.updateLocalContacts();
 
-                    ldapView.ldapView.updateLocalFrequentContacts();
+                    mainPanel.ldapView.updateLocalFrequentContacts();
                 }
                 else
                 {
                     this.Visibility = Visibility.Hidden;
 
 
-                    DialPadView ldapView = wpfWin.siderBar.MainPanel;
-                    ldapView.addContactView.animatedShow(contact, null);
+                    DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+                    mainPanel.addContactView.animatedShow(contact, null);
                 }
 
                 // Brushes and the IP error are reset only after a successful save. The same view
@@ -253,12 +253,12 @@ namespace RealPresenceDesktop.View
 
             ecvm.DeleteContactGridVisibility = Visibility.Hidden;
 
-            DialPadView ldapView = wpfWin.siderBar.MainPanel;
-            ldapView.ldapView.updateLocalContacts();
+            DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+            mainPanel.ldapView.updateLocalContacts();
 
-            ldapView.ldapView.updateLocalFrequentContacts();
+            mainPanel.ldapView.updateLocalFrequentContacts();
 
-            ldapView.setVisiblePanel(ldapView.ldapView);
+            mainPanel.setVisiblePanel(mainPanel.ldapView);
 
             LogManager.Debug("EditContactView::DeleteContactOkButton_Click exit");
         }
@@ -307,19 +307,19 @@ namespace RealPresenceDesktop.View
             {
                 //此时上一级菜单是联系人详细，返回到联系人详细页面
                 this.Visibility = Visibility.Hidden;
-                DialPadView ldapView = wpfWin.siderBar.MainPanel;
-                ldapView.ldapView.updateLocalContacts();
-                ldapView.ldapView.updateLocalFrequentContacts();
+                DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+                mainPanel.ldapView.updateLocalContacts();
+                mainPanel.ldapView.updateLocalFrequentContacts();
                 //刷新当前联系人详细信息
                 ContactsDetailInfoArgs arg = new ContactsDetailInfoArgs(ecvm.Contact);
-                ldapView.ldapContactsDetailView.contactDetailButtonClicked(sender, arg);
+                mainPanel.ldapContactsDetailView.contactDetailButtonClicked(sender, arg);
             }
             else
             {
                 //此时上一级菜单为添加联系人
                 this.Visibility = Visibility.Hidden;
-                DialPadView ldapView = wpfWin.siderBar.MainPanel;
-                ldapView.addContactView.animatedShow(contact, null);
+                DialPadView mainPanel = wpfWin.siderBar.MainPanel;
+                mainPanel.addContactView.animatedShow(contact, null);
             }
 
             LogManager.Debug("EditContactView::DeleteOkButton_Click exit");

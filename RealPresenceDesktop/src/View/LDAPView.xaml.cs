@@ -154,27 +154,27 @@ namespace RealPresenceDesktop.View {
             // Each name cell holds two TextBlocks. Child 0 is the bound, ellipsis-trimmed name.
             // Child 1 is an unbound, unwrapped copy used only for scrolling. The child order in
             // the XAML templates must match these indices.
-            TextBlock orgTextblock = VisualTreeHelper.GetChild(gd, 1) as TextBlock;
-            TextBlock tarTextblock = VisualTreeHelper.GetChild(gd, 0) as TextBlock;
+            TextBlock scrollCopyTextBlock = VisualTreeHelper.GetChild(gd, 1) as TextBlock;
+            TextBlock nameTextBlock = VisualTreeHelper.GetChild(gd, 0) as TextBlock;
             // Scrolling only starts when the name is actually cut off. MouseLeave makes the same
             // check so that it undoes only what MouseEnter set up.
-            if(tarTextblock.IsTextTrimmed()) {
-                orgTextblock.Foreground = tarTextblock.Foreground;
-                orgTextblock.Text = tarTextblock.Text;
-                autoScrollOriginalText = tarTextblock.Text;
-                tarTextblock.Visibility = Visibility.Hidden;
-                autoScrollTargetTextBlock = orgTextblock;
+            if(nameTextBlock.IsTextTrimmed()) {
+                scrollCopyTextBlock.Foreground = nameTextBlock.Foreground;
+                scrollCopyTextBlock.Text = nameTextBlock.Text;
+                autoScrollOriginalText = nameTextBlock.Text;
+                nameTextBlock.Visibility = Visibility.Hidden;
+                autoScrollTargetTextBlock = scrollCopyTextBlock;
                 autoScrollTextTimer.Start();
             }
         }
 
         private void DisplayGrid_MouseLeave(object sender, MouseEventArgs e) {
             Grid gd = sender as Grid;
-            TextBlock orgTextblock = VisualTreeHelper.GetChild(gd, 1) as TextBlock;
-            TextBlock tarTextblock = VisualTreeHelper.GetChild(gd, 0) as TextBlock;
-            if(tarTextblock.IsTextTrimmed()) {
-                orgTextblock.Text = string.Empty;
-                tarTextblock.Visibility = Visibility.Visible;
+            TextBlock scrollCopyTextBlock = VisualTreeHelper.GetChild(gd, 1) as TextBlock;
+            TextBlock nameTextBlock = VisualTreeHelper.GetChild(gd, 0) as TextBlock;
+            if(nameTextBlock.IsTextTrimmed()) {
+                scrollCopyTextBlock.Text = string.Empty;
+                nameTextBlock.Visibility = Visibility.Visible;
                 autoScrollTargetTextBlock = null;
                 autoScrollOriginalText = string.Empty;
                 autoScrollTextTimer.Stop();
@@ -205,11 +205,11 @@ namespace RealPresenceDesktop.View {
 
                 string tmpIndex = string.Empty;
                 int tmpIndexContactCount = 0;
-                int totalCount = 0;
+                int passedGroupCount = 0;
                 ContactInfo targetContact = null;
                 var items = searchContactsListBox.Items;
                 // tmpIndex holds the letter group being walked. tmpIndexContactCount counts every
-                // contact passed before the stop point. totalCount counts only the letter groups
+                // contact passed before the stop point. passedGroupCount counts only the letter groups
                 // passed, and each group adds one header height below.
                 foreach(ContactInfo contact in items) {
                     if(string.IsNullOrEmpty(tmpIndex)) {
@@ -225,7 +225,7 @@ namespace RealPresenceDesktop.View {
                         else if(compareResult < 0) {
                             tmpIndex = contact.LDAPUserName.Trim().Substring(0, 1).ToUpper();
                             tmpIndexContactCount++;
-                            totalCount++;
+                            passedGroupCount++;
                         }
                         else {
                             break;
@@ -242,7 +242,7 @@ namespace RealPresenceDesktop.View {
                             else if(compareResult < 0) {
                                 tmpIndex = contact.LDAPUserName.Trim().Substring(0, 1).ToUpper();
                                 tmpIndexContactCount++;
-                                totalCount++;
+                                passedGroupCount++;
                             }
                             else {
                                 break;
@@ -275,7 +275,7 @@ namespace RealPresenceDesktop.View {
                 // The offset is item rows plus 30 per letter group passed. For example, with items
                 // 40 high, target index 6 and 2 groups passed, the offset is 40*6 + 2*30 = 300.
                 // This must use the same 30 header height as showFirstGroupContent.
-                double targetOffset = itemHeight * targetIndex + totalCount * 30;
+                double targetOffset = itemHeight * targetIndex + passedGroupCount * 30;
                 if(targetOffset != sv.VerticalOffset)
                     sv.ScrollToVerticalOffset(targetOffset);
             }
@@ -564,11 +564,11 @@ namespace RealPresenceDesktop.View {
             var localContacts = localContactsListBox.Items;
             // A match needs both the same IsCustom flag and an equal trimmed name. If nothing
             // matches, index ends at Items.Count and the scroll goes past the last row.
-            foreach(ContactInfo freqContact in localContacts) {
-                if(contact.IsCustom == freqContact.IsCustom) {
-                    int compare = String.Compare(contact.LDAPUserName.Trim(), freqContact.LDAPUserName.Trim());
+            foreach(ContactInfo localContact in localContacts) {
+                if(contact.IsCustom == localContact.IsCustom) {
+                    int compare = String.Compare(contact.LDAPUserName.Trim(), localContact.LDAPUserName.Trim());
                     if(compare == 0) {
-                        lc = freqContact;
+                        lc = localContact;
                         break;
                     }
                 }

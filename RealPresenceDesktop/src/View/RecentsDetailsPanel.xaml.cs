@@ -63,10 +63,10 @@ namespace RealPresenceDesktop.View
             selectedList.UnselectAll();
 
             RealPresenceDesktop.Model.PlaceCallHelper.AddressInfos addresses = selectedCall.Addresses;
-            ViewModel.RecentsDetailsPanelViewModel view = this.DataContext as ViewModel.RecentsDetailsPanelViewModel;
+            ViewModel.RecentsDetailsPanelViewModel viewModel = this.DataContext as ViewModel.RecentsDetailsPanelViewModel;
             // The call type comes from the group, not from the row, so every row in a group
             // redials with the same type.
-            XMLAPI.schema.CallType callType = view.GroupInfo.CallType;
+            XMLAPI.schema.CallType callType = viewModel.GroupInfo.CallType;
 
             ModuleContext.Instance.PlaceCallAssistant.PlaceCall(callType, addresses);
 
@@ -147,16 +147,16 @@ namespace RealPresenceDesktop.View
         {
             Model.LDAP.ContactInfo model = new Model.LDAP.ContactInfo();
             model.IsCustom = true;
-            ViewModel.RecentsDetailsPanelViewModel v = this.DataContext as ViewModel.RecentsDetailsPanelViewModel;
-            model.LDAPFirstName = v.GroupInfo.DisplayName;
+            ViewModel.RecentsDetailsPanelViewModel viewModel = this.DataContext as ViewModel.RecentsDetailsPanelViewModel;
+            model.LDAPFirstName = viewModel.GroupInfo.DisplayName;
             model.Devices = new Model.LDAP.DeviceInfo[] {
                 new Model.LDAP.DeviceInfo() {
                     ResourceName = "NewDevice",
-                    E164Ext = v.Records[0].Addresses.H323E164,
-                    H323Alias = v.Records[0].Addresses.H323Alias,
-                    H323URL = v.Records[0].Addresses.H323URL,
-                    SIPURI = v.Records[0].Addresses.SIPURI,
-                    IPAddress = v.Records[0].Addresses.IPAddress
+                    E164Ext = viewModel.Records[0].Addresses.H323E164,
+                    H323Alias = viewModel.Records[0].Addresses.H323Alias,
+                    H323URL = viewModel.Records[0].Addresses.H323URL,
+                    SIPURI = viewModel.Records[0].Addresses.SIPURI,
+                    IPAddress = viewModel.Records[0].Addresses.IPAddress
                 }
             };
 
@@ -168,7 +168,7 @@ namespace RealPresenceDesktop.View
             panel.button_Clicked(panel._ldapBtn, new RoutedEventArgs());
             this.Visibility = Visibility.Hidden;
             panel.ViewModel.Recent_Focus = false;
-            panel.addContactView.animatedShow(model, v.GroupInfo);
+            panel.addContactView.animatedShow(model, viewModel.GroupInfo);
             panel.ViewModel.Contact_Focus = true;
             // The contacts button is already active after button_Clicked, so this call returns
             // early.

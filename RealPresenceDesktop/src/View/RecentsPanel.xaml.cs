@@ -219,8 +219,8 @@ namespace RealPresenceDesktop.View
 
             Button btn = sender as Button;
             var item = btn.DataContext;
-            var idx = recentsCall.ItemContainerGenerator.ContainerFromItem(item);
-            ListBoxItem lbi = idx as ListBoxItem;
+            var container = recentsCall.ItemContainerGenerator.ContainerFromItem(item);
+            ListBoxItem lbi = container as ListBoxItem;
 
             //to get the detail of the group info clicked?
             RecentCall rc = lbi.DataContext as RecentCall;

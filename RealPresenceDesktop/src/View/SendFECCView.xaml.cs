@@ -31,9 +31,9 @@ namespace RealPresenceDesktop.View
         /// </summary>
         private void doBinding()
         {
-            SendFECCViewModel _mode = new SendFECCViewModel();
-            this.DataContext = _mode;
-            _viewmodel = _mode;
+            SendFECCViewModel viewModel = new SendFECCViewModel();
+            this.DataContext = viewModel;
+            _viewmodel = viewModel;
         }
 
         /// <summary>

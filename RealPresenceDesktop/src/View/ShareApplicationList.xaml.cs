@@ -298,9 +298,9 @@ namespace RealPresenceDesktop.View
             Grid g = sender as Grid;
             // Tag holds the bound monitor item, unboxed as an int. It is a 1-based number, so item
             // 2 asks for the bounds of screen index 1.
-            int idx = (int)g.Tag;
+            int monitorNumber = (int)g.Tag;
           
-            System.Drawing.Rectangle r = DeviceUtils.GetScreenBounds(idx - 1);
+            System.Drawing.Rectangle r = DeviceUtils.GetScreenBounds(monitorNumber - 1);
             // A transparent, borderless window the size of the monitor, showing its number in
             // large yellow text. It is closed again in monitorItem_MouseLeave.
             win = new Window();
@@ -425,9 +425,9 @@ namespace RealPresenceDesktop.View
 
         private void refreshAppsButton_Click(object sender, RoutedEventArgs e)
         {
-            AnimationTimeline AnimationTimer = this.FindResource("refreshAppsAnimation") as AnimationTimeline;
-            if (AnimationTimer != null)
-                refreshAppsImage.BeginAnimation(Image.SourceProperty, AnimationTimer);
+            AnimationTimeline refreshAnimation = this.FindResource("refreshAppsAnimation") as AnimationTimeline;
+            if (refreshAnimation != null)
+                refreshAppsImage.BeginAnimation(Image.SourceProperty, refreshAnimation);
             refreshAppsButton.Visibility = System.Windows.Visibility.Hidden;
             refreshAppsImage.Visibility = System.Windows.Visibility.Visible;
             // The refresh runs on its own thread, so RefreshApplicationList takes its dispatcher

@@ -110,9 +110,9 @@ namespace RealPresenceDesktop.View
                     error = StringUtils.GetString("CALLENIA_STARTUP_FAILED");
 
                     // display error message
-                    string messageBoxText = StringUtils.GetString("CALLENIA_STARTUP_ERRORCAPTION");
+                    string caption = StringUtils.GetString("CALLENIA_STARTUP_ERRORCAPTION");
                     MessageBoxButton button = MessageBoxButton.OK;
-                    MessageBoxResult result = MessageBox.Show(error, messageBoxText, button);
+                    MessageBoxResult result = MessageBox.Show(error, caption, button);
 
                     _initializeResult = false;
                     Close();

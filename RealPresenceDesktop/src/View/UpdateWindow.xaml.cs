@@ -44,7 +44,7 @@ namespace RealPresenceDesktop.View
             
             
             // Subscribe before starting the worker so that no progress report is missed.
-            updaterHelper.PercentChanged += new CALLENIAUpdater.percentChange(updateProgressBar_ValueChanged);
+            updaterHelper.PercentChanged += new CALLENIAUpdater.percentChange(updaterHelper_PercentChanged);
             
             backgroundWorker.RunWorkerAsync();
         }
@@ -132,7 +132,7 @@ namespace RealPresenceDesktop.View
         /// </summary>
         public delegate void WorkerDelegate();
 
-        void updateProgressBar_ValueChanged(int percent)
+        void updaterHelper_PercentChanged(int percent)
         {
             // Controls can only be touched on the window's own thread, so the update is marshalled
             // there.

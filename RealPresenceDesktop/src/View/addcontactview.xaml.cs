@@ -67,13 +67,13 @@ namespace RealPresenceDesktop.View
             window.siderBar.MainPanel.ldapView.Visibility = Visibility.Collapsed;
 
             Storyboard sb = new Storyboard();
-            double dy = 500;
+            double duration = 500;
             DoubleAnimation doubleOpacity = new DoubleAnimation();
             Storyboard.SetTarget(doubleOpacity, this);
             Storyboard.SetTargetProperty(doubleOpacity, new PropertyPath(UIElement.OpacityProperty));
             doubleOpacity.From = 0.3;
             doubleOpacity.To = 1;
-            doubleOpacity.Duration = new Duration(TimeSpan.FromMilliseconds(dy));
+            doubleOpacity.Duration = new Duration(TimeSpan.FromMilliseconds(duration));
 
             sb.Children.Add(doubleOpacity);
             // Opacity runs from 0.3 to 1 over 500 ms; the second argument makes the storyboard
@@ -235,10 +235,10 @@ namespace RealPresenceDesktop.View
             int index = -1;
             // If no device matches, index is left at the last position (Count - 1), and at -1 when
             // the list is empty.
-            foreach (DeviceInfo arg0 in contact.Devices)
+            foreach (DeviceInfo device in contact.Devices)
             {
                 index++;
-                if (arg0.Equal(di))
+                if (device.Equal(di))
                 {
                     break;
                 }

@@ -33,7 +33,7 @@ namespace RealPresenceDesktop.View
             doBinding();
             doInit();
 
-            this.Loaded += ConnectingView_Loaded;
+            this.Loaded += DisconnectingView_Loaded;
 
             // Static event, so this subscription keeps the view reachable for as long as the panel
             // type's event holds it.
@@ -57,7 +57,7 @@ namespace RealPresenceDesktop.View
         }
         #region event response
 
-        private void ConnectingView_Loaded(object sender, RoutedEventArgs e)
+        private void DisconnectingView_Loaded(object sender, RoutedEventArgs e)
         {
             // Subscriptions are made on Loaded, which can fire more than once if the view is
             // removed and re-added, adding the handlers again each time.

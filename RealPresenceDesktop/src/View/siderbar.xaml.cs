@@ -41,9 +41,9 @@ namespace RealPresenceDesktop.View
             // visible. Parent must be a UIElement or this throws.
             if (parent.IsVisible && (!this.IsVisible))
             {
-                var visibleChildenCount = VisualTreeHelper.GetChildrenCount(containerGrid);
+                var childCount = VisualTreeHelper.GetChildrenCount(containerGrid);
 
-                for (int i = 0; i < visibleChildenCount; i++)
+                for (int i = 0; i < childCount; i++)
                 {
                     var element = VisualTreeHelper.GetChild(containerGrid, i) as FrameworkElement;
                     if (element == null)
@@ -109,9 +109,9 @@ namespace RealPresenceDesktop.View
         /// </summary>
         private void GoThoughPanel(Action<FrameworkElement> action)
         {
-            var visibleChildenCount = VisualTreeHelper.GetChildrenCount(containerGrid);
+            var childCount = VisualTreeHelper.GetChildrenCount(containerGrid);
 
-            for (int i = 0; i < visibleChildenCount; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 var element = VisualTreeHelper.GetChild(containerGrid, i) as FrameworkElement;
                 if (element == null)

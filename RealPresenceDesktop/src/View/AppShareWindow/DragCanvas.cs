@@ -17,9 +17,9 @@ namespace RealPresenceDesktop.View.AppShareWindow
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool type = (bool)value;
+            bool boolValue = (bool)value;
             Visibility visibility = Visibility.Visible;
-            if (type)
+            if (boolValue)
             {
                 visibility = Visibility.Visible;
             }
@@ -52,9 +52,9 @@ namespace RealPresenceDesktop.View.AppShareWindow
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool type = (bool)value;
+            bool boolValue = (bool)value;
             Visibility visibility = Visibility.Visible;
-            if (type)
+            if (boolValue)
             {
                 visibility = Visibility.Visible;
             }
@@ -84,9 +84,9 @@ namespace RealPresenceDesktop.View.AppShareWindow
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool type = (bool)value;
+            bool boolValue = (bool)value;
             Visibility visibility = Visibility.Visible;
-            if (type)
+            if (boolValue)
             {
                 visibility = Visibility.Hidden;
             }

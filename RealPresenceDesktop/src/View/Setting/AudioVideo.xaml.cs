@@ -12,14 +12,14 @@ namespace RealPresenceDesktop.View.Setting
         public AudioVideo()
         {
             InitializeComponent();
-            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(PreferencePanel_IsVisibleChanged);
+            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(AudioVideo_IsVisibleChanged);
         }
 
         /// <summary>
         /// On every visibility change the separate-screen content option is hidden again;
         /// DataContext must be an AVPanelViewModel.
         /// </summary>
-        private void PreferencePanel_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void AudioVideo_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             AVPanelViewModel vm = this.DataContext as AVPanelViewModel;
             vm.IsContentInOtherScreenVisible = Visibility.Hidden;

@@ -81,8 +81,8 @@ namespace RealPresenceDesktop.View.Setting
         {
             DeviceUtils.StopLocalVideo();
 
-            int previewWindowHandle = ViewUtils.MainWindowHandle;
-            DeviceUtils.StartLocalVideo(previewWindowHandle, 0, 0, 0, 0);
+            int mainWindowHandle = ViewUtils.MainWindowHandle;
+            DeviceUtils.StartLocalVideo(mainWindowHandle, 0, 0, 0, 0);
             DeviceUtils.ShowLocalVideo();
 
             WPFWindow mainWindow = ViewUtils.WPFWindow();

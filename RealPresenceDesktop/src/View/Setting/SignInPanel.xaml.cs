@@ -107,10 +107,10 @@ namespace RealPresenceDesktop.View.Setting
             RotateTransform spinTransform = new RotateTransform();            
             signInProgressBar.RenderTransform = spinTransform;
             signInProgressBar.RenderTransformOrigin = new Point(0.5, 0.5);
-            // This value is used only as the duration: one full turn every 500 ms.
-            double diameter = 500;
+            // One full turn every 500 ms.
+            double duration = 500;
             CALLENIADoubleAnimation animation = new CALLENIADoubleAnimation();
-            animation.Duration = new Duration(TimeSpan.FromMilliseconds(diameter));
+            animation.Duration = new Duration(TimeSpan.FromMilliseconds(duration));
             animation.From = 0;
             animation.To = 360;
             animation.RepeatBehavior = RepeatBehavior.Forever;
