@@ -45,19 +45,19 @@ namespace RealPresenceDesktop.Tests
             Pairing.PPCIPStatusChanged += record;
             try
             {
-                Pairing.Connected("CALLENIA-WIN", "wrong", "127.0.0.11");
+                Pairing.Connect("CALLENIA-WIN", "wrong", "127.0.0.11");
                 Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
                 Assert.Equal(new KeyValuePair<PPCIPStatus, PPCIPStatusChangeReason>(PPCIPStatus.PPCIP_STAT_IDLE, PPCIPStatusChangeReason.PPCIP_INVALID_PASSWORD), _changes.Last());
                 // Without a WPF application StringUtils gives the key of the text.
                 Assert.Equal("CALLENIA_PPCIP_ERROR_INVALIDPASSWORD", Pairing.ErrorMessage);
 
-                Pairing.Connected("CALLENIA-WIN", "secret", "127.0.0.99");
+                Pairing.Connect("CALLENIA-WIN", "secret", "127.0.0.99");
                 Assert.Equal(PPCIPStatusChangeReason.PPCIP_CONNECTION_FAILED, _changes.Last().Value);
 
                 Pairing.PlayContent("0", ContentType.CONTENT_TYPE_MONITOR);
                 Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);
 
-                Pairing.Connected("CALLENIA-WIN", "board", "127.0.0.11");
+                Pairing.Connect("CALLENIA-WIN", "board", "127.0.0.11");
                 Assert.Equal(PPCIPStatus.PPCIP_STAT_CONNECTED, Pairing.CurrentPPCIPStatus);
                 Assert.Equal("", Pairing.ErrorMessage);
                 Assert.Equal("127.0.0.11", Pairing.Histories.First());
@@ -69,7 +69,7 @@ namespace RealPresenceDesktop.Tests
             }
             finally
             {
-                Pairing.Disconnected();
+                Pairing.Disconnect();
                 Pairing.PPCIPStatusChanged -= record;
             }
             Assert.Equal(PPCIPStatus.PPCIP_STAT_IDLE, Pairing.CurrentPPCIPStatus);

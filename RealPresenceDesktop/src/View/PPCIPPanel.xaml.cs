@@ -90,7 +90,7 @@ namespace RealPresenceDesktop.View
                     }
                     else
                     {
-                        PPCIPViewModel.Instance.Connected("CALLENIA-WIN", password, ip);
+                        PPCIPViewModel.Instance.Connect("CALLENIA-WIN", password, ip);
 
                         this.CmbIP.SelectedIndex = 0;
                     }
@@ -98,7 +98,7 @@ namespace RealPresenceDesktop.View
             }
             else
             {
-                PPCIPViewModel.Instance.Disconnected();
+                PPCIPViewModel.Instance.Disconnect();
             }
         }
     }

@@ -438,7 +438,7 @@ namespace RealPresenceDesktop.View
 
         private void PPCIPDisconnectBtn_Click(object sender, RoutedEventArgs e)
         {
-            PPCIPViewModel.Instance.Disconnected();
+            PPCIPViewModel.Instance.Disconnect();
         }
 
         private void StopSharingBtn_MouseEnter(object sender, MouseEventArgs e)

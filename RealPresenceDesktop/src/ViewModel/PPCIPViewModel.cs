@@ -63,7 +63,7 @@ namespace RealPresenceDesktop.ViewModel
         /// Records the address in the history and connects to the room system there through the
         /// engine; a refusal ends idle with its reason and an error message.
         /// </summary>
-        public void Connected(string name, string password, string ip)
+        public void Connect(string name, string password, string ip)
         {
             LogManager.Debug("PPCIPViewModel::Connected {0} to {1}", name, ip);
             if (CurrentPPCIPStatus != PPCIPStatus.PPCIP_STAT_IDLE)
@@ -78,7 +78,7 @@ namespace RealPresenceDesktop.ViewModel
             changeStatus(result, PPCIPStatus.PPCIP_STAT_CONNECTED, PPCIPStatus.PPCIP_STAT_IDLE);
         }
 
-        public void Disconnected()
+        public void Disconnect()
         {
             LogManager.Debug("PPCIPViewModel::Disconnected");
             if (CurrentPPCIPStatus != PPCIPStatus.PPCIP_STAT_IDLE)

@@ -785,10 +785,10 @@ namespace RealPresenceDesktop.ViewModel
                         //Before placing an incoming call
                         //we need to stop the play first and disconnect the system.
                         ViewModel.PPCIPViewModel.Instance.StopPlayContent();
-                        ViewModel.PPCIPViewModel.Instance.Disconnected();
+                        ViewModel.PPCIPViewModel.Instance.Disconnect();
                     }
                     else if (ViewModel.PPCIPViewModel.Instance.IsPPCIPConnected)
-                        ViewModel.PPCIPViewModel.Instance.Disconnected();
+                        ViewModel.PPCIPViewModel.Instance.Disconnect();
                     ViewModel.PPCIPViewModel.Instance.IsInPPCIPMode = false;
                     _needRestorePPCIPMode = true;
                 }
