@@ -116,7 +116,7 @@ namespace RealPresenceDesktop.View
             da.Duration = new Duration(TimeSpan.FromMilliseconds(duration));
             sb2.Children.Add(da);
             // Begins the storyboard as controllable, with this panel as its containing object.
-            sb2.Begin((FrameworkElement)this, true);
+            sb2.Begin(this, true);
 
             Utilities.LogManager.Debug("RecentsDetailsPanel::DetailButtonClicked exit");
         }

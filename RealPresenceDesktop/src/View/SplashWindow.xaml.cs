@@ -111,8 +111,7 @@ namespace RealPresenceDesktop.View
 
                     // display error message
                     string caption = StringUtils.GetString("CALLENIA_STARTUP_ERRORCAPTION");
-                    MessageBoxButton button = MessageBoxButton.OK;
-                    MessageBoxResult result = MessageBox.Show(error, caption, button);
+                    MessageBoxResult result = MessageBox.Show(error, caption, MessageBoxButton.OK);
 
                     _initializeResult = false;
                     Close();

@@ -344,8 +344,7 @@ namespace RealPresenceDesktop.View
 
             // reset global propertrty--videoMute
             PreferenceItem videoMutePref = ModuleContext.Instance.UserPreferenceRetriever.GetPreferenceItem(PreferenceKey.VIDEO_MUTE);
-            String confValue = "false";
-            videoMutePref.ChangeValueAndNotify(confValue, null);
+            videoMutePref.ChangeValueAndNotify("false", null);
         }
 
         private void resetLocalVideoHide()
