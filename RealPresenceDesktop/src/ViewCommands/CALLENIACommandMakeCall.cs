@@ -10,12 +10,9 @@ namespace RealPresenceDesktop.ViewCommands
         #region IComamnd Members
         public bool CanExecute(object parameter)
         {
-            // This is the number of sessions. New calls are blocked while a call exists, as the
-            // call manager holds one session at most.
-            var session = ModuleContext.Instance.CallManager.callSessions.Count;
-            var okay = session == 0;
-            
-            return okay;
+            // New calls are blocked while a call exists, as the call manager holds one session at
+            // most.
+            return ModuleContext.Instance.CallManager.callSessions.Count == 0;
         }
 
         public event EventHandler CanExecuteChanged

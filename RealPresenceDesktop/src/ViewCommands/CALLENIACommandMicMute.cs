@@ -19,11 +19,9 @@ namespace RealPresenceDesktop.ViewCommands
             var callSessions = ModuleContext.Instance.CallManager.callSessions;
             // Muting is allowed while ringing as well as once connected, so the user can mute
             // before answering.
-            var cityCallFlag = callSessions.Count > 0 &&
+            return callSessions.Count > 0 &&
                 ((callSessions[0].callStatus == CallStatus.connected ||
                 callSessions[0].callStatus == CallStatus.ringing));
-
-            return cityCallFlag;
         }
 
         public event EventHandler CanExecuteChanged

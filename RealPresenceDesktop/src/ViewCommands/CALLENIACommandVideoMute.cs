@@ -31,11 +31,9 @@ namespace RealPresenceDesktop.ViewCommands
             var callSessions = ModuleContext.Instance.CallManager.callSessions;
             // Video mute, like mic mute, is allowed while ringing or connected on the first
             // session only.
-            var cityCallFlag = callSessions.Count > 0 &&
+            return callSessions.Count > 0 &&
                 ((callSessions[0].callStatus == CallStatus.connected ||
                 callSessions[0].callStatus == CallStatus.ringing));
-
-            return cityCallFlag;
         }
 
         public event EventHandler CanExecuteChanged

@@ -240,7 +240,7 @@ namespace RealPresenceDesktop.ViewModel
         /// </summary>
         private void aggregator_MaximumCalculated(object sender, MaxSampleEventArgs e)
         {
-            double tempProgressBarV_XP = 0;
+            double scaledPeak = 0;
 
             if (WindowsUtil.IsWindowsXP)
             {
@@ -260,11 +260,11 @@ namespace RealPresenceDesktop.ViewModel
                 lastPeak = Math.Max(e.MaxSample, Math.Abs(e.MinSample)) * 100;                
             }
 
-            tempProgressBarV_XP = Math.Sqrt(lastPeak) * 10;
+            scaledPeak = Math.Sqrt(lastPeak) * 10;
 
             // A full-scale peak of 1.0 gives 100, which maps to exactly maxMicMeterHeight; the
             // setter clamps anything above that.
-            ProgressBarValue = (int)((tempProgressBarV_XP / 100) * maxMicMeterHeight);            
+            ProgressBarValue = (int)((scaledPeak / 100) * maxMicMeterHeight);            
         }
 
         /// <summary>
@@ -379,10 +379,9 @@ namespace RealPresenceDesktop.ViewModel
 
                 foreach (MixerControl mixerControl in mixerLine.Controls)
                 {
-                    MixerControl tempMC = mixerControl as MixerControl;
-                    if (tempMC.ControlType == MixerControlType.Volume)
+                    if (mixerControl.ControlType == MixerControlType.Volume)
                     {
-                        volumeControl = tempMC as UnsignedMixerControl;
+                        volumeControl = mixerControl as UnsignedMixerControl;
                         //if Adjusted will only work before the WaveIn Recording. So we need to put this function into the InitDoJob
                         MicrophoneLevel = desiredVolume;//1-100 gos to the volumeControl's 0-MaximumValue()            
                         
@@ -409,10 +408,9 @@ namespace RealPresenceDesktop.ViewModel
                             {
                                 foreach (MixerControl mixerControl in mixerSource.Controls)//there are muilt controls in the src_microphone.
                                 {
-                                    MixerControl tempMC = mixerControl as MixerControl;
-                                    if (tempMC.ControlType == MixerControlType.Volume)
+                                    if (mixerControl.ControlType == MixerControlType.Volume)
                                     {
-                                        volumeControl = tempMC as UnsignedMixerControl;
+                                        volumeControl = mixerControl as UnsignedMixerControl;
 
                                         MicrophoneLevel = desiredVolume;//1-100 gos to the volumeControl's 0-MaximumValue()    
                                         

@@ -169,7 +169,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
 
             // When the change came from the user typing, the box already holds this text; writing
             // it again would reset the caret.
-            if (!(bool)GetIsUpdating(passwordBox))
+            if (!GetIsUpdating(passwordBox))
             {
                 // The cast assumes the property is only set on a PasswordBox; any other element
                 // throws here.
