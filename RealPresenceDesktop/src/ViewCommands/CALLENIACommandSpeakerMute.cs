@@ -26,10 +26,10 @@ namespace RealPresenceDesktop.ViewCommands
         public void Execute(object parameter)
         {
             // A toggle: the current state is read and flipped. The parameter is ignored.
-            bool toMute = MediaController.Instance().SpeakerMute;
-            MediaController.Instance().SpeakerMute = !toMute;
+            bool isMuted = MediaController.Instance().SpeakerMute;
+            MediaController.Instance().SpeakerMute = !isMuted;
 
-            LogManager.Debug("CALLENIACommandSpeakerMute::Execute - Mute({0})", (!toMute).ToString());
+            LogManager.Debug("CALLENIACommandSpeakerMute::Execute - Mute({0})", (!isMuted).ToString());
         }
         #endregion
     }

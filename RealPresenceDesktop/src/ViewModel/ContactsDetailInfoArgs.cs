@@ -12,7 +12,7 @@ namespace RealPresenceDesktop.ViewModel
         /// Set once in the constructor through a private setter, so the contact reference cannot be
         /// changed after the event is raised.
         /// </summary>
-        private ContactInfo li;
+        private ContactInfo _contact;
 
         public ContactsDetailInfoArgs(ContactInfo contact)
         {
@@ -24,8 +24,8 @@ namespace RealPresenceDesktop.ViewModel
         /// </summary>
         public ContactInfo Contact
         {
-            get { return li; }
-            private set { li = value; }
+            get { return _contact; }
+            private set { _contact = value; }
         }
     }
 }

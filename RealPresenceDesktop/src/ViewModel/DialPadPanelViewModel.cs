@@ -44,7 +44,7 @@ namespace RealPresenceDesktop.ViewModel
         /// </summary>
         public delegate void bothH323AndSipEnabledEventHandler(object sender, H323AndSipEnabledEventArgs e);
 
-        private bothH323AndSipEnabledEventHandler me;
+        private bothH323AndSipEnabledEventHandler bothH323AndSipEnabledHandlers;
 
         /// <summary>
         /// Custom accessors update the delegate with a compare-exchange loop, so concurrent
@@ -54,25 +54,25 @@ namespace RealPresenceDesktop.ViewModel
         {
             add
             {
-                bothH323AndSipEnabledEventHandler startEventHadler = me;
+                bothH323AndSipEnabledEventHandler startEventHadler = bothH323AndSipEnabledHandlers;
                 bothH323AndSipEnabledEventHandler temp;
                 do
                 {
                     temp = startEventHadler;
                     bothH323AndSipEnabledEventHandler changed = (bothH323AndSipEnabledEventHandler)System.Delegate.Combine(temp, value);
                     // Retry if another thread replaced the delegate between the read and the swap.
-                    startEventHadler = System.Threading.Interlocked.CompareExchange(ref me, changed, temp);
+                    startEventHadler = System.Threading.Interlocked.CompareExchange(ref bothH323AndSipEnabledHandlers, changed, temp);
                 } while (!ReferenceEquals(startEventHadler, temp));
             }
             remove
             {
-                bothH323AndSipEnabledEventHandler startEventHadler = me;
+                bothH323AndSipEnabledEventHandler startEventHadler = bothH323AndSipEnabledHandlers;
                 bothH323AndSipEnabledEventHandler temp;
                 do
                 {
                     temp = startEventHadler;
                     bothH323AndSipEnabledEventHandler changed = (bothH323AndSipEnabledEventHandler)System.Delegate.Remove(temp, value);
-                    startEventHadler = System.Threading.Interlocked.CompareExchange(ref me, changed, temp);
+                    startEventHadler = System.Threading.Interlocked.CompareExchange(ref bothH323AndSipEnabledHandlers, changed, temp);
                 } while (!ReferenceEquals(startEventHadler, temp));
             }
         }
@@ -109,12 +109,12 @@ namespace RealPresenceDesktop.ViewModel
         private void MonitorSipH323PrefChange()
         {
             RealPresenceDesktop.Utilities.LogManager.Debug("DialPadPanelViewModel::MonitorSipH323PrefChange enter.");
-            List<PreferenceKey> venderTypeObserveKeys = new List<PreferenceKey>();
-            venderTypeObserveKeys.Add(PreferenceKey.ENABLE_H323);
-            venderTypeObserveKeys.Add(PreferenceKey.ENABLE_SIP);
-            PreferenceNotificationMediator venderTypemediator = PreferenceNotificationMediatorManager.Instance.ObserveAmongSettings(venderTypeObserveKeys,
+            List<PreferenceKey> callTypeObserveKeys = new List<PreferenceKey>();
+            callTypeObserveKeys.Add(PreferenceKey.ENABLE_H323);
+            callTypeObserveKeys.Add(PreferenceKey.ENABLE_SIP);
+            PreferenceNotificationMediator callTypeMediator = PreferenceNotificationMediatorManager.Instance.ObserveAmongSettings(callTypeObserveKeys,
                 ModuleContext.Instance.PreferenceInfluxRetriever);
-            venderTypemediator.SomePreferenceItemChanged += OnCallTypeSettingChanged;
+            callTypeMediator.SomePreferenceItemChanged += OnCallTypeSettingChanged;
             RealPresenceDesktop.Utilities.LogManager.Debug("DialPadPanelViewModel::MonitorSipH323PrefChange exit.");
         }
 
@@ -181,8 +181,8 @@ namespace RealPresenceDesktop.ViewModel
             {
                 // Raised in every branch; BothEnabled is true only when both protocols are
                 // enabled.
-                if (me!=null)
-                me(this, args);
+                if (bothH323AndSipEnabledHandlers!=null)
+                bothH323AndSipEnabledHandlers(this, args);
             }
             RealPresenceDesktop.Utilities.LogManager.Debug("DialPadPanelViewModel::doCallTypeSettingChanged exit.");
         }

@@ -54,7 +54,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
         private bool bShowContentOtherScreen = false;
 
 
-        public AVPanelViewModel(ISettingRetriever val)
+        public AVPanelViewModel(ISettingRetriever preferenceManager)
         {
             LogManager.Debug("AVPanelViewModel::start!");
 
@@ -77,7 +77,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
 
             // The preference manager must be assigned before UpdateAvIODisplay, because that call
             // reads the stored devices through it.
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
 
             UpdateAvIODisplay();
 

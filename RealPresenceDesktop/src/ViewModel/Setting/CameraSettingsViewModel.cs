@@ -32,10 +32,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
         /// </summary>
         private VideoInputDevice _autoVideoInput;
 
-        public CameraSettingsViewModel(ISettingRetriever val)
+        public CameraSettingsViewModel(ISettingRetriever preferenceManager)
         {
             avRetriever = ModuleContext.Instance.AvailableAvInputOutputRetriever;
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
             registerEvents();
             UpdateVideoIODisplay();
         }
@@ -98,9 +98,9 @@ namespace RealPresenceDesktop.ViewModel.Setting
         private void getVideoInputFromDB()
         {
             LogManager.Debug("CameraSettingsViewModel---------::getVideoInputFromDB start" + VideoInput);
-            var cachedDeviceJson = _preferenceManager.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
+            var serializedDevice = _preferenceManager.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
             
-            if (string.IsNullOrEmpty(cachedDeviceJson))
+            if (string.IsNullOrEmpty(serializedDevice))
             {
                 VideoInput = VideoInputDevices[0];
             }
@@ -109,7 +109,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
                 Object cachedDevice = null;
                 VideoInputDevice dev = null;
                 
-                bool flag = Util.DeserializeStrToObj(cachedDeviceJson, out cachedDevice);
+                bool flag = Util.DeserializeStrToObj(serializedDevice, out cachedDevice);
                 if (flag)
                 {
                     dev = (VideoInputDevice)cachedDevice;
@@ -250,16 +250,16 @@ namespace RealPresenceDesktop.ViewModel.Setting
 
         private VideoInputDevice GetVideoDeviceFromDB()
         {
-            string cachedDeviceJson = _preferenceManager.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
+            string serializedDevice = _preferenceManager.GetPreferenceValue(PreferenceKey.VIDEO_INPUT);
             VideoInputDevice dev = null;
-            if (string.IsNullOrEmpty(cachedDeviceJson))
+            if (string.IsNullOrEmpty(serializedDevice))
             {
                 return dev;
             }
             else
             {
                 Object cachedDevice = null;
-                bool flag = Util.DeserializeStrToObj(cachedDeviceJson, out cachedDevice);
+                bool flag = Util.DeserializeStrToObj(serializedDevice, out cachedDevice);
                 if (flag)
                 {
                     dev = (VideoInputDevice)cachedDevice;

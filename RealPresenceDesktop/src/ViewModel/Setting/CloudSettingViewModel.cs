@@ -22,7 +22,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
         public override void SaveAll()
         {
             LogManager.Debug("Save cloud settings begin.");
-            SaveChanges(PreferenceKey.CLOUD_ACCOUNT_NAME, _couldAccountName);
+            SaveChanges(PreferenceKey.CLOUD_ACCOUNT_NAME, _cloudAccountName);
             // The password is passed as is; it may be null, for example when the preference returned
             // null.
             SaveChanges(PreferenceKey.CLOUD_ACCOUNT_PASSWORD,_cloudAccountPassword);
@@ -37,7 +37,7 @@ namespace RealPresenceDesktop.ViewModel.Setting
         #endregion
 
         #region 内部属性
-        private string _couldAccountName;
+        private string _cloudAccountName;
 
         private string _cloudAccountPassword;
         #endregion
@@ -62,13 +62,13 @@ namespace RealPresenceDesktop.ViewModel.Setting
         {
             get
             {
-                return _couldAccountName;
+                return _cloudAccountName;
             }
             set
             {
-                if (value != _couldAccountName)
+                if (value != _cloudAccountName)
                 {
-                    _couldAccountName = value;
+                    _cloudAccountName = value;
                     NotifySettingChanged();
                     OnPropertyChanged("CloudAccountName");
                 }

@@ -28,10 +28,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
         #endregion
 
         #region constructor
-        public GeneralPanelViewModel(ISettingRetriever val)
+        public GeneralPanelViewModel(ISettingRetriever preferenceManager)
         {
             LogManager.Debug("GeneralPanelViewModel::start!");
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
             //register event
 
             getPreferenceValueFromDB();

@@ -22,10 +22,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
         /// Values are loaded from the preference store at construction, so the panel starts out
         /// showing the saved state.
         /// </summary>
-        public H323PanelViewModel(ISettingRetriever val)     
+        public H323PanelViewModel(ISettingRetriever preferenceManager)     
         {
             LogManager.Debug("H323PanelViewModel::start!");
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
 
             getPreferenceValueFromDB();
         }

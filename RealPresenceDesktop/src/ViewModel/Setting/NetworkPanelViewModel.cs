@@ -17,10 +17,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
          /// The call rate is read straight into the field, so construction raises no change or
          /// dirty notification.
          /// </summary>
-         public NetworkPanelViewModel(ISettingRetriever val)      
+         public NetworkPanelViewModel(ISettingRetriever preferenceManager)      
          {
              LogManager.Debug("NetworkPanelViewModel::start!");
-             _preferenceManager = val;
+             _preferenceManager = preferenceManager;
              _selectedCallRate = _preferenceManager.GetPreferenceValue(PreferenceKey.DEFAULT_CALL_RATE);
          }
 

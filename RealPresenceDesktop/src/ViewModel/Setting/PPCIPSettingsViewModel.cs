@@ -13,10 +13,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
     {
         private ISettingRetriever _preferenceManager;
 
-        public PPCIPSettingsViewModel(ISettingRetriever val)
+        public PPCIPSettingsViewModel(ISettingRetriever preferenceManager)
         {
             LogManager.Debug("PPCIPSettingsViewModel::start!");
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
             PreferenceItem ppcipItem = _preferenceManager.GetPreferenceItem(PreferenceKey.ENABLE_PPCIP);
             // These handlers re-sync PPCIPViewModel whenever either preference changes, including
             // changes made by SaveAll here.

@@ -25,10 +25,10 @@ namespace RealPresenceDesktop.ViewModel.Setting
         /// Values are loaded from the preference store at construction, so the panel starts out
         /// showing the saved state.
         /// </summary>
-        public SipPanelViewModel(ISettingRetriever val)
+        public SipPanelViewModel(ISettingRetriever preferenceManager)
         {
             LogManager.Debug("SipPanelViewModel::start!");
-            _preferenceManager = val;
+            _preferenceManager = preferenceManager;
 
             getPreferenceValueFromDB();
         }
