@@ -363,11 +363,11 @@ namespace RealPresenceDesktop.ServiceEngine
         /// Public field with no wrapper, so any handler can replace the array and later handlers of
         /// the same event see the new one; it may be null if the caller passed null.
         /// </summary>
-        public RealPresenceDesktop.XMLAPI.schema.RoomDevice[] m_value;
+        public RealPresenceDesktop.XMLAPI.schema.RoomDevice[] RoomDevices;
 
         public RoomDeviceArrayUpdateEventArgs(RealPresenceDesktop.XMLAPI.schema.RoomDevice[] value)
         {
-            m_value = value;
+            RoomDevices = value;
         }
 
     }

@@ -157,13 +157,11 @@ namespace RealPresenceDesktop.ServiceEngine
         public void AttachWindow(string terminalID, WindowId id, int windowHandle)
         {
             SetWindowHandleReq req = new SetWindowHandleReq();
-            int windowHandle32 = windowHandle;
 
             // The handle is sent as its 4 raw bytes in machine byte order, Base64-encoded; for
             // example 0x00010203 on little-endian becomes bytes 03 02 01 00, giving "AwIBAA==".
-            byte[] os = BitConverter.GetBytes(windowHandle32);
-            String os64 = Convert.ToBase64String(os);
-            req.base64Handle = os64;
+            byte[] handleBytes = BitConverter.GetBytes(windowHandle);
+            req.base64Handle = Convert.ToBase64String(handleBytes);
             req.windowId = id;
             req.terminalId = terminalID;
             SetWindowHandleResp resp = (SetWindowHandleResp)_engine.SendMessageToMP(req);

@@ -115,7 +115,7 @@ namespace RealPresenceDesktop.ServiceEngine
                 while (reader.Read())
                 {
                     CallHistoryGroupInfo info = new CallHistoryGroupInfo();
-                    info.DisplayName = (string)reader.GetString(reader.GetOrdinal("GroupName"));
+                    info.DisplayName = reader.GetString(reader.GetOrdinal("GroupName"));
                     // The stored codes are 0 for H323 and 1 for SIP. They must match
                     // the mapping used on insert. Any other code leaves CallType at the value the
                     // new object was built with.
@@ -178,12 +178,12 @@ namespace RealPresenceDesktop.ServiceEngine
                 while (reader.Read())
                 {
                     CallHistoryDetailInfo info = new CallHistoryDetailInfo();
-                    info.DisplayName = (string)reader.GetString(reader.GetOrdinal("DisplayName"));
-                    info.H323E164 = (string)reader.GetString(reader.GetOrdinal("H323E164"));
-                    info.H323Alias = (string)reader.GetString(reader.GetOrdinal("H323Alias"));
-                    info.H323URL = (string)reader.GetString(reader.GetOrdinal("H323URL"));
-                    info.SIPURI = (string)reader.GetString(reader.GetOrdinal("SIPURI"));
-                    info.IPAddress = (string)reader.GetString(reader.GetOrdinal("IPAddress"));
+                    info.DisplayName = reader.GetString(reader.GetOrdinal("DisplayName"));
+                    info.H323E164 = reader.GetString(reader.GetOrdinal("H323E164"));
+                    info.H323Alias = reader.GetString(reader.GetOrdinal("H323Alias"));
+                    info.H323URL = reader.GetString(reader.GetOrdinal("H323URL"));
+                    info.SIPURI = reader.GetString(reader.GetOrdinal("SIPURI"));
+                    info.IPAddress = reader.GetString(reader.GetOrdinal("IPAddress"));
 
                     switch (reader.GetInt32(reader.GetOrdinal("CallType")))
                     {
@@ -249,12 +249,12 @@ namespace RealPresenceDesktop.ServiceEngine
                 while (reader.Read())
                 {
                     CallHistoryDetailInfo info = new CallHistoryDetailInfo();
-                    info.DisplayName = (string)reader.GetString(reader.GetOrdinal("DisplayName"));
-                    info.H323E164 = (string)reader.GetString(reader.GetOrdinal("H323E164"));
-                    info.H323Alias = (string)reader.GetString(reader.GetOrdinal("H323Alias"));
-                    info.H323URL = (string)reader.GetString(reader.GetOrdinal("H323URL"));
-                    info.SIPURI = (string)reader.GetString(reader.GetOrdinal("SIPURI"));
-                    info.IPAddress = (string)reader.GetString(reader.GetOrdinal("IPAddress"));
+                    info.DisplayName = reader.GetString(reader.GetOrdinal("DisplayName"));
+                    info.H323E164 = reader.GetString(reader.GetOrdinal("H323E164"));
+                    info.H323Alias = reader.GetString(reader.GetOrdinal("H323Alias"));
+                    info.H323URL = reader.GetString(reader.GetOrdinal("H323URL"));
+                    info.SIPURI = reader.GetString(reader.GetOrdinal("SIPURI"));
+                    info.IPAddress = reader.GetString(reader.GetOrdinal("IPAddress"));
 
                     switch (reader.GetInt32(reader.GetOrdinal("CallType")))
                     {
@@ -434,9 +434,9 @@ namespace RealPresenceDesktop.ServiceEngine
                     parameter.Value =  GetGroupIDWithDetailInfo(info);
                     command.Parameters.Add(parameter);
 
-                    int insertCount = command.ExecuteNonQuery();
+                    int affectedRows = command.ExecuteNonQuery();
                     conn.Close();
-                    LogManager.Debug("CallHistoryGroupTable update {0} rows", insertCount);
+                    LogManager.Debug("CallHistoryGroupTable update {0} rows", affectedRows);
                 }
             }
             finally
@@ -457,9 +457,9 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter.Value = groupID;
                 command.Parameters.Add(parameter);
 
-                int insertCount = command.ExecuteNonQuery();
+                int affectedRows = command.ExecuteNonQuery();
                 conn.Close();
-                LogManager.Debug("CallHistoryTable delete {0} rows", insertCount);
+                LogManager.Debug("CallHistoryTable delete {0} rows", affectedRows);
             }
             return 0;
         }
@@ -476,9 +476,9 @@ namespace RealPresenceDesktop.ServiceEngine
                 parameter.Value = groupID;
                 command.Parameters.Add(parameter);
 
-                int insertCount = command.ExecuteNonQuery();
+                int affectedRows = command.ExecuteNonQuery();
                 conn.Close();
-                LogManager.Debug("CallHistoryTable delete {0} rows", insertCount);
+                LogManager.Debug("CallHistoryTable delete {0} rows", affectedRows);
             }
             return 0;
         }
@@ -504,9 +504,9 @@ namespace RealPresenceDesktop.ServiceEngine
                 conn.Open();
                 SQLiteCommand command = conn.CreateCommand();
                 command.CommandText = m_strClearDetailCommand;
-                int insertCount = command.ExecuteNonQuery();
+                int affectedRows = command.ExecuteNonQuery();
                 conn.Close();
-                LogManager.Debug("CallHistoryTable delete {0} rows", insertCount);
+                LogManager.Debug("CallHistoryTable delete {0} rows", affectedRows);
             }
             return 0;
         }
@@ -518,9 +518,9 @@ namespace RealPresenceDesktop.ServiceEngine
                 conn.Open();
                 SQLiteCommand command = conn.CreateCommand();
                 command.CommandText = m_strClearGroupCommand;
-                int insertCount = command.ExecuteNonQuery();
+                int affectedRows = command.ExecuteNonQuery();
                 conn.Close();
-                LogManager.Debug("CallHistoryTable delete {0} rows", insertCount);
+                LogManager.Debug("CallHistoryTable delete {0} rows", affectedRows);
             }
             return 0;
         }

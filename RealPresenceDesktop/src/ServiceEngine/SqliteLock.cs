@@ -4,7 +4,7 @@ using RealPresenceDesktop.Utilities;
 namespace RealPresenceDesktop.ServiceEngine
 {
     /// <summary>
-    /// Coordinates nested read and write access per connection string across all instances, since
+    /// Coordinates nested read and write access per database file across all instances, since
     /// the owner and count tables are static. Acquire and release must be called in pairs on the
     /// same thread, because counts are keyed by managed thread id.
     /// </summary>
@@ -13,19 +13,19 @@ namespace RealPresenceDesktop.ServiceEngine
         private static readonly object writeLocker = new object();
         private static readonly object readLocker = new object();
 
-        private readonly string _connString = null;
+        private readonly string _dbFilePath = null;
         private const short WAIT_TIME = 10;
 
         private SqliteLock() { }
 
-        public SqliteLock(string connString)
+        public SqliteLock(string dbFilePath)
         {
-            _connString = connString;
+            _dbFilePath = dbFilePath;
         }
 
         /// <summary>
-        /// Maps a connection string to the thread that holds its write lock; one entry per
-        /// connection string, so a second Add for the same key would throw.
+        /// Maps a database file path to the thread that holds its write lock; one entry per
+        /// path, so a second Add for the same key would throw.
         /// </summary>
         private static Dictionary<string, int> _dbWriteThreadIdDict = new Dictionary<string, int>();
         /// <summary>
@@ -42,8 +42,8 @@ namespace RealPresenceDesktop.ServiceEngine
             // Waits while another thread writes this connection, or while any read lock is held
             // that is not solely this thread's read on this connection. A thread holding a read
             // lock can therefore still take the write lock.
-            while (_dbWriteThreadIdDict.ContainsKey(_connString) && _dbWriteThreadIdDict[_connString] != currentThreadId ||
-                (_dbReadThreadIdDict.Count > 0 && !(_dbReadThreadIdDict.Count == 1 && _dbReadThreadIdDict[_connString] == currentThreadId)))
+            while (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _dbWriteThreadIdDict[_dbFilePath] != currentThreadId ||
+                (_dbReadThreadIdDict.Count > 0 && !(_dbReadThreadIdDict.Count == 1 && _dbReadThreadIdDict[_dbFilePath] == currentThreadId)))
             {
                 Thread.Sleep(WAIT_TIME);
             }
@@ -51,9 +51,9 @@ namespace RealPresenceDesktop.ServiceEngine
             // check; it polls every WAIT_TIME milliseconds with no timeout.
             lock (writeLocker)
             {
-                if (!_dbWriteThreadIdDict.ContainsKey(_connString))
+                if (!_dbWriteThreadIdDict.ContainsKey(_dbFilePath))
                 {
-                    _dbWriteThreadIdDict.Add(_connString, currentThreadId);
+                    _dbWriteThreadIdDict.Add(_dbFilePath, currentThreadId);
                     _writeEnterCountDict.Add(currentThreadId, 1);
                     LogManager.Info("ThreadID: {0} get write key", Thread.CurrentThread.ManagedThreadId.ToString());
                 }
@@ -74,21 +74,21 @@ namespace RealPresenceDesktop.ServiceEngine
             int currentThreadId = Thread.CurrentThread.ManagedThreadId;
             // Readers wait for any writer except when the only writer is this thread on this
             // connection, which lets a writer also read.
-            while (_dbWriteThreadIdDict.Count > 0 && !(_dbWriteThreadIdDict.Count == 1 && _dbWriteThreadIdDict[_connString] == currentThreadId))
+            while (_dbWriteThreadIdDict.Count > 0 && !(_dbWriteThreadIdDict.Count == 1 && _dbWriteThreadIdDict[_dbFilePath] == currentThreadId))
             {
                 Thread.Sleep(WAIT_TIME);
             }
             lock (readLocker)
             {
                 // Another thread's read on this connection: wait (releasing the lock) until it ends.
-                while (_dbReadThreadIdDict.ContainsKey(_connString) && _dbReadThreadIdDict[_connString] != currentThreadId)
+                while (_dbReadThreadIdDict.ContainsKey(_dbFilePath) && _dbReadThreadIdDict[_dbFilePath] != currentThreadId)
                 {
                     Monitor.Wait(readLocker, WAIT_TIME);
                 }
-                if (!_dbReadThreadIdDict.ContainsKey(_connString))
+                if (!_dbReadThreadIdDict.ContainsKey(_dbFilePath))
                 {
                     _readEnterCountDict.Add(currentThreadId, 1);
-                    _dbReadThreadIdDict.Add(_connString, currentThreadId);
+                    _dbReadThreadIdDict.Add(_dbFilePath, currentThreadId);
                     LogManager.Info("ThreadID: {0} get read key", Thread.CurrentThread.ManagedThreadId.ToString());
                 }
                 else
@@ -109,13 +109,13 @@ namespace RealPresenceDesktop.ServiceEngine
             {
                 // Only the final release (count 1) frees the connection; earlier releases just
                 // decrement. A call with no write lock held does nothing.
-                if (_dbWriteThreadIdDict.ContainsKey(_connString) && _writeEnterCountDict[currentThreadId] == 1)
+                if (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _writeEnterCountDict[currentThreadId] == 1)
                 {
-                    _dbWriteThreadIdDict.Remove(_connString);
+                    _dbWriteThreadIdDict.Remove(_dbFilePath);
                     _writeEnterCountDict.Remove(currentThreadId);
                     LogManager.Info("ThreadID: {0} release write key", currentThreadId);
                 }
-                else if (_dbWriteThreadIdDict.ContainsKey(_connString))
+                else if (_dbWriteThreadIdDict.ContainsKey(_dbFilePath))
                 {
                     _writeEnterCountDict[currentThreadId] -= 1;
                     LogManager.Info("ThreadID: {0} decrease write enter count to: {1}", currentThreadId, _writeEnterCountDict[currentThreadId]);
@@ -129,13 +129,13 @@ namespace RealPresenceDesktop.ServiceEngine
             int currentThreadId = Thread.CurrentThread.ManagedThreadId;
             lock (readLocker)
             {
-                if (_dbReadThreadIdDict.ContainsKey(_connString) && _readEnterCountDict[currentThreadId] == 1)
+                if (_dbReadThreadIdDict.ContainsKey(_dbFilePath) && _readEnterCountDict[currentThreadId] == 1)
                 {
-                    _dbReadThreadIdDict.Remove(_connString);
+                    _dbReadThreadIdDict.Remove(_dbFilePath);
                     _readEnterCountDict.Remove(currentThreadId);
                     LogManager.Info("ThreadID: {0} release read key", currentThreadId);
                 }
-                else if (_dbReadThreadIdDict.ContainsKey(_connString))
+                else if (_dbReadThreadIdDict.ContainsKey(_dbFilePath))
                 {
                     _readEnterCountDict[currentThreadId] -= 1;
                     LogManager.Info("ThreadID: {0} decrease read enter count to: {1}", currentThreadId, _readEnterCountDict[currentThreadId]);

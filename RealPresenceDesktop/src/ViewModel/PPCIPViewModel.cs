@@ -121,7 +121,7 @@ namespace RealPresenceDesktop.ViewModel
         private void onRoomDeviceArrayUpdate(object sender, RoomDeviceArrayUpdateEventArgs args)
         {
             _smartPairingItems.Clear();
-            foreach (RoomDevice device in args.m_value ?? new RoomDevice[0])
+            foreach (RoomDevice device in args.RoomDevices ?? new RoomDevice[0])
             {
                 _smartPairingItems.Add(new SmartPairingItem() { Name = device.name, Address = device.address, Signal = device.signal });
             }
