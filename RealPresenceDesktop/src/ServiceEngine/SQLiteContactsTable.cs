@@ -1063,7 +1063,6 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         private int DeleteContact(SQLiteConnection conn, int contactID)
         {
-            int ret = 0;
             SQLiteCommand command = conn.CreateCommand();
             command.CommandText = string.Format(m_strDeleteContactCommand,
                 ContactsTableName);
@@ -1074,9 +1073,7 @@ namespace RealPresenceDesktop.ServiceEngine
 
             command.Parameters.Add(idParam);
 
-            ret = command.ExecuteNonQuery();
-
-            return ret;
+            return command.ExecuteNonQuery();
         }
 
         private int UpdateOneContact(SQLiteConnection conn, int contactID, DirectoryContact contact)
@@ -1170,8 +1167,6 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         private int DeleteDevices(SQLiteConnection conn, int contactID)
         {
-            int ret = 0;
-
             SQLiteCommand command = conn.CreateCommand();
             command.CommandText = string.Format(m_strDeleteDevicesCommand,
                 DevicesTableName);
@@ -1182,9 +1177,7 @@ namespace RealPresenceDesktop.ServiceEngine
 
             command.Parameters.Add(idParam);
 
-            ret = command.ExecuteNonQuery();
-
-            return ret;
+            return command.ExecuteNonQuery();
         }
 
         /// <summary>

@@ -76,8 +76,7 @@ namespace RealPresenceDesktop.ServiceEngine
         private static string GetDatabaseFullPath(string fileName)
         {
             string appDataPath = SpecialFolderExtention.GetUserAppDataPath(Application.Current);
-            string fullPath = Path.Combine(appDataPath, fileName);
-            return fullPath;
+            return Path.Combine(appDataPath, fileName);
         }
 
         /// <summary>

@@ -195,7 +195,6 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         private void EnqueueEventArgs(object sender, EventArgs e)
         {
-            ServiceEngineNotificationEventArgs ev = e as ServiceEngineNotificationEventArgs;
             // Any EventArgs is queued, but the processor only forwards the two engine event-args
             // types. Anything else is dequeued and silently dropped.
             _messageQueue.Enqueue(new ServiceEngineMessage(sender, e));
@@ -272,9 +271,8 @@ namespace RealPresenceDesktop.ServiceEngine
         /// Maps each engine XML request type to its typed public event. Matching is by exact type,
         /// and a request type with no branch is ignored with nothing logged.
         /// </summary>
-        private void NotificatonProcessor(object sender, ServiceEngineNotificationEventArgs args) 
+        private void NotificatonProcessor(object sender, ServiceEngineNotificationEventArgs e) 
         {
-            ServiceEngineNotificationEventArgs e = (ServiceEngineNotificationEventArgs)args;
             // Assumes xmlEvent is never null. A null value would throw here, on the UI thread or
             // the processor thread.
             if (e.xmlEvent.GetType() == typeof(TerminalStatusChangedReq))
@@ -500,9 +498,8 @@ namespace RealPresenceDesktop.ServiceEngine
         /// Raises the event with null args, so subscribers must not dereference e. The status value
         /// itself appears only in the log.
         /// </summary>
-        private void ServiceEngineStatusProcessor(object sender, ServiceEngineStatusEventArgs args)
+        private void ServiceEngineStatusProcessor(object sender, ServiceEngineStatusEventArgs e)
         {
-            ServiceEngineStatusEventArgs e = (ServiceEngineStatusEventArgs)args;
             LogManager.Debug("Service Engine status is {0}", e.Status);
             if (ServiceEngineStatusChanged != null)
             {

@@ -124,8 +124,7 @@ namespace RealPresenceDesktop.Utilities
 
         private static string GetPPCIPHistoryFile()
         {
-            string file = System.IO.Path.Combine(new string[]{ SpecialFolderExtention.GetUserAppDataPath(System.Windows.Application.Current)  + "\\PPCIPHistory.xml"});            
-            return file;
+            return System.IO.Path.Combine(new string[]{ SpecialFolderExtention.GetUserAppDataPath(System.Windows.Application.Current)  + "\\PPCIPHistory.xml"});
         }
 
         private static string HistoriesToXmlStr()

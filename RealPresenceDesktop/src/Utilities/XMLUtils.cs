@@ -123,8 +123,7 @@ namespace RealPresenceDesktop.Utilities
                 LogManager.Debug("=====> error: unknown request type {0}", msgType);
                 return null;
             }
-            object obj = XmlToObj(msgBody, type);
-            return obj;
+            return XmlToObj(msgBody, type);
         }
 
         public static object CreateResponseObjectFromRequest(object request)
@@ -136,8 +135,7 @@ namespace RealPresenceDesktop.Utilities
             // throw.
             string respType = "RealPresenceDesktop.XMLAPI.response." + strType.Substring(0, strType.Length - 3)
                 + "Resp, XMLAPI";
-            object obj = Activator.CreateInstance(Type.GetType(respType));
-            return obj;
+            return Activator.CreateInstance(Type.GetType(respType));
         }
     }
 }

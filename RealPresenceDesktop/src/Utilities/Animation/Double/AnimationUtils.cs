@@ -501,10 +501,8 @@ namespace RealPresenceDesktop.Utilities.Animation.Double
         public static void MoveAndScaleToSize(Control element, Point to, Size scaleSize, 
                                 EventHandler completedHandler = null, Storyboard sb = null, double duration = 500, Dictionary<string, object> args = null)
         {
-            Point fromPosition = new Point(Canvas.GetLeft(element), Canvas.GetTop(element));
             Point toPosition = new Point(to.X, to.Y);
 
-            Size fromSize = new Size(element.Width, element.Height);
             Size toSize = new Size(scaleSize.Width, scaleSize.Height);
             
             // Size and position are animated independently. 'to' is the new top-left corner, and
@@ -614,8 +612,6 @@ namespace RealPresenceDesktop.Utilities.Animation.Double
         public static void MoveAndScaleByRatio(Control element, Point to, Size scaleRatio,
                                 EventHandler completedHandler = null, Storyboard sb = null, double duration = 500, Dictionary<string, object> args = null)
         {
-            Point toPosition = new Point(to.X, to.Y);
-
             Size fromSize = new Size(element.Width, element.Height);
             // Scales from the explicit Width and Height. Example: 200x100 with ratio (1.5, 0.5)
             // gives 300x50, and the element moves to 'to'.
