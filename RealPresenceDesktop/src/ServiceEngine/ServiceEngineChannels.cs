@@ -206,7 +206,7 @@ namespace RealPresenceDesktop.ServiceEngine
                             OnNotificationReceived(new ServiceEngineNotificationEventArgs(notifyObj));
 
                             Object ackObj = XMLUtils.CreateResponseObjectFromRequest(notifyObj);
-                            byte[] ack = XMLUtils.ObjToXml(ackObj, "n4");
+                            byte[] ack = XMLUtils.ObjToXml(ackObj, XMLUtils.N4);
                             msgId = IPAddress.HostToNetworkOrder(msgId);
                             sock.Send(BitConverter.GetBytes(msgId));
                             msgLen = IPAddress.HostToNetworkOrder(ack.Length);
@@ -312,7 +312,7 @@ namespace RealPresenceDesktop.ServiceEngine
             {
                 try
                 {
-                    byte[] xmlReq = XMLUtils.ObjToXml(request, "n3");
+                    byte[] xmlReq = XMLUtils.ObjToXml(request, XMLUtils.N3);
 
                     int tick = Environment.TickCount;
 
