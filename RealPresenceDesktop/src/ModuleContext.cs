@@ -22,9 +22,9 @@ using RealPresenceDesktop.Model.SoftwareUpdate;
 namespace RealPresenceDesktop
 {
      /// <summary>
-    /// To contain all the application model diffsettingRetrievers, and provide all required dependencies
+    /// To contain all the application model modules, and provide all required dependencies
     /// for the instances, and let the instances to communicate with each other. 
-    /// In Model we have two diffsettingRetrievers: 
+    /// In Model we have two modules: 
     /// 1. ServiceEngine: Handle all XML moving and received from or to Service Engine 
     /// 2. Model: include policy, execuation and include each function
     /// ModuleContext High-Level interface: CreateModelInstance, Initialize Model and ServiceEngine

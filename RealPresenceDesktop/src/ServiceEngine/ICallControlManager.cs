@@ -503,7 +503,7 @@ namespace RealPresenceDesktop.ServiceEngine
         #region Preview
 
         /// <summary>
-        /// Sets the local preview invisible.<para>NOTE: The function is mainly reserved for 8060 return to main page issue</para>.
+        /// Sets the local preview invisible.
         /// </summary>
         /// <param name="bDisable"> True : Disable local video preview.
         ///                        False: Enable local video preview </param>
