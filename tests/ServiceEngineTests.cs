@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using RealPresenceDesktop.ServiceEngine;
 using RealPresenceDesktop.Utilities;
 using RealPresenceDesktop.XMLAPI.request;
@@ -73,6 +74,39 @@ namespace RealPresenceDesktop.Tests
                 Assert.True(engine.Start());
             }
             Assert.Equal(ServiceEngineStatus.Ready, engine.Status);
+        }
+
+        [Fact]
+        public void OneThreadHoldsDatabaseLocksOnTwoFilesWhileAnotherThreadWaitsForThem()
+        {
+            SqliteLock first = new SqliteLock("first.s3db");
+            SqliteLock second = new SqliteLock("second.s3db");
+            var held = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            Task holder = Task.Run(() =>
+            {
+                first.AcquireReadLock();
+                second.AcquireWriteLock();
+                first.AcquireWriteLock();
+                second.AcquireReadLock();
+                held.Set();
+                release.WaitOne();
+                second.ReleaseReadLock();
+                first.ReleaseWriteLock();
+                second.ReleaseWriteLock();
+                first.ReleaseReadLock();
+            });
+            Assert.True(WaitHandle.WaitAny(new WaitHandle[] { held, ((IAsyncResult)holder).AsyncWaitHandle }, 5000) == 0, "one thread takes both locks on both files, " + holder.Exception);
+
+            Task reader = Task.Run(() =>
+            {
+                second.AcquireReadLock();
+                second.ReleaseReadLock();
+            });
+            Assert.False(reader.Wait(300), "another thread waits while the file is held");
+            release.Set();
+            Assert.True(reader.Wait(5000), "and reads once it is released");
+            holder.Wait();
         }
     }
 

@@ -6,12 +6,13 @@ namespace RealPresenceDesktop.ServiceEngine
     /// <summary>
     /// Coordinates nested read and write access per database file across all instances, since
     /// the owner and count tables are static. Acquire and release must be called in pairs on the
-    /// same thread, because counts are keyed by managed thread id.
+    /// same thread, because each file's owner is recorded by managed thread id.
     /// </summary>
     public class SqliteLock
     {
         private static readonly object writeLocker = new object();
-        private static readonly object readLocker = new object();
+        // Readers and writers check each other's tables, so both take the same lock.
+        private static readonly object readLocker = writeLocker;
 
         private readonly string _dbFilePath = null;
         private const short WAIT_TIME = 10;
@@ -29,40 +30,39 @@ namespace RealPresenceDesktop.ServiceEngine
         /// </summary>
         private static Dictionary<string, int> _dbWriteThreadIdDict = new Dictionary<string, int>();
         /// <summary>
-        /// Re-entry depth per writing thread; 1 means a single acquire, and the entry is removed
-        /// when the last release brings it back from 1.
+        /// Re-entry depth per database file of its writing thread; 1 means a single acquire, and
+        /// the entry is removed when the last release brings it back from 1.
         /// </summary>
-        private static Dictionary<int, int> _writeEnterCountDict = new Dictionary<int, int>();
+        private static Dictionary<string, int> _writeEnterCountDict = new Dictionary<string, int>();
         private static Dictionary<string, int> _dbReadThreadIdDict = new Dictionary<string, int>();
-        private static Dictionary<int, int> _readEnterCountDict = new Dictionary<int, int>();
+        private static Dictionary<string, int> _readEnterCountDict = new Dictionary<string, int>();
 
         public void AcquireWriteLock()
         {
             int currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            // Waits while another thread writes this connection, or while any read lock is held
-            // that is not solely this thread's read on this connection. A thread holding a read
-            // lock can therefore still take the write lock.
-            while (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _dbWriteThreadIdDict[_dbFilePath] != currentThreadId ||
-                (_dbReadThreadIdDict.Count > 0 && !(_dbReadThreadIdDict.Count == 1 && _dbReadThreadIdDict[_dbFilePath] == currentThreadId)))
-            {
-                Thread.Sleep(WAIT_TIME);
-            }
-            // The wait above runs outside the lock, so this block records ownership after the
-            // check; it polls every WAIT_TIME milliseconds with no timeout.
             lock (writeLocker)
             {
+                // Waits while another thread writes or reads this connection, so a thread holding
+                // a read lock can still take the write lock. The wait releases the lock and polls
+                // every WAIT_TIME milliseconds with no timeout; ownership is recorded under the
+                // same lock as the check.
+                while (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _dbWriteThreadIdDict[_dbFilePath] != currentThreadId ||
+                    _dbReadThreadIdDict.ContainsKey(_dbFilePath) && _dbReadThreadIdDict[_dbFilePath] != currentThreadId)
+                {
+                    Monitor.Wait(writeLocker, WAIT_TIME);
+                }
                 if (!_dbWriteThreadIdDict.ContainsKey(_dbFilePath))
                 {
                     _dbWriteThreadIdDict.Add(_dbFilePath, currentThreadId);
-                    _writeEnterCountDict.Add(currentThreadId, 1);
+                    _writeEnterCountDict.Add(_dbFilePath, 1);
                     LogManager.Info("ThreadID: {0} get write key", Thread.CurrentThread.ManagedThreadId.ToString());
                 }
                 else
                 {
                     // Same thread re-entering: only the depth grows, e.g. three acquires give a
                     // count of 3 and need three releases.
-                    _writeEnterCountDict[currentThreadId] += 1;
-                    LogManager.Info("ThreadID: {0} get write key, Count : {1}", Thread.CurrentThread.ManagedThreadId.ToString(), _writeEnterCountDict[currentThreadId]);
+                    _writeEnterCountDict[_dbFilePath] += 1;
+                    LogManager.Info("ThreadID: {0} get write key, Count : {1}", Thread.CurrentThread.ManagedThreadId.ToString(), _writeEnterCountDict[_dbFilePath]);
                 }
 
             }
@@ -72,29 +72,25 @@ namespace RealPresenceDesktop.ServiceEngine
         public void AcquireReadLock()
         {
             int currentThreadId = Thread.CurrentThread.ManagedThreadId;
-            // Readers wait for any writer except when the only writer is this thread on this
-            // connection, which lets a writer also read.
-            while (_dbWriteThreadIdDict.Count > 0 && !(_dbWriteThreadIdDict.Count == 1 && _dbWriteThreadIdDict[_dbFilePath] == currentThreadId))
-            {
-                Thread.Sleep(WAIT_TIME);
-            }
             lock (readLocker)
             {
-                // Another thread's read on this connection: wait (releasing the lock) until it ends.
-                while (_dbReadThreadIdDict.ContainsKey(_dbFilePath) && _dbReadThreadIdDict[_dbFilePath] != currentThreadId)
+                // Another thread's write or read on this connection: wait (releasing the lock)
+                // until it ends. This thread's own write lets it also read.
+                while (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _dbWriteThreadIdDict[_dbFilePath] != currentThreadId ||
+                    _dbReadThreadIdDict.ContainsKey(_dbFilePath) && _dbReadThreadIdDict[_dbFilePath] != currentThreadId)
                 {
                     Monitor.Wait(readLocker, WAIT_TIME);
                 }
                 if (!_dbReadThreadIdDict.ContainsKey(_dbFilePath))
                 {
-                    _readEnterCountDict.Add(currentThreadId, 1);
+                    _readEnterCountDict.Add(_dbFilePath, 1);
                     _dbReadThreadIdDict.Add(_dbFilePath, currentThreadId);
                     LogManager.Info("ThreadID: {0} get read key", Thread.CurrentThread.ManagedThreadId.ToString());
                 }
                 else
                 {
-                    _readEnterCountDict[currentThreadId] += 1;
-                    LogManager.Info("ThreadID: {0} get read key, Count : {1}", Thread.CurrentThread.ManagedThreadId.ToString(), _readEnterCountDict[currentThreadId]);
+                    _readEnterCountDict[_dbFilePath] += 1;
+                    LogManager.Info("ThreadID: {0} get read key, Count : {1}", Thread.CurrentThread.ManagedThreadId.ToString(), _readEnterCountDict[_dbFilePath]);
                 }
 
 
@@ -109,16 +105,16 @@ namespace RealPresenceDesktop.ServiceEngine
             {
                 // Only the final release (count 1) frees the connection; earlier releases just
                 // decrement. A call with no write lock held does nothing.
-                if (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _writeEnterCountDict[currentThreadId] == 1)
+                if (_dbWriteThreadIdDict.ContainsKey(_dbFilePath) && _writeEnterCountDict[_dbFilePath] == 1)
                 {
                     _dbWriteThreadIdDict.Remove(_dbFilePath);
-                    _writeEnterCountDict.Remove(currentThreadId);
+                    _writeEnterCountDict.Remove(_dbFilePath);
                     LogManager.Info("ThreadID: {0} release write key", currentThreadId);
                 }
                 else if (_dbWriteThreadIdDict.ContainsKey(_dbFilePath))
                 {
-                    _writeEnterCountDict[currentThreadId] -= 1;
-                    LogManager.Info("ThreadID: {0} decrease write enter count to: {1}", currentThreadId, _writeEnterCountDict[currentThreadId]);
+                    _writeEnterCountDict[_dbFilePath] -= 1;
+                    LogManager.Info("ThreadID: {0} decrease write enter count to: {1}", currentThreadId, _writeEnterCountDict[_dbFilePath]);
                 }
             }
         }
@@ -129,16 +125,16 @@ namespace RealPresenceDesktop.ServiceEngine
             int currentThreadId = Thread.CurrentThread.ManagedThreadId;
             lock (readLocker)
             {
-                if (_dbReadThreadIdDict.ContainsKey(_dbFilePath) && _readEnterCountDict[currentThreadId] == 1)
+                if (_dbReadThreadIdDict.ContainsKey(_dbFilePath) && _readEnterCountDict[_dbFilePath] == 1)
                 {
                     _dbReadThreadIdDict.Remove(_dbFilePath);
-                    _readEnterCountDict.Remove(currentThreadId);
+                    _readEnterCountDict.Remove(_dbFilePath);
                     LogManager.Info("ThreadID: {0} release read key", currentThreadId);
                 }
                 else if (_dbReadThreadIdDict.ContainsKey(_dbFilePath))
                 {
-                    _readEnterCountDict[currentThreadId] -= 1;
-                    LogManager.Info("ThreadID: {0} decrease read enter count to: {1}", currentThreadId, _readEnterCountDict[currentThreadId]);
+                    _readEnterCountDict[_dbFilePath] -= 1;
+                    LogManager.Info("ThreadID: {0} decrease read enter count to: {1}", currentThreadId, _readEnterCountDict[_dbFilePath]);
                 }
             }
         }
