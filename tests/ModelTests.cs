@@ -332,6 +332,12 @@ namespace RealPresenceDesktop.Tests
             Assert.Equal("False", provision.GetPreferenceValue(PreferenceKey.ENABLE_H323));
             Assert.True(EngineFixture.WaitFor(() => connection.Status == ServerConnectionStatus.Disconnected), "the server connection is down, was " + connection.Status);
             Assert.Equal(10001, connection.ErrorMessage.ErrorCode);
+
+            // Signing in again with the same directory settings binds the directory again.
+            int binds = Count("CCStub <- LDAPInitReq");
+            SignIn();
+            Assert.True(EngineFixture.WaitFor(() => Count("CCStub <- LDAPInitReq") > binds), "the directory binds again");
+            SignOut();
         }
 
         [Fact]
@@ -377,23 +383,24 @@ namespace RealPresenceDesktop.Tests
             ILDAPQuery query = directory.CreateLDAPQuery("an");
             var finished = new ManualResetEvent(false);
             query.QueryFinished += (s, e) => finished.Set();
+            // A query invoked while another runs waits for it, so each gets its own server reply.
+            ILDAPQuery gretaQuery = directory.CreateLDAPQuery("greta");
+            var gretaFinished = new ManualResetEvent(false);
+            gretaQuery.QueryFinished += (s, e) => gretaFinished.Set();
             int searches = Count("CCStub <- GetContactsReq");
 
             directory.InvokeLDAPQuery(query);
+            directory.InvokeLDAPQuery(gretaQuery);
 
             Assert.True(finished.WaitOne(5000), "the query finishes");
-            Assert.Equal(searches + 1, Count("CCStub <- GetContactsReq"));
+            Assert.True(gretaFinished.WaitOne(5000), "the second query finishes");
+            Assert.Equal(searches + 2, Count("CCStub <- GetContactsReq"));
             Assert.Equal(new[] { "anna.berg", "david.evans" }, query.Result.Select(c => c.LDAPUserName).OrderBy(n => n).ToArray());
             Assert.Equal("Anna", query.Result.Single(c => c.LDAPUserName == "anna.berg").LDAPFirstName);
 
             // A contact with no title whose one device has H.323 data and no SIP URI is stored and
             // found, its missing fields as the placeholder; a copy onto a fresh contact takes its device.
-            query = directory.CreateLDAPQuery("greta");
-            finished.Reset();
-            query.QueryFinished += (s, e) => finished.Set();
-            directory.InvokeLDAPQuery(query);
-            Assert.True(finished.WaitOne(5000), "the second query finishes");
-            ContactInfo greta = Assert.Single(query.Result);
+            ContactInfo greta = Assert.Single(gretaQuery.Result);
             Assert.Equal("(null)", greta.LDAPTitle);
             Assert.Equal("(null)", Assert.Single(greta.Devices).SIPURI);
             ContactInfo copy = new ContactInfo();

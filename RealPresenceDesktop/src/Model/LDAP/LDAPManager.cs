@@ -24,6 +24,11 @@ namespace RealPresenceDesktop.Model.LDAP
 		private ConcurrentQueue<ILDAPQuery> _queryQueue;
 
 		/// <summary>
+		/// True from a query's Invoke until its QueryFinished, so the next one waits in the queue.
+		/// </summary>
+		private bool _queryRunning;
+
+		/// <summary>
 		/// Holds SUCCESS only between a successful REGISTER notification and the next UNREGISTER or
 		/// OFFLINE provisioning result. CanInvokeQuery gates queued queries on it.
 		/// </summary>
@@ -79,8 +84,9 @@ namespace RealPresenceDesktop.Model.LDAP
 		}
 
 		/// <summary>
-		/// Queues the query first and then tries to run it. If the bind is not yet SUCCESS, the
-		/// query stays queued until ProcessLDAPRegister reports SUCCESS.
+		/// Queues the query first and then tries to run it. If the bind is not yet SUCCESS, or another
+		/// query is running, the query stays queued until ProcessLDAPRegister reports SUCCESS or the
+		/// running query finishes.
 		/// </summary>
 		public void InvokeLDAPQuery(ILDAPQuery query)
 		{
@@ -148,16 +154,18 @@ namespace RealPresenceDesktop.Model.LDAP
 		private void TriggerInvokeQuery()
 		{
 			try {
-				if (CanInvokeQuery()) {
+				if (CanInvokeQuery() && !_queryRunning) {
 					ILDAPQuery query;
 					if (_queryQueue.TryDequeue(out query)) {
 						// Subscribing before Invoke ensures a query that finishes synchronously
 						// still triggers the next one in the queue.
+						_queryRunning = true;
 						query.QueryFinished += OnQueryFinished;
 						query.Invoke ();
 					}
 				}
 			} catch(Exception ex) {
+				_queryRunning = false;
 				LogManager.Error ("LdapManager invoke query exception: " + ex.Message);
 			}
 		}
@@ -262,6 +270,7 @@ namespace RealPresenceDesktop.Model.LDAP
 
 		private void OnQueryFinished(object sender, EventArgs e)
 		{			
+			_queryRunning = false;
 			TriggerInvokeQuery();
 		}
 
@@ -297,7 +306,8 @@ namespace RealPresenceDesktop.Model.LDAP
 				LDAPConfig.expireTime = 5;
 
 				// Rebinds only when the config is new or differs from the current one, so repeated
-				// STATUS_OK_PROVISIONED results with identical settings do not rebind.
+				// STATUS_OK_PROVISIONED results with identical settings do not rebind; an OFFLINE
+				// result in between clears the current one.
 				if (_LDAPConfig == null || !IsSameConfig(_LDAPConfig, LDAPConfig))
 				{
 					_LDAPConfig = LDAPConfig;
@@ -322,6 +332,8 @@ namespace RealPresenceDesktop.Model.LDAP
 			else if (e.Result.statusCode == ProvisionStatus.OFFLINE)
 			{
 				UnbindLDAPServer();
+				// Forgotten, so the next provisioning result binds again even with the same settings.
+				_LDAPConfig = null;
 				// With an empty name, DBManager switches away from the previous user's contact
 				// table.
 				DBManager.Instance.EnsureContactsTableForSpecificUser (String.Empty);
