@@ -43,7 +43,7 @@ namespace RealPresenceDesktop.View
 
         public static void CheckPassword(string name, string password, Action<Boolean?> callback,int timeoutValue)
         {
-            Uri u = new Uri("http://" + MeetingManagementPanel.cloudServer + "/api/auth/verifyUserAccount?email=" + Uri.EscapeDataString(name ?? "") + "&pass=" + Uri.EscapeDataString(password ?? ""));
+            Uri u = new Uri("https://" + MeetingManagementPanel.cloudServer + "/api/auth/verifyUserAccount?email=" + Uri.EscapeDataString(name ?? "") + "&pass=" + Uri.EscapeDataString(password ?? ""));
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(u.ToString());
             req.Timeout = timeoutValue;
             req.BeginGetResponse(result =>
@@ -86,8 +86,8 @@ namespace RealPresenceDesktop.View
     public partial class MeetingManagementPanel : UserControl
     {
         public const string cloudServer = "172.21.105.105";
-        public const string mainPageUrlFmt = "http://" + cloudServer + "/login?email={0}&pass={1}";
-        public const string checkPasswordUrlFmt = "http://" + cloudServer + "/api/auth/verifyUserAccount";
+        public const string mainPageUrlFmt = "https://" + cloudServer + "/login?email={0}&pass={1}";
+        public const string checkPasswordUrlFmt = "https://" + cloudServer + "/api/auth/verifyUserAccount";
         public const string userAgent = "RealPresenceDesktop";
         public MeetingManagementPanel()
         {

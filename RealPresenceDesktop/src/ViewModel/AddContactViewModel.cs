@@ -101,7 +101,6 @@ namespace RealPresenceDesktop.ViewModel
                     // Swapping the contact also discards any half-entered device; the
                     // notifications below make the bound view reread every field from the new
                     // contact.
-                    device = new DeviceInfo();
                     if (contact == null) contact = new ContactInfo();
                     devices = new ObservableCollection<DeviceInfo>();
                     if (contact.Devices != null)
@@ -112,9 +111,7 @@ namespace RealPresenceDesktop.ViewModel
                         }
 
                     }
-                    // device was already replaced above, so this setter sees no change and raises
-                    // no device field notifications.
-                    Device = device;
+                    Device = new DeviceInfo();
                     OnPropertyChanged("LDAPLastName");
                     OnPropertyChanged("LDAPFirstName");
                     OnPropertyChanged("LDAPUserName");
@@ -574,8 +571,9 @@ namespace RealPresenceDesktop.ViewModel
             ContentChanged = Visibility.Visible;
 
             // A fresh scratch device lets the next one be entered; the old one now belongs to the
-            // contact.
+            // contact, and the empty one has nothing to add yet.
             Device = new DeviceInfo();
+            DeviceChanged = Visibility.Collapsed;
 
             LogManager.Debug("AddContactViewModel::addDevice exit.");
             return true;

@@ -7,14 +7,10 @@ namespace RealPresenceDesktop.Model.LocalAddressBook
     /// </summary>
     struct LocalContactorInfo
     {
-        /// <summary>
-        /// Both the field and the property are private, so code outside this struct cannot read or
-        /// set the name.
-        /// </summary>
         string _displayName;
 
         #region Property
-        private string DisplayName
+        public string DisplayName
         {
             get { return _displayName; }
             set { _displayName = value; }

@@ -29,9 +29,7 @@ namespace RealPresenceDesktop.ViewModel.TalkingToolbar
 
         public int Index
         {
-            // Reads are one higher than the stored value. After Index = 0, Index returns 1, and
-            // writing that back stores 1, so the next read returns 2.
-            get { return index + 1; }
+            get { return index; }
             set
             {
                 if (index != value)
